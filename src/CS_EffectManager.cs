@@ -53,7 +53,11 @@ public class CS_EffectManager : MonoBehaviour
 	{
 		if(0 < effectList.Count){
 			for(int i = 0; i < effectList.Count; i++){
-				effectList[i].GetComponent<CS_Effect>().Exit();
+				// Floating scores in the same list have no CS_Effect.
+				CS_Effect eff = effectList[i].GetComponent<CS_Effect>();
+				if(eff != null){
+					eff.Exit();
+				}
 			}
 		}
 	}

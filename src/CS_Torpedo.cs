@@ -205,10 +205,13 @@ public class CS_Torpedo : MonoBehaviour {
 			break;
 		
 		case "Animal":
-			CS_Animal eAnimal = theOther.gameObject.transform.parent.GetComponent<CS_Animal>();
-			eAnimal.Damage(pRigidbody.velocity, batHit, false);
-			GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(2, transform.position, 1);
-			Erase();
+			if(!zombie){
+				zombie = true;
+				CS_Animal eAnimal = theOther.gameObject.transform.parent.GetComponent<CS_Animal>();
+				eAnimal.Damage(pRigidbody.velocity, batHit, false);
+				GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(2, transform.position, 1);
+				Erase();
+			}
 			break;
 			
 		case "Rock":
@@ -216,9 +219,12 @@ public class CS_Torpedo : MonoBehaviour {
 			switch(eRock.pKind){
 				//ゆっくり岩
 			case 0:
-				eRock.TorpedoHit(pRigidbody.velocity, batHit);
-				GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(2, transform.position, 1);
-				Erase();
+				if(!zombie){
+					zombie = true;
+					eRock.TorpedoHit(pRigidbody.velocity, batHit);
+					GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(2, transform.position, 1);
+					Erase();
+				}
 				break;
 				//こちょこちょ岩
 			case 1:
