@@ -381,7 +381,7 @@ public static class ScenePlay
 		return go;
 	}
 
-	// The cheering crowd on the Earth: 36 people, each with its animator.
+	// The cheering crowd, put at the Earth's centre and turned to the camera: 36 people round its rim.
 	static GameObject EndPeople(GameObject camera)
 	{
 		GameObject go = Keep(Prefabs.Template("Pf_EndPeople", "Untagged", typeof(CS_EndPeople)));
@@ -390,6 +390,7 @@ public static class ScenePlay
 		for (int i = 0; i < 36; i++) {
 			GameObject node = Prefabs.Child(root, "node_" + i.ToString("00"), typeof(Animator));
 			node.transform.localRotation = Quaternion.Euler(0f, 0f, 10f * i);
+			node.transform.localPosition = node.transform.localRotation * new Vector3(0f, EARTH_RADIUS, 0f);
 		}
 		return go;
 	}

@@ -21,10 +21,12 @@ public abstract class EngineTest : IDisposable
 		Prime31.GoogleIAB.Store.Clear();
 	}
 
+	// A script's exception is logged by the engine and the frame goes on; here it fails the test.
 	public void Dispose()
 	{
 		Console.SetOut(console);
 		File.Delete(PlayerPrefs.path);
+		Assert.Empty(EngineLoop.errors);
 	}
 
 	// The start as the player runs it: SceneLoad, then the title.

@@ -119,7 +119,7 @@ namespace UnityEngine
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) {
 						continue;
 					}
-					if (f.IsNotSerialized || f.IsInitOnly) {
+					if (f.IsInitOnly) {
 						continue;
 					}
 					object v = f.GetValue(from);

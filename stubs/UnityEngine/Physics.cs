@@ -70,6 +70,10 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			if (pMovePos.HasValue) {
+				// A kinematic body driven by MovePosition moves at the speed that reaches its target.
+				if (pKinematic) {
+					velocity = (pMovePos.Value - transform.position) / dt;
+				}
 				transform.position = pMovePos.Value;
 				pMovePos = null;
 			}
