@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -285,4 +287,100 @@ public class Title : EngineTest
 	}
 
 	static CS_Canvas Canvas() { return GameObject.FindWithTag("Canvas").GetComponent<CS_Canvas>(); }
+
+	// ===== the rules under these jobs
+
+	static int Stamp(DateTime theTime, bool theSec)
+	{
+		int value = (theSec ? 0 : theTime.Year % 100) * 1000 + theTime.DayOfYear;
+		value = (value * 100 + theTime.Hour) * 100 + theTime.Minute;
+		return theSec ? value * 100 + theTime.Second : value;
+	}
+
+	[Fact]
+	public void ValueHolderSavesUnderTheFieldNamesAndStampsTime()
+	{
+		Launch();
+		CS_ValueHolder holder = Holder();
+		holder.highScore_1 = 4321;
+		holder.soundVolume = 0.25f;
+		holder.toggleSound = false;
+		holder.SetPlayerPrefs("highScore_1");
+		holder.SetPlayerPrefs("soundVolume");
+		holder.SetPlayerPrefs("toggleSound");
+		holder.SetPlayerPrefs("highscore_1");
+		Assert.Equal(4321, PlayerPrefs.GetInt("highScore_1"));
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("soundVolume"));
+		Assert.Equal(0, PlayerPrefs.GetInt("toggleSound", 1));
+		Assert.False(PlayerPrefs.HasKey("highscore_1"));
+
+		DateTime before = DateTime.Now;
+		int minutes = holder.GetNowTime(false);
+		int seconds = holder.GetNowTime(true);
+		DateTime after = DateTime.Now;
+		Assert.Contains(minutes, new[] { Stamp(before, false), Stamp(after, false) });
+		Assert.Contains(seconds, new[] { Stamp(before, true), Stamp(after, true) });
+	}
+
+	[Fact]
+	public void SpacedNumPutsASpaceBetweenDigits()
+	{
+		Launch();
+		Assert.Equal("0", Menu().SpacedNum(0));
+		Assert.Equal("3 0 5", Menu().SpacedNum(305));
+		Assert.Equal("", Menu().SpacedNum(-7));
+	}
+
+	[Fact]
+	public void RewardCooldownCountsFromTheLastReward()
+	{
+		Saved("lastTime_adRewarded", Stamp(DateTime.Now.AddSeconds(-120), true));
+		Launch();
+		Menu().OpenPopUp(2);
+		string label = Shown().Split('\n').Single(l => l.Contains("bt_ad/EJT"));
+		Assert.Matches("Wait 1(79|80|81)\\\\nSeconds", label);
+		Menu().ClosePopUp(2);
+
+		Holder().lastTime_adRewarded = Stamp(DateTime.Now.AddDays(-1), true);
+		Menu().OpenPopUp(2);
+		Assert.Contains("bt_ad/EJT: \"Watch Ads\"", Shown());
+	}
+
+	[Fact]
+	public void InterstitialWaitsMoreThanTwentyMinutes()
+	{
+		Saved("playcount_1", 3);
+		Launch();
+		Holder().gameType = 1;
+		FieldInfo stamp = typeof(CS_Platformer).GetField("adTimeStamp", BindingFlags.Instance | BindingFlags.NonPublic);
+		stamp.SetValue(Platformer(), Stamp(DateTime.Now.AddMinutes(-20), false));
+		Platformer().ShowInterstitial();
+		Assert.DoesNotContain("Ad interstitial shown", output.ToString());
+		stamp.SetValue(Platformer(), Stamp(DateTime.Now.AddMinutes(-22), false));
+		Platformer().ShowInterstitial();
+		Assert.Contains("Ad interstitial shown", output.ToString());
+
+		Holder().adState = 1;
+		stamp.SetValue(Platformer(), Stamp(DateTime.Now.AddDays(-1), false));
+		EngineLoop.Run(0.2f);
+		Platformer().ShowInterstitial();
+		Assert.Single(output.ToString().Split('\n'), l => l == "Ad interstitial shown");
+	}
+
+	[Fact]
+	public void CanvasSwitchesRenderModeOutsidePlayOnly()
+	{
+		Launch();
+		Canvas canvas = Canvas().GetComponent<Canvas>();
+		Canvas().SwitchRenderModeToSSC(true);
+		Assert.Equal(RenderMode.ScreenSpaceCamera, canvas.renderMode);
+		Assert.Same(GameObject.FindWithTag("MainCamera").GetComponent<Camera>(), canvas.worldCamera);
+		Canvas().SwitchRenderModeToSSC(false);
+		Assert.Equal(RenderMode.ScreenSpaceOverlay, canvas.renderMode);
+
+		Type("title 23652", "wait 1");
+		Canvas().SwitchRenderModeToSSC(true);
+		Assert.Equal(RenderMode.ScreenSpaceOverlay, canvas.renderMode);
+	}
+
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
 		{
 			Time.realtimeSinceStartup += FRAME;
 			Time.deltaTime = FRAME * Time.timeScale;
-			Time.unscaledDeltaTime = FRAME;
 
 			List<Action> now = later;
 			later = new List<Action>();
@@ -71,7 +70,6 @@ namespace UnityEngine
 				Object.Destroy(pair.Value);
 			}
 			DestroyPending();
-			Time.frameCount++;
 		}
 
 		// ===== the lifecycle

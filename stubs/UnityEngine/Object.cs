@@ -249,8 +249,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string theTag) { return tag == theTag; }
-
 		internal void Attach(Component c)
 		{
 			c.pGameObject = this;
@@ -362,7 +360,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -397,6 +394,7 @@ namespace UnityEngine
 	{
 		internal bool pEnabled = true;
 
+		public bool isActiveAndEnabled { get { return pEnabled && gameObject.activeInHierarchy; } }
 		public bool enabled {
 			get { return pEnabled; }
 			set {
@@ -409,7 +407,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return pEnabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -11,10 +11,8 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get; internal set; }
 
 		internal static void Reset()
 		{
@@ -23,7 +21,6 @@ namespace UnityEngine
 			deltaTime = 0f;
 			time = 0f;
 			realtimeSinceStartup = 0f;
-			frameCount = 0;
 		}
 	}
 
@@ -126,8 +123,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
 	}
 
 	// Every asset is a blank one named by its path.

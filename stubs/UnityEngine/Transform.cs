@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Transform, the hierarchy and the placement of objects.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform pParent;
@@ -20,7 +19,6 @@ namespace UnityEngine
 		public Transform root { get { return pParent == null ? this : pParent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public void SetParent(Transform theParent) { SetParent(theParent, true); }
 		public void SetParent(Transform theParent, bool worldPositionStays)
@@ -52,7 +50,6 @@ namespace UnityEngine
 			pParent.children.Remove(this);
 			pParent.children.Insert(Mathf.Min(index, pParent.children.Count), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public Vector3 lossyScale {
 			get {
@@ -91,7 +88,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
