@@ -753,11 +753,11 @@ public class CS_EnemyManager : MonoBehaviour {
 				// earlier check, including kind and readiness: it accepts only enemies in state 5,
 				// not in mode 14, and on screen.
 				if (theEnemyController.slot == null) {
-					if (theSlotState == 1) {
+					if (theSlotState == 2) {
 						thisUnitIsOK	= false;
 					}
 				} else {
-					if (theSlotState == 2) {
+					if (theSlotState == 1) {
 						thisUnitIsOK	= false;
 					}
 				}

@@ -324,6 +324,8 @@ public class CS_GameManager : MonoBehaviour {
 			break;
 
 		case "STAGE_CLEAR_3":
+			// 掃除の得点も入ったので、ハイスコアをもう一度記録
+			this.SaveHighScore_0 ();
 			this.gDisplay.SetState (theState);
 			this.gEffectManager.ExitAll ();
 			break;
@@ -331,11 +333,7 @@ public class CS_GameManager : MonoBehaviour {
 		case "GAME_OVER":
 			// ---------------------------------
 			// ストーリー
-			if (this.gValueHolder.highScore_0 < this.score) {
-				this.gValueHolder.highScore_0	= this.score;
-				this.gValueHolder.SetPlayerPrefs ("highScore_0");
-				PlayerPrefs.Save ();
-			}
+			this.SaveHighScore_0 ();
 			this.gDisplay.SetState (theState);
 			this.GameOverCommon ();
 			break;
@@ -392,6 +390,15 @@ public class CS_GameManager : MonoBehaviour {
 		this.gSoundMachine.FadeBGM ();
 	}
 
+	// ストーリーのハイスコア
+	private void SaveHighScore_0 () {
+		if (this.gValueHolder.highScore_0 < this.score) {
+			this.gValueHolder.highScore_0	= this.score;
+			this.gValueHolder.SetPlayerPrefs ("highScore_0");
+			PlayerPrefs.Save ();
+		}
+	}
+
 	private bool IsOver () {
 		return (this.gameState == "GAME_OVER" || this.gameState == "GAME_OVER_B");
 	}
@@ -406,11 +413,8 @@ public class CS_GameManager : MonoBehaviour {
 			this.gValueHolder.clearedStageNum	= this.gValueHolder.stageNum;
 			this.gValueHolder.SetPlayerPrefs ("clearedStageNum");
 		}
-		if (this.gValueHolder.highScore_0 < this.score) {
-			this.gValueHolder.highScore_0	= this.score;
-			this.gValueHolder.SetPlayerPrefs ("highScore_0");
-		}
 		PlayerPrefs.Save ();
+		this.SaveHighScore_0 ();
 
 		this.gSoundMachine.FadeBGM ();
 

@@ -318,6 +318,7 @@ public class CS_Torpedo : MonoBehaviour {
 	/// destroyed torpedo.
 	/// </summary>
 	public void Erase(){
+		zombie = true;	// FixedUpdateで消えた魚雷に同じステップのトリガーが来ても、二度消さない
 		gTorpedoManager.RemoveFromTorpedoList(pIndex);
 		Destroy(gameObject);
 	}
