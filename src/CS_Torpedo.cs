@@ -206,7 +206,6 @@ public class CS_Torpedo : MonoBehaviour {
 		
 		case "Animal":
 			if(!zombie){
-				zombie = true;
 				CS_Animal eAnimal = theOther.gameObject.transform.parent.GetComponent<CS_Animal>();
 				eAnimal.Damage(pRigidbody.velocity, batHit, false);
 				GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(2, transform.position, 1);
@@ -220,7 +219,6 @@ public class CS_Torpedo : MonoBehaviour {
 				//ゆっくり岩
 			case 0:
 				if(!zombie){
-					zombie = true;
 					eRock.TorpedoHit(pRigidbody.velocity, batHit);
 					GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(2, transform.position, 1);
 					Erase();

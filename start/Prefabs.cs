@@ -49,9 +49,4 @@ public static class Prefabs
 			}
 		}
 	}
-
-	public static T Get<T>(GameObject go) where T : Component
-	{
-		return go.GetComponent<T>();
-	}
 }

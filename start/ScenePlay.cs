@@ -64,23 +64,23 @@ public static class ScenePlay
 		GameObject bat = Scene("Bat", EARTH, typeof(Rigidbody), typeof(CS_Bat));
 		bat.tag = "Bat";
 		bat.transform.rotation = Quaternion.Euler(CS_Bat.DEFAULTROTATION, 90f, 0f);
-		Prefabs.Get<Rigidbody>(bat).isKinematic = true;
+		bat.GetComponent<Rigidbody>().isKinematic = true;
 		GameObject batCollider = Prefabs.Child(bat, "batCollider");
 		batCollider.tag = "Bat";
 		batCollider.layer = LayerMask.NameToLayer("Player");
 		Capsule(batCollider, BAT_FROM, BAT_TO, BAT_RADIUS, true);
 
-		var gm = Prefabs.Get<CS_GameManager>(gameManager);
+		var gm = gameManager.GetComponent<CS_GameManager>();
 		gm.Pf_Item = Item();
 		gm.Pf_EndPeople = EndPeople(camera);
 
-		var em = Prefabs.Get<CS_EnemyManager>(enemyManager);
+		var em = enemyManager.GetComponent<CS_EnemyManager>();
 		em.Obj_gameManager = gameManager;
 		em.Obj_torpedoManager = torpedoManager;
 		GameObject charge = Keep(Prefabs.Template("Pf_Charge", "Untagged", typeof(ParticleSystem)));
 		GameObject chargeCurve = Keep(Prefabs.Template("Pf_Charge_curve", "Untagged", typeof(ParticleSystem)));
 		GameObject fire = Keep(Prefabs.Template("Pf_Fire", "Untagged", typeof(ParticleSystem), typeof(CS_Fire)));
-		Prefabs.Get<CS_Fire>(fire).lifeTime = 1f;
+		fire.GetComponent<CS_Fire>().lifeTime = 1f;
 		Func<string, int, GameObject> enemy = (name, kind) => Enemy(name, kind, charge, chargeCurve, fire);
 		em.Pf_Enemy_A0 = enemy("Pf_Enemy_A0", 0);
 		em.Pf_Enemy_A1 = enemy("Pf_Enemy_A1", 0);
@@ -97,7 +97,7 @@ public static class ScenePlay
 		em.Pf_Animal = Animal();
 		em.Pf_Slot = Slot();
 
-		var tm = Prefabs.Get<CS_TorpedoManager>(torpedoManager);
+		var tm = torpedoManager.GetComponent<CS_TorpedoManager>();
 		tm.Obj_gameManager = gameManager;
 		tm.Pf_torpedo = Torpedo("Pf_torpedo");
 		tm.Pf_torpedo_planet_0 = Torpedo("Pf_torpedo_planet_0");
@@ -108,15 +108,15 @@ public static class ScenePlay
 		tm.Pf_Smokescreen = Rock("Pf_Smokescreen", ROCK_RADIUS, true);
 		Prefabs.Child(tm.Pf_Smokescreen, "Effect").SetActive(false);
 		tm.Pf_LazerSphere = Rock("Pf_LazerSphere", ROCK_RADIUS, true);
-		Prefabs.Get<CS_Rock>(tm.Pf_LazerSphere).Pf_Lazer = lazer;
-		Prefabs.Get<CS_Rock>(tm.Pf_LazerSphere).LazerMuzzle = Prefabs.Child(tm.Pf_LazerSphere, "LazerMuzzle");
-		Prefabs.Get<CS_Rock>(tm.Pf_LazerSphere).LazerMuzzle.transform.localPosition = new Vector3(0f, -ROCK_RADIUS, 0f);
+		tm.Pf_LazerSphere.GetComponent<CS_Rock>().Pf_Lazer = lazer;
+		tm.Pf_LazerSphere.GetComponent<CS_Rock>().LazerMuzzle = Prefabs.Child(tm.Pf_LazerSphere, "LazerMuzzle");
+		tm.Pf_LazerSphere.GetComponent<CS_Rock>().LazerMuzzle.transform.localPosition = new Vector3(0f, -ROCK_RADIUS, 0f);
 		tm.Pf_Moon = Rock("Pf_Moon", MOON_RADIUS, false);
 		tm.Pf_rockShard_0 = Shard("Pf_rockShard_0");
 		tm.Pf_rockShard_1 = Shard("Pf_rockShard_1");
 		tm.Pf_rockShard_2 = Shard("Pf_rockShard_2");
 
-		var xm = Prefabs.Get<CS_ExplosionManager>(explosionManager);
+		var xm = explosionManager.GetComponent<CS_ExplosionManager>();
 		xm.Obj_gameManager = gameManager;
 		xm.Pf_Explosion_enemy_Or = Explosion("Pf_Explosion_enemy_Or");
 		xm.Pf_Explosion_enemy_Gr = Explosion("Pf_Explosion_enemy_Gr");
@@ -129,7 +129,7 @@ public static class ScenePlay
 		xm.Pf_Explosion_planet_die = Explosion("Pf_Explosion_planet_die");
 		xm.Pf_Explosion_animalDie = Explosion("Pf_Explosion_animalDie");
 
-		var fm = Prefabs.Get<CS_EffectManager>(effectManager);
+		var fm = effectManager.GetComponent<CS_EffectManager>();
 		fm.Pf_Mes_StageStart = StageStart();
 		fm.Pf_Mes_StageClear = Message("Pf_Mes_StageClear", "mes_stage_B", "mes_clear");
 		fm.Pf_Mes_GameOver = Message("Pf_Mes_GameOver");
@@ -207,7 +207,7 @@ public static class ScenePlay
 	{
 		GameObject go = Keep(Prefabs.Template(name, "Enemy", typeof(Animator), typeof(CS_Enemy)));
 		Body(go, 10f, CS_Enemy.DEFAULTDRAG, RigidbodyConstraints.FreezePositionZ);
-		var e = Prefabs.Get<CS_Enemy>(go);
+		var e = go.GetComponent<CS_Enemy>();
 		e.ColliderObj = Hit(go, "Enemy", "Enemy", ENEMY_RADIUS, false);
 		e.Pf_Charge = charge;
 		e.Pf_Charge_curve = chargeCurve;
@@ -229,7 +229,7 @@ public static class ScenePlay
 	{
 		GameObject go = Keep(Prefabs.Template(name, "Torpedo", typeof(CS_Torpedo)));
 		Body(go, 1f, 0f, RigidbodyConstraints.FreezePositionZ);
-		var t = Prefabs.Get<CS_Torpedo>(go);
+		var t = go.GetComponent<CS_Torpedo>();
 		t.ColliderObj = Prefabs.Child(go, "ColliderObj");
 		t.ColliderObj.tag = "Torpedo";
 		Capsule(t.ColliderObj, -TORPEDO_LENGTH / 2f + TORPEDO_RADIUS, TORPEDO_LENGTH / 2f - TORPEDO_RADIUS, TORPEDO_RADIUS, true);
@@ -266,7 +266,7 @@ public static class ScenePlay
 	static GameObject Lazer()
 	{
 		GameObject go = Keep(Prefabs.Template("Pf_Lazer", "Untagged", typeof(Animator), typeof(CS_Lazer)));
-		var l = Prefabs.Get<CS_Lazer>(go);
+		var l = go.GetComponent<CS_Lazer>();
 		l.testMarker = Prefabs.Child(go, "testMarker");
 		l.lazer = Prefabs.Child(go, "lazer");
 		Prefabs.Child(go, "lazer/Beam", typeof(ParticleSystem));
@@ -279,7 +279,7 @@ public static class ScenePlay
 	{
 		GameObject go = Keep(Prefabs.Template("Pf_Planet", "Untagged", typeof(Animator), typeof(CS_Planet)));
 		Body(go, 100f, 8f, RigidbodyConstraints.None).isKinematic = true;
-		Prefabs.Get<CS_Planet>(go).Pf_Lazer = lazer;
+		go.GetComponent<CS_Planet>().Pf_Lazer = lazer;
 		Hit(go, "Planet", "Enemy", CS_Planet.RADIUS, true);
 		Prefabs.Child(go, "shell/spinAxis/thePlanet_v4", typeof(Renderer));
 		Prefabs.Child(go, "shell/spinAxis/hole_particle", typeof(ParticleSystem));
@@ -287,7 +287,7 @@ public static class ScenePlay
 		GameObject smoke = Keep(Prefabs.Template("Pf_smoke", "Untagged", typeof(ParticleSystem)));
 		for (int i = 0; i < 2; i++) {
 			GameObject muzzle = Prefabs.Child(go, "muzzle_" + i, typeof(Animator), typeof(CS_PlanetHole));
-			var hole = Prefabs.Get<CS_PlanetHole>(muzzle);
+			var hole = muzzle.GetComponent<CS_PlanetHole>();
 			hole.Pf_smoke = smoke;
 			hole.hole = Prefabs.Child(muzzle, "hole_xroot/hole");
 			hole.hole.transform.localPosition = new Vector3(0f, CS_Planet.RADIUS, 0f);
@@ -308,10 +308,10 @@ public static class ScenePlay
 	{
 		GameObject go = Keep(Prefabs.Template("Pf_Animal", "Untagged", typeof(CS_Animal)));
 		Body(go, 1000f, 1f, RigidbodyConstraints.FreezePositionZ);
-		var a = Prefabs.Get<CS_Animal>(go);
+		var a = go.GetComponent<CS_Animal>();
 		a.ColliderObj = Hit(go, "Animal", null, ANIMAL_RADIUS, false);
 		a.Model = Prefabs.Child(go, "animal_p5", typeof(Animator), typeof(CS_AnimationEventHandler));
-		Prefabs.Get<CS_AnimationEventHandler>(a.Model).Obj_parent = go;
+		a.Model.GetComponent<CS_AnimationEventHandler>().Obj_parent = go;
 		foreach (string part in new[] { "arm_L_6faces_p5", "arm_R_6faces_p4", "body_p10" }) {
 			Prefabs.Child(a.Model, "animal_p5/" + part, typeof(Renderer));
 		}
@@ -326,7 +326,7 @@ public static class ScenePlay
 	static GameObject Slot()
 	{
 		GameObject go = Keep(Prefabs.Template("Pf_Slot", "Untagged", typeof(CS_Slot)));
-		Prefabs.Get<CS_Slot>(go).movePoint = Prefabs.Child(go, "movePoint");
+		go.GetComponent<CS_Slot>().movePoint = Prefabs.Child(go, "movePoint");
 		Prefabs.Child(go, "movePoint/testMesh", typeof(Renderer));
 		return go;
 	}
@@ -349,7 +349,7 @@ public static class ScenePlay
 	static GameObject StageStart()
 	{
 		GameObject go = Message("Pf_Mes_StageStart", "mes_stage", "mes_wave", "mes_quota");
-		var e = Prefabs.Get<CS_Effect>(go);
+		var e = go.GetComponent<CS_Effect>();
 		e.Pf_num0 = Blank("Pf_num0");
 		e.Pf_num1 = Blank("Pf_num1");
 		e.Pf_num2 = Blank("Pf_num2");
@@ -377,7 +377,7 @@ public static class ScenePlay
 		GameObject go = Keep(Prefabs.Template("Pf_Item", "Untagged", typeof(CS_Item)));
 		Body(go, 1f, 0f, RigidbodyConstraints.FreezePositionZ);
 		Ball(go, ITEM_RADIUS, true);
-		Prefabs.Get<CS_Item>(go).Obj_particle = Prefabs.Child(go, "particle", typeof(ParticleSystem));
+		go.GetComponent<CS_Item>().Obj_particle = Prefabs.Child(go, "particle", typeof(ParticleSystem));
 		return go;
 	}
 
@@ -385,7 +385,7 @@ public static class ScenePlay
 	static GameObject EndPeople(GameObject camera)
 	{
 		GameObject go = Keep(Prefabs.Template("Pf_EndPeople", "Untagged", typeof(CS_EndPeople)));
-		Prefabs.Get<CS_EndPeople>(go).gCamera = camera;
+		go.GetComponent<CS_EndPeople>().gCamera = camera;
 		GameObject root = Prefabs.Child(go, "root", typeof(Animator));
 		for (int i = 0; i < 36; i++) {
 			GameObject node = Prefabs.Child(root, "node_" + i.ToString("00"), typeof(Animator));
