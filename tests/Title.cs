@@ -18,6 +18,8 @@ public class Title : EngineTest
 		Assert.Contains("/touchTheScreen: [touchTheScreen]", screen);
 		Assert.Contains("dispCoin/EJT: \"C O I N S : 6\"", screen);
 		Assert.Equal(1, PlayerPrefs.GetInt("runCount"));
+		Type("title 12356", "title 6548");
+		Assert.Contains("achievement/EJT_achieve_0: \"N O N E\"", Shown());
 		Holder().SubCoins(2);
 		Type("quit");
 
@@ -56,14 +58,6 @@ public class Title : EngineTest
 		Assert.Equal("SceneTitle", SceneName());
 		Type("title 99675");
 		Assert.Contains("[touchTheScreen]", Shown());
-	}
-
-	[Fact]
-	public void AchievementsOnAFirstLaunchShowNone()
-	{
-		Launch();
-		Type("title 12356", "title 6548");
-		Assert.Contains("achievement/EJT_achieve_0: \"N O N E\"", Shown());
 	}
 
 	[Fact]

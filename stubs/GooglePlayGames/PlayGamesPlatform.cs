@@ -71,14 +71,9 @@ namespace GooglePlayGames
 
 	public class PlayGamesLocalUser : ILocalUser
 	{
-		public bool authenticated { get; private set; }
-
 		public void Authenticate(Action<bool> callback)
 		{
-			EngineLoop.Later(() => {
-				authenticated = true;
-				callback?.Invoke(true);
-			});
+			EngineLoop.Later(() => callback?.Invoke(true));
 		}
 	}
 }

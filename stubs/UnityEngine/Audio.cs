@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public AudioClip() { }
-		public static AudioClip Blank(string name) { return new AudioClip { name = name }; }
 	}
 
 	// No clip lengths: Play keeps isPlaying true until Stop or Pause; a one-shot has length 0, so it ends at once.
