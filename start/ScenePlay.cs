@@ -22,6 +22,9 @@ public static class ScenePlay
 	public const float ENEMY_RADIUS = 40f;
 	public const float TORPEDO_RADIUS = 20f;
 	public const float TORPEDO_LENGTH = 80f;
+	// Torpedoes slow down in flight, as CS_Torpedo expects (it erases those below 100 and lifts slow
+	// returns to 500): one fired at 800 has 200 left after crossing the 1200 units of the play area.
+	public const float TORPEDO_DRAG = 0.5f;
 	public const float ANIMAL_RADIUS = 70f;
 	public const float ROCK_RADIUS = 30f;
 	public const float MOON_RADIUS = 80f;
@@ -228,7 +231,7 @@ public static class ScenePlay
 	static GameObject Torpedo(string name)
 	{
 		GameObject go = Keep(Prefabs.Template(name, "Torpedo", typeof(CS_Torpedo)));
-		Body(go, 1f, 0f, RigidbodyConstraints.FreezePositionZ);
+		Body(go, 1f, TORPEDO_DRAG, RigidbodyConstraints.FreezePositionZ);
 		var t = go.GetComponent<CS_Torpedo>();
 		t.ColliderObj = Prefabs.Child(go, "ColliderObj");
 		t.ColliderObj.tag = "Torpedo";

@@ -58,8 +58,9 @@ public class Play : EngineTest
 	}
 
 	// Frames until the condition holds (at most theSeconds). With theSwing, a real swing (down, wait 0.3,
-	// up) whenever a torpedo or a thrown rock will reach the Earth within LEAD seconds.
-	const float LEAD = 0.33f;
+	// up) whenever a torpedo or a thrown rock will reach the middle of the bat within LEAD seconds, about
+	// the time that a swing takes to pass over HomeBase.
+	const float LEAD = 0.2f;
 	static bool Defend(Func<bool> theUntil, float theSeconds = 90f, bool theSwing = true)
 	{
 		Vector3 centre = ScenePlay.EARTH;
@@ -67,8 +68,8 @@ public class Play : EngineTest
 		for (float t = 0f; t < theSeconds && !theUntil(); t += 1f / 60f) {
 			if (theSwing && tm.pTorpedoList.Concat(tm.pRockList).Any(o => {
 				Vector3 v = o.GetComponent<Rigidbody>().velocity, d = centre - o.transform.position;
-				return 200f < v.magnitude && 0.9f * v.magnitude * d.magnitude < Vector3.Dot(v, d)
-					&& (d.magnitude - ScenePlay.EARTH_RADIUS) / v.magnitude < LEAD;
+				return CS_Torpedo.VELOCITY_MIN < v.magnitude && 0.9f * v.magnitude * d.magnitude < Vector3.Dot(v, d)
+					&& (d.magnitude - (ScenePlay.BAT_FROM + ScenePlay.BAT_TO) / 2f) / v.magnitude < LEAD;
 			})) {
 				Type("down", "wait 0.3", "up");
 				t += 0.3f;
@@ -207,7 +208,7 @@ public class Play : EngineTest
 		Assert.Equal(CS_Item.FLYING, Item().pState);
 		Assert.True(Defend(() => Item() == null));
 		Assert.Equal(2, Earth().life);
-		Start(1, "title 23652", "wait 1");
+		Start(4, "title 23652", "wait 1");
 		Assert.True(Defend(() => Earth().life == 2, 30f, false));
 		Assert.True(Defend(() => Item() != null) && Defend(() => Item() == null));
 		Assert.Equal(3, Earth().life);
@@ -217,16 +218,14 @@ public class Play : EngineTest
 	[Fact]
 	public void LastStagePlanetEndsInTheEndingAndCreditsThenTheTitle()
 	{
-		Story(1, 29);
+		Story(2, 29);
 		Sees("mes_stageStart/EJT_message: \"$&%#\"#&!!!\"");
-		Assert.True(Defend(() => Em().planet != null && Em().planet.life < CS_Planet.DEFAULTLIFE_2, 60f));
-		CS_Planet planet = Em().planet;
-		Assert.Equal(2, planet.level);
-		// The other 84 hits as returned torpedoes would give them: CS_Torpedo.OnTriggerEnter calls Damage.
-		while (0 < planet.life) {
-			planet.Damage();
+		// Swings typed one after another, as blind as the player: the planet and the aliens take the returns.
+		for (int i = 0; i < 100 && (Gm().gameState == "STAGE_START" || Gm().gameState == "PLAYING"); i++) {
+			Type("down", "wait 0.3", "up", "wait 0.35");
 		}
-		Assert.Equal(("ENDING_0", CS_Planet.DYING), (Gm().gameState, planet.state));
+		CS_Planet planet = Em().planet;
+		Assert.Equal(("ENDING_0", 2, 0, CS_Planet.DYING), (Gm().gameState, planet.level, planet.life, planet.state));
 		string[] states = { "ENDING_1", "ENDING_2", "ENDING_3", "CREDIT_0", "CREDIT_1", "CREDIT_2" };
 		string[] texts = states.Select(s => {
 			Assert.True(Defend(() => Gm().gameState == s, 10f, false));
