@@ -221,7 +221,8 @@ public class Title : EngineTest
 
 		Holder().SubCoins(1);
 		Type("stage 1");
-		Assert.Contains("bt_ad/EJT: \"Wait 300\\nSeconds\"", Shown());
+		// The cooldown counts from the reward's clock second, which may have ticked since.
+		Assert.Matches(@"bt_ad/EJT: ""Wait (300|299)\\nSeconds""", Shown());
 	}
 
 	[Fact]
