@@ -221,10 +221,6 @@ public class CS_GameManager : MonoBehaviour {
 	// 次のステージへ（ストーリー、表示の次へボタンから）
 	//
 	public void StageInit () {
-		// 最終ステージの次はない。ボタンはタイトルに戻る
-		if (CS_ValueHolder.STAGEMAX - 1 <= this.gValueHolder.stageNum) {
-			return;
-		}
 		this.gValueHolder.stageNum++;
 
 		// 前のステージの残り（飛び去った惑星、スロット、岩）を片付ける

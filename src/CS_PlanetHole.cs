@@ -34,6 +34,7 @@ public class CS_PlanetHole : MonoBehaviour
 		pCollider = theCollider;
 		pFireSpeed = theSpeed;
 		pFireKind = theKind;
+		ready = false;
 		pAnimator.Play ("PlanetHole_fire");	//アニメーションを再生
 		hole.SetActive (true);
 		Transform a_tra = this.transform.Find ("hole_xroot/hole");

@@ -31,6 +31,13 @@ public static class Commands
 			case "quit":
 				Application.Quit();
 				return true;
+			case "background":
+			case "foreground":
+				// The phone sends the app away or brings it back: every script hears OnApplicationPause.
+				foreach (GameObject go in EngineLoop.Live()) {
+					EngineLoop.Send(go, "OnApplicationPause", words[0] == "background");
+				}
+				return true;
 		}
 		if (canvas == null) {
 			Console.WriteLine("(nothing on the screen to press yet)");

@@ -34,7 +34,7 @@ public static class ScenePlay
 	// The previous build's templates: nothing in the scene holds them once it is unloaded.
 	static readonly List<GameObject> made = new List<GameObject>();
 
-	// Builds the scene's root objects (called by the scene builder that the lead registers for "ScenePlay").
+	// Builds the scene's root objects (the builder registered for "ScenePlay").
 	public static void Build()
 	{
 		foreach (GameObject old in made) {
@@ -138,6 +138,10 @@ public static class ScenePlay
 		fm.Pf_Mes_GameOver = Message("Pf_Mes_GameOver");
 		fm.Pf_FloatingScore = Keep(Prefabs.Template("Pf_FloatingScore", "Untagged", typeof(Animator), typeof(CS_FloatingScore)));
 		Prefabs.Child(fm.Pf_FloatingScore, "text", typeof(Text));
+		// The popup rises for a second; its end tells the score to go.
+		AnimatorState popup = State("FloatingScore_popup", 0, 1f, false, new AnimationEvent(1f, "AnimationEventHandler", 1));
+		popup.isDefault = true;
+		fm.Pf_FloatingScore.GetComponent<Animator>().AddState(popup);
 	}
 
 	// ===== shapes used again and again
@@ -203,6 +207,12 @@ public static class ScenePlay
 	static GameObject Blank(string name)
 	{
 		return Keep(Prefabs.Template(name, "Untagged"));
+	}
+
+	// A state of an animator's controller with its clip.
+	static AnimatorState State(string name, int layer, float length, bool loop, params AnimationEvent[] events)
+	{
+		return new AnimatorState { name = name, layer = layer, length = length, loop = loop, events = events };
 	}
 
 	// ===== aliens: kind 0 PIYO, 1 MOEBIUS (carries a rock on a tractor beam), 2 ANEMONE (warps in)
@@ -294,6 +304,10 @@ public static class ScenePlay
 			hole.Pf_smoke = smoke;
 			hole.hole = Prefabs.Child(muzzle, "hole_xroot/hole");
 			hole.hole.transform.localPosition = new Vector3(0f, CS_Planet.RADIUS, 0f);
+			// The hole opens with smoke, fires a torpedo halfway, and is ready again at the end.
+			muzzle.GetComponent<Animator>().AddState(State("PlanetHole_fire", 0, 2f, false,
+				new AnimationEvent(0f, "AnimationEventHandler", "SMOKE"), new AnimationEvent(1f, "AnimationEventHandler", "FIRE"),
+				new AnimationEvent(2f, "AnimationEventHandler", "READY")));
 		}
 		// Twelve laser poles in a ring round the planet's top, which faces down once the planet turns.
 		for (int i = 0; i < CS_Planet.STAYING_D; i++) {
@@ -322,6 +336,23 @@ public static class ScenePlay
 		a.Hand_L.transform.localPosition = new Vector3(-80f, 30f, 0f);
 		a.Hand_R = Prefabs.Child(a.Model, "hand_R");
 		a.Hand_R.transform.localPosition = new Vector3(80f, 30f, 0f);
+		// The body plays on layer 0, the left arm on 1 and the right arm on 2. An arm twirls, counting each turn
+		// and swishing, until CS_Animal sets its throw bool; at that loop's end it throws.
+		Animator model = a.Model.GetComponent<Animator>();
+		const string EVENT = "AnimationEventOccured";
+		for (int layer = 1; layer <= 2; layer++) {
+			string side = layer == 1 ? "L" : "R";
+			AnimatorState twirl = State("arm_" + side + "_twirl", layer, 0.5f, true,
+				new AnimationEvent(0f, EVENT, "SOUND_SWING"), new AnimationEvent(0.45f, EVENT, "TWIRL_COUNT_" + side));
+			twirl.next = "arm_" + side + "_throw";
+			twirl.nextWhen = "throw_" + side;
+			model.AddState(twirl);
+			model.AddState(State("arm_" + side + "_throw", layer, 0.4f, false, new AnimationEvent(0.2f, EVENT, "THROW_" + side)));
+			model.AddState(State("arm_" + side + "_damage", layer, 0.5f, false));
+			model.AddState(State("arm_" + side + "_die", layer, 0.4f, false));
+		}
+		model.AddState(State("body_damage", 0, 1f, false, new AnimationEvent(1f, EVENT, "DAMAGE_OVER")));
+		model.AddState(State("body_die", 0, 0.4f, false));
 		Prefabs.Child(go, "test");
 		return go;
 	}

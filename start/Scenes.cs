@@ -23,6 +23,7 @@ public static class Scenes
 		GameObject valueHolder = ValueHolder();
 		GameObject canvas = Canvas();
 		SceneManager.AddBuilder("SceneLoad", () => {
+			MainCamera();
 			var load = new GameObject("LoadManager").AddComponent<CS_LoadManager>();
 			load.Pf_ValueHolder = valueHolder;
 			load.Pf_Canvas = canvas;

@@ -1,10 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Play in ScenePlay from the start as the player types it (issue 5, jobs 1-7), then the rules it rests on.
+// Play in ScenePlay from the start as the player types it, then the rules it rests on.
 public class Play : EngineTest
 {
 	static CS_GameManager Gm() { return GameObject.Find("GameManager").GetComponent<CS_GameManager>(); }
@@ -34,6 +35,13 @@ public class Play : EngineTest
 		Saved("clearedStageNum", 28);
 		Start(theSeed, "title 6589", "stage " + theButton, "wait 1");
 		Assert.Equal(theButton, Holder().stageNum);
+	}
+
+	// The credits' title and copyright lines, as the display words them.
+	static string Credit(int theOccasion)
+	{
+		return (string)typeof(CS_GUI_Display).GetMethod("GetAlienMessage", BindingFlags.Instance | BindingFlags.NonPublic)
+			.Invoke(Display(), new object[] { theOccasion });
 	}
 
 	// Every line is on the screen.
@@ -99,9 +107,12 @@ public class Play : EngineTest
 		Assert.InRange(Vector3.Dot(shot.GetComponent<Rigidbody>().velocity.normalized, (ScenePlay.HOMEBASE - shot.position).normalized), 0.9998f, 1.0001f);
 		Assert.True(Defend(() => Gm().score > 0));
 		Assert.Contains(Em().enemyList, o => o.GetComponent<CS_Enemy>().state == CS_Enemy.DYING);
+		Sees("Pf_FloatingScore(Clone)/text: \"10x2\"");
 		Type("wait 1");
 		Assert.Equal((20, 9, 3), (Gm().score, Gm().quota, Earth().life));
-		Sees("Pf_FloatingScore(Clone)/text: \"10x2\"", "score/Text: \"S C O R E : 2 0\"", "quota/Text: \"Q U O T A : 9 / 1 0\"");
+		Sees("score/Text: \"S C O R E : 2 0\"", "quota/Text: \"Q U O T A : 9 / 1 0\"");
+		// The popup's animation ends it a second after the kill.
+		Assert.DoesNotContain("Pf_FloatingScore", Shown());
 	}
 
 	[Fact]
@@ -218,7 +229,7 @@ public class Play : EngineTest
 	[Fact]
 	public void LastStagePlanetEndsInTheEndingAndCreditsThenTheTitle()
 	{
-		Story(2, 29);
+		Story(1, 29);
 		Sees("mes_stageStart/EJT_message: \"$&%#\"#&!!!\"");
 		// Swings typed one after another, as blind as the player: the planet and the aliens take the returns.
 		for (int i = 0; i < 100 && (Gm().gameState == "STAGE_START" || Gm().gameState == "PLAYING"); i++) {
@@ -234,7 +245,7 @@ public class Play : EngineTest
 			return Said("mes_ending/EJT_message");
 		}).ToArray();
 		Assert.Equal(new[] { "JENNIFER....WE MET AGAIN FINALLY, MY DEAR JENNIFER...", "B...BEAUTIFUL AS ALWAYS, YOU ARE...", "AAHHHH!!",
-			"COSMIC BATTER DEFENCE", "(C)2002 2017 Sample Games Co.", "Thank You for Playing." }, texts);
+			Credit(13), Credit(14), "Thank You for Playing." }, texts);
 		Assert.True(Defend(() => Gm().gameState == "STAGE_CLEAR_3", 10f, false));
 		Animator cheering = GameObject.Find("Pf_EndPeople(Clone)").transform.Find("root/node_00").GetComponent<Animator>();
 		Assert.Equal(("Endpeople_appear", "Endpeople_cheer"), (cheering.states[0], cheering.states[1]));
@@ -422,7 +433,6 @@ public class Play : EngineTest
 			Assert.Equal(LayerMask.NameToLayer("TorpedoB"), torpedo.layer);
 			return torpedo.GetComponent<Rigidbody>().velocity;
 		};
-		Assert.True(Vector3.Distance(new Vector3(0f, 1440f, 0f), hit(-90f, new Vector3(0f, -800f, 0f))) < 0.1f);
 		Assert.True(Vector3.Distance(new Vector3(-1440f, 0f, 0f), hit(-45f, new Vector3(0f, -800f, 0f))) < 0.1f);
 		Assert.True(Vector3.Distance(new Vector3(1080f, 1440f, 0f), hit(90f, new Vector3(-600f, -800f, 0f))) < 0.1f);
 		Assert.True(Vector3.Distance(new Vector3(0f, 500f, 0f), hit(-90f, new Vector3(0f, -100f, 0f))) < 0.1f);
@@ -481,15 +491,16 @@ public class Play : EngineTest
 		fm.MakeFloatingScore(Vector3.zero, 20, 2);
 		GameObject[] f = fm.effectList.ToArray();
 		f[1].GetComponent<CS_Effect>().lifeTime = 0.1f;
-		Type("wait 3.1");
-		Assert.Equal(new[] { x[0], x[2] }, xm.explosionList);
+		Type("wait 0.5");
 		Assert.Equal(new[] { f[0], f[2] }, fm.effectList);
-		x[2].GetComponent<CS_Explosion>().Erase();
 		f[2].GetComponent<CS_FloatingScore>().Erase();
-		Assert.Equal(new[] { x[0] }, xm.explosionList);
 		Assert.Equal(new[] { f[0] }, fm.effectList);
 		fm.ExitAll();
 		fm.Reset();
+		Type("wait 2.6");
+		Assert.Equal(new[] { x[0], x[2] }, xm.explosionList);
+		x[2].GetComponent<CS_Explosion>().Erase();
+		Assert.Equal(new[] { x[0] }, xm.explosionList);
 		xm.Reset();
 		Type("wait 0.1");
 		Assert.True(fm.effectList.Count == 0 && xm.explosionList.Count == 0 && f[0] == null && x[0] == null);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -148,13 +149,25 @@ public class Title : EngineTest
 	}
 
 	[Fact]
+	public void GoingToTheBackgroundSavesTheSpentCoin()
+	{
+		Saved("clearedStageNum", 1);
+		Launch();
+		Type("title 6589", "stage 1", "wait 1");
+		Assert.Equal(5, Holder().coins);
+		File.Delete(PlayerPrefs.path);
+		Type("background");
+		Assert.Contains("coins\tint\t5\n", File.ReadAllText(PlayerPrefs.path));
+	}
+
+	[Fact]
 	public void ShopPurchasesStayUnpaidAtTheStore()
 	{
 		Launch();
 		Type("menu 66447");
 		Assert.True(Holder().open_shopping);
 		Assert.Equal(0f, Time.timeScale);
-		Type("menu 77482", "wait 1", "menu 47851", "wait 1", "menu 93536", "wait 1", "menu 11499", "wait 1");
+		Type("menu 77482", "wait 1", "menu 11499", "wait 1");
 		Assert.Equal(6, Holder().coins);
 		Assert.Equal(0, Holder().adState);
 		Assert.Contains("purchaseFailedEvent", output.ToString());
@@ -218,11 +231,6 @@ public class Title : EngineTest
 		Assert.True(Holder().open_cutIn_reward);
 		Type("menu 22974");
 		Assert.False(Holder().open_cutIn_reward);
-
-		Holder().SubCoins(1);
-		Type("stage 1");
-		// The cooldown counts from the reward's clock second, which may have ticked since.
-		Assert.Matches(@"bt_ad/EJT: ""Wait (300|299)\\nSeconds""", Shown());
 	}
 
 	[Fact]

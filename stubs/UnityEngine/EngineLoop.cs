@@ -64,6 +64,11 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			StartPending();
 			Each("Update");
+			foreach (GameObject go in Live().Where(o => o.activeInHierarchy)) {
+				foreach (Animator animator in go.components.OfType<Animator>().Where(a => a.enabled).ToList()) {
+					animator.Step(Time.deltaTime);
+				}
+			}
 			Each("LateUpdate");
 			foreach (var pair in timed.Where(p => p.Key <= Time.time).ToList()) {
 				timed.Remove(pair);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: drawing (Texture, Sprite, Material, Renderer, Animator, ParticleSystem, GUITexture, Camera).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -81,21 +82,66 @@ namespace UnityEngine
 			}
 			set { slots = (Material[])value.Clone(); }
 		}
-		public Material[] sharedMaterials {
-			get { return (Material[])slots.Clone(); }
-			set { slots = (Material[])value.Clone(); }
-		}
 
 		internal override void OnCloned(Func<object, object> remap) { slots = (Material[])slots.Clone(); }
 	}
 
-	// No controller or clips: it keeps the state asked for on each layer and the parameters, and raises no events.
+	// One state of the controller, as the start gives it: the layer that holds it, its clip's length, whether
+	// it loops, its events, and for a loop the state that it moves on to at a loop's end once a bool is true.
+	public class AnimatorState
+	{
+		public string name;
+		public int layer;
+		public float length;
+		public bool loop;
+		public bool isDefault;
+		public AnimationEvent[] events = new AnimationEvent[0];
+		public string next;
+		public string nextWhen;
+	}
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public object parameter;
+
+		public AnimationEvent(float theTime, string theFunctionName, object theParameter = null)
+		{
+			time = theTime;
+			functionName = theFunctionName;
+			parameter = theParameter;
+		}
+	}
+
+	// It keeps the state asked for on each layer and the parameters. Given states, it plays them: each frame
+	// after Update each layer moves on and the events that it passes go to the object's scripts.
 	public class Animator : Behaviour
 	{
 		internal Dictionary<int, string> states = new Dictionary<int, string>();
 		internal Dictionary<string, object> parameters = new Dictionary<string, object>();
+		Dictionary<string, AnimatorState> clips = new Dictionary<string, AnimatorState>();
+		Dictionary<int, float> times = new Dictionary<int, float>();
+		Dictionary<int, int> entries = new Dictionary<int, int>();
 
-		void Enter(string stateName, int layer) { states[layer < 0 ? 0 : layer] = stateName; }
+		public void AddState(AnimatorState state)
+		{
+			clips[state.name] = state;
+			if (state.isDefault) {
+				Enter(state.name, state.layer);
+			}
+		}
+
+		void Enter(string stateName, int layer)
+		{
+			if (clips.TryGetValue(stateName, out AnimatorState clip)) {
+				layer = clip.layer;
+			}
+			layer = layer < 0 ? 0 : layer;
+			states[layer] = stateName;
+			times[layer] = 0f;
+			entries[layer] = entries.TryGetValue(layer, out int n) ? n + 1 : 1;
+		}
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Enter(stateName, layer); }
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { Enter(stateName, layer); }
@@ -103,10 +149,49 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 
+		// The engine's animation step. Events from t up to (not at) the layer's new time are sent; a clip that
+		// does not loop stops after its end; an event that enters a state on the layer ends its step.
+		internal void Step(float dt)
+		{
+			foreach (int layer in states.Keys.ToList()) {
+				float left = dt;
+				while (clips.TryGetValue(states[layer], out AnimatorState clip) && times[layer] <= clip.length && 0f < left) {
+					float t = times[layer];
+					float to = clip.loop ? Math.Min(t + left, clip.length) : t + left;
+					if (to <= t) {
+						break;
+					}
+					int entered = entries[layer];
+					foreach (AnimationEvent e in clip.events) {
+						if (t <= e.time && e.time < to) {
+							EngineLoop.Send(gameObject, e.functionName, e.parameter);
+							if (entries[layer] != entered) {
+								break;
+							}
+						}
+					}
+					if (entries[layer] != entered) {
+						break;
+					}
+					times[layer] = to;
+					left -= to - t;
+					if (clip.loop && clip.length <= to) {
+						if (clip.next != null && parameters.TryGetValue(clip.nextWhen, out object on) && (bool)on) {
+							Enter(clip.next, layer);
+						} else {
+							times[layer] = 0f;
+						}
+					}
+				}
+			}
+		}
+
 		internal override void OnCloned(Func<object, object> remap)
 		{
 			states = new Dictionary<int, string>(states);
 			parameters = new Dictionary<string, object>(parameters);
+			times = new Dictionary<int, float>(times);
+			entries = new Dictionary<int, int>(entries);
 		}
 	}
 
@@ -148,7 +233,6 @@ namespace UnityEngine
 			get { return pRect ?? new Rect(0, 0, Screen.width, Screen.height); }
 			set { pRect = value; }
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
 		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect {
 			get { return pAspect ?? pixelRect.width / pixelRect.height; }

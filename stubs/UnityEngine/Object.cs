@@ -33,18 +33,14 @@ namespace UnityEngine
 		// ===== Instantiate: a whole hierarchy is copied, inner references point at the copy, then the copy wakes
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Clone(original, null, null, null);
+			return (T)Clone(original, null, null);
 		}
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)Clone(original, position, rotation, null);
-		}
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Clone(original, null, null, parent);
+			return (T)Clone(original, position, rotation);
 		}
 
-		static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null) {
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -61,9 +57,6 @@ namespace UnityEngine
 				}
 			}
 			copy.name = source.name + "(Clone)";
-			if (parent != null) {
-				copy.transform.SetParent(parent, false);
-			}
 			if (position.HasValue) {
 				copy.transform.position = position.Value;
 			}
@@ -184,11 +177,6 @@ namespace UnityEngine
 				}
 			}
 			return found.ToArray();
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 		}
 	}
 
@@ -371,11 +359,9 @@ namespace UnityEngine
 		public string tag { get { return pGameObject.tag; } set { pGameObject.tag = value; } }
 		public override string name { get { return pGameObject.name; } set { pGameObject.name = value; } }
 
-		public Component GetComponent(Type type) { return pGameObject.GetComponent(type); }
 		public T GetComponent<T>() { return pGameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return pGameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return pGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, object value = null) { pGameObject.SendMessage(methodName, value); }
 
 		// Set-up after the component is put on its object.
 		internal virtual void OnAttached() { }

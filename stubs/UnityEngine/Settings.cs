@@ -34,7 +34,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	// Kept in one text file, a "key<TAB>kind<TAB>value" line each; read at first use, written by Save.
@@ -75,13 +74,8 @@ namespace UnityEngine
 		{
 			return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		}
-		public static string GetString(string key, string defaultValue = "")
-		{
-			return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		}
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
-		public static void SetString(string key, string value) { Values[key] = value; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void Save()
@@ -128,7 +122,6 @@ namespace UnityEngine
 	// Every asset is a blank one named by its path.
 	public static class Resources
 	{
-		public static Object Load(string path) { return Load<Texture>(path); }
 		public static Object Load(string path, Type type) { return Blank(type, path); }
 		public static T Load<T>(string path) where T : Object { return (T)Blank(typeof(T), path); }
 		static Object Blank(Type type, string path)

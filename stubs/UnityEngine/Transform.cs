@@ -70,13 +70,7 @@ namespace UnityEngine
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
 		}
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -112,7 +106,6 @@ namespace UnityEngine
 				rotation = Quaternion.LookRotation(d);
 			}
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		// A child that the missing prefab would hold is made as a blank object.
 		public Transform Find(string path)
