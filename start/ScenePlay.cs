@@ -103,8 +103,10 @@ public static class ScenePlay
 		var tm = torpedoManager.GetComponent<CS_TorpedoManager>();
 		tm.Obj_gameManager = gameManager;
 		tm.Pf_torpedo = Torpedo("Pf_torpedo");
-		tm.Pf_torpedo_planet_0 = Torpedo("Pf_torpedo_planet_0");
-		tm.Pf_torpedo_planet_1 = Torpedo("Pf_torpedo_planet_1");
+		// The planet's torpedoes are twice as heavy: its push (CS_Planet.TAMASPEED_0, twice a first alien's) sends
+		// them at an alien's 800, which a swing can meet.
+		tm.Pf_torpedo_planet_0 = Torpedo("Pf_torpedo_planet_0", 2f);
+		tm.Pf_torpedo_planet_1 = Torpedo("Pf_torpedo_planet_1", 2f);
 		tm.Pf_rock_0 = Rock("Pf_rock_0", ROCK_RADIUS, true);
 		tm.Pf_rock_1 = Rock("Pf_rock_1", ROCK_RADIUS, true);
 		tm.Pf_rock_2 = Rock("Pf_rock_2", ROCK_RADIUS, true);
@@ -238,10 +240,10 @@ public static class ScenePlay
 	}
 
 	// ===== torpedoes: the trigger along the body points where it flies (LookRotation toward HomeBase)
-	static GameObject Torpedo(string name)
+	static GameObject Torpedo(string name, float mass = 1f)
 	{
 		GameObject go = Keep(Prefabs.Template(name, "Torpedo", typeof(CS_Torpedo)));
-		Body(go, 1f, TORPEDO_DRAG, RigidbodyConstraints.FreezePositionZ);
+		Body(go, mass, TORPEDO_DRAG, RigidbodyConstraints.FreezePositionZ);
 		var t = go.GetComponent<CS_Torpedo>();
 		t.ColliderObj = Prefabs.Child(go, "ColliderObj");
 		t.ColliderObj.tag = "Torpedo";
@@ -296,18 +298,20 @@ public static class ScenePlay
 		Hit(go, "Planet", "Enemy", CS_Planet.RADIUS, true);
 		Prefabs.Child(go, "shell/spinAxis/thePlanet_v4", typeof(Renderer));
 		Prefabs.Child(go, "shell/spinAxis/hole_particle", typeof(ParticleSystem));
-		// Two torpedo holes on the surface; Fire turns each muzzle about Z to aim it downward.
+		// Two torpedo holes on the surface, facing the camera; the planet's Awake tilts each one by acos(0.25) about X,
+		// which brings it onto the z = 0 plane, and Fire turns each muzzle about Z to aim it downward.
 		GameObject smoke = Keep(Prefabs.Template("Pf_smoke", "Untagged", typeof(ParticleSystem)));
 		for (int i = 0; i < 2; i++) {
 			GameObject muzzle = Prefabs.Child(go, "muzzle_" + i, typeof(Animator), typeof(CS_PlanetHole));
 			var hole = muzzle.GetComponent<CS_PlanetHole>();
 			hole.Pf_smoke = smoke;
 			hole.hole = Prefabs.Child(muzzle, "hole_xroot/hole");
-			hole.hole.transform.localPosition = new Vector3(0f, CS_Planet.RADIUS, 0f);
-			// The hole opens with smoke, fires a torpedo halfway, and is ready again at the end.
-			muzzle.GetComponent<Animator>().AddState(State("PlanetHole_fire", 0, 2f, false,
+			hole.hole.transform.localPosition = new Vector3(0f, 0f, -CS_Planet.RADIUS);
+			// The hole opens with smoke, fires a torpedo partway, and is ready again at the end: later than the
+			// slowest order to fire (2.5 s), so that the two holes take turns.
+			muzzle.GetComponent<Animator>().AddState(State("PlanetHole_fire", 0, 2.8f, false,
 				new AnimationEvent(0f, "AnimationEventHandler", "SMOKE"), new AnimationEvent(1f, "AnimationEventHandler", "FIRE"),
-				new AnimationEvent(2f, "AnimationEventHandler", "READY")));
+				new AnimationEvent(2.8f, "AnimationEventHandler", "READY")));
 		}
 		// Twelve laser poles in a ring round the planet's top, which faces down once the planet turns.
 		for (int i = 0; i < CS_Planet.STAYING_D; i++) {

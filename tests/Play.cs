@@ -186,29 +186,93 @@ public class Play : EngineTest
 		Sees("achievement/EJT_highScore_1: \"" + score + "\"");
 	}
 
+	// The collider that a torpedo was fired past: its thrower's, or the planet's.
+	static Collider FiredBy(GameObject theTorpedo)
+	{
+		return (Collider)typeof(CS_Torpedo).GetField("pCollider_parent", BindingFlags.Instance | BindingFlags.NonPublic)
+			.GetValue(theTorpedo.GetComponent<CS_Torpedo>());
+	}
+	static CS_TorpedoManager Tm() { return GameObject.Find("TorpedoManager").GetComponent<CS_TorpedoManager>(); }
+
+	// A torpedo fired from one of the colliders and not among those seen before.
+	static GameObject NewShot(Collider[] theFrom, GameObject[] theBefore)
+	{
+		return Tm().pTorpedoList.FirstOrDefault(t => theFrom.Contains(FiredBy(t)) && !theBefore.Contains(t));
+	}
+
+	// A torpedo on its way toward HomeBase.
+	static bool Incoming(GameObject theTorpedo)
+	{
+		return 0f < Vector3.Dot(theTorpedo.GetComponent<Rigidbody>().velocity, ScenePlay.HOMEBASE - theTorpedo.transform.position);
+	}
+
 	[Fact]
-	public void SlotPlanetAnimalStagesAndItemsRunFromTheStageButtons()
+	public void AnimalsTwirlThrowFromTheirHandsRecoverFromAHitAndBabiesThrowOnTheMothersOrder()
+	{
+		// Stage 5: the animal twirls an arm with a swish and throws from that hand at the Earth.
+		Story(2, 4);
+		Assert.True(Defend(() => Em().animalList.Count == 1, 30f, false));
+		CS_Animal animal = Em().animalList[0].GetComponent<CS_Animal>();
+		Collider[] body = { animal.ColliderObj.GetComponent<Collider>() };
+		Assert.True(Defend(() => NewShot(body, new GameObject[0]) != null, 30f, false));
+		GameObject shot = NewShot(body, new GameObject[0]);
+		Assert.Contains("[sound] one-shot SE_Twirl", output.ToString());
+		Assert.Contains(new[] { animal.Hand_L, animal.Hand_R }, h => Vector3.Distance(shot.transform.position,
+			new Vector3(h.transform.position.x, h.transform.position.y, 0f)) < 30f);
+		Type("wait 0.1");
+		Assert.True(Incoming(shot));
+
+		// The bat sends its throws back; a hit stuns it, then it recovers and throws again.
+		Assert.True(Defend(() => Tm().pTorpedoList.Any(t => FiredBy(t) == body[0] && t.GetComponent<CS_Torpedo>().batHit)));
+		Assert.True(Defend(() => animal.life < CS_Animal.DEFAULTLIFE_0));
+		Assert.Equal(CS_Animal.DAMAGE, animal.pState);
+		Assert.True(Defend(() => animal.pState == CS_Animal.FLOATING, 5f));
+		GameObject[] before = Tm().pTorpedoList.ToArray();
+		Assert.True(Defend(() => NewShot(body, before) != null, 15f));
+
+		// Stage 29: the mother, once hit, orders her babies to throw.
+		Story(2, 28);
+		Assert.True(Defend(() => Em().animalList.Count > 1, 30f, false));
+		CS_Animal mother = Em().animalList[0].GetComponent<CS_Animal>();
+		Assert.Equal(4, mother.type);
+		Func<Collider[]> babies = () => Em().animalList.Select(o => o.GetComponent<CS_Animal>()).Where(a => a.type == 3)
+			.Select(a => a.ColliderObj.GetComponent<Collider>()).ToArray();
+		Assert.True(Defend(() => NewShot(babies(), new GameObject[0]) != null));
+		Assert.True(mother.life < CS_Animal.DEFAULTLIFE_4);
+	}
+
+	[Fact]
+	public void PlanetHolesFireInTurnAtTheEarthAndReturnedTorpedoesKillItToClearTheStage()
+	{
+		// Stage 10: the planet comes down; one hole fires while the other still reloads.
+		Story(2, 9);
+		Assert.True(Defend(() => Em().planet != null, 30f, false));
+		CS_Planet planet = Em().planet;
+		Collider[] shell = { planet.transform.Find("ColliderObj").GetComponent<Collider>() };
+		CS_PlanetHole[] holes = { planet.transform.Find("muzzle_0").GetComponent<CS_PlanetHole>(),
+			planet.transform.Find("muzzle_1").GetComponent<CS_PlanetHole>() };
+		Assert.True(Defend(() => !holes[0].ready && !holes[1].ready, 30f, false));
+		Assert.True(Defend(() => NewShot(shell, new GameObject[0]) != null, 5f, false));
+		GameObject shot = NewShot(shell, new GameObject[0]);
+		Type("wait 0.1");
+		Assert.True(Incoming(shot));
+
+		// The bat sends them back, they hit the planet, and its death clears the stage.
+		Assert.True(Defend(() => Tm().pTorpedoList.Any(t => FiredBy(t) == shell[0] && t.GetComponent<CS_Torpedo>().batHit)));
+		Assert.True(Defend(() => planet.life < CS_Planet.DEFAULTLIFE_0));
+		Assert.True(Defend(() => Gm().gameState == "STAGE_CLEAR_1"));
+		Assert.Equal((0, CS_Planet.LEAVING), (planet.life, planet.state));
+		Assert.True(CS_EnemyManager.POINT_PLANET <= Gm().score);
+	}
+
+	[Fact]
+	public void SlotStageAndItemsRunFromTheStageButtons()
 	{
 		// Stage 8: one slot at (0, 900); an alien flies in and takes it; returned torpedoes clear the quota.
 		Story(5, 7);
 		Assert.True(Defend(() => Em().slotList.Count == 1 && Em().slotList[0].GetComponent<CS_Slot>().pEnemy != null));
 		Assert.Equal(new Vector3(0f, 900f, 0f), Em().slotList[0].transform.position);
 		Assert.True(Defend(() => Gm().gameState == "STAGE_CLEAR_1"));
-
-		// Stage 10: the planet comes down, takes returned torpedoes, and its death clears the stage.
-		Story(1, 9);
-		Assert.True(Defend(() => Em().planet != null && Em().planet.life == CS_Planet.DEFAULTLIFE_0 - 1));
-		Assert.Equal((1, 3), (Gm().quota, Earth().life));
-		Assert.True(Defend(() => Gm().gameState == "STAGE_CLEAR_1"));
-		Assert.Equal((0, CS_Planet.LEAVING), (Em().planet.life, Em().planet.state));
-		Assert.True(CS_EnemyManager.POINT_PLANET <= Gm().score);
-
-		// Stage 5: a space animal comes; a returned torpedo hurts it.
-		Story(2, 4);
-		Assert.True(Defend(() => Em().animalList.Count == 1));
-		CS_Animal animal = Em().animalList[0].GetComponent<CS_Animal>();
-		Assert.True(Defend(() => animal.life < CS_Animal.DEFAULTLIFE_0));
-		Assert.Equal(CS_Animal.DAMAGE, animal.pState);
 
 		// Stage 1 after a life is lost: a swing sends a sinking item flying off and it restores nothing;
 		// an item that sinks to the Earth restores the life.
