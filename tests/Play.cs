@@ -418,6 +418,57 @@ public class Play : EngineTest
 	}
 
 	[Fact]
+	public void AnArmThrowsOnTheAskedTwirlAndNotBeforeFromItsHand()
+	{
+		InPlay();
+		Type("wait 3");
+		Em().MakeAnimal(4);
+		CS_Animal mother = Em().animalList.Last().GetComponent<CS_Animal>();
+		Animator arms = mother.Model.GetComponent<Animator>();
+		Collider[] body = { mother.ColliderObj.GetComponent<Collider>() };
+		mother.ThrowCommand(true, 3);
+		mother.AnimationEventHandler("TWIRL_COUNT_L");
+		mother.AnimationEventHandler("TWIRL_COUNT_L");
+		Assert.Equal((object)false, arms.parameters["throw_L"]);
+		mother.AnimationEventHandler("TWIRL_COUNT_L");
+		Assert.Equal((object)true, arms.parameters["throw_L"]);
+		// At the end of the twirl the arm throws, from the left hand.
+		Assert.True(Defend(() => NewShot(body, new GameObject[0]) != null, 1f, false));
+		Vector3 hand = mother.Hand_L.transform.position;
+		Assert.True(Vector3.Distance(new Vector3(hand.x, hand.y, 0f), NewShot(body, new GameObject[0]).transform.position) < 30f);
+	}
+
+	[Fact]
+	public void PlanetTakesTheReadyHoleWhoseFireMakesOneTorpedoOnZ0AndReadyReopensIt()
+	{
+		InPlay();
+		Type("wait 3");
+		Em().MakePlanet(0);
+		CS_Planet planet = Em().planet;
+		CS_PlanetHole[] holes = { planet.transform.Find("muzzle_0").GetComponent<CS_PlanetHole>(),
+			planet.transform.Find("muzzle_1").GetComponent<CS_PlanetHole>() };
+		Assert.True(planet.Fire(CS_Planet.TAMASPEED_0, 0));
+		Assert.Equal((false, true), (holes[0].ready, holes[1].ready));
+		Assert.True(planet.Fire(CS_Planet.TAMASPEED_0, 0));
+		Assert.False(holes[1].ready);
+		Assert.False(planet.Fire(CS_Planet.TAMASPEED_0, 0));
+
+		int count = Tm().pTorpedoList.Count;
+		holes[1].AnimationEventHandler("FIRE");
+		Assert.Equal(count + 1, Tm().pTorpedoList.Count);
+		Vector3 at = holes[1].hole.transform.position;
+		Assert.Equal(new Vector3(at.x, at.y, 0f), Tm().pTorpedoList.Last().transform.position);
+		Assert.Single(holes[1].GetComponentsInChildren<ParticleSystem>());
+
+		holes[1].AnimationEventHandler("READY");
+		Type("wait 0.02");
+		Assert.True(holes[1].ready && !holes[1].hole.activeSelf);
+		Assert.Empty(holes[1].GetComponentsInChildren<ParticleSystem>(true));
+		Assert.True(planet.Fire(CS_Planet.TAMASPEED_0, 0));
+		Assert.Equal((false, false), (holes[0].ready, holes[1].ready));
+	}
+
+	[Fact]
 	public void OptionalFireChargesOnlyAPiyoReadyToFire()
 	{
 		InPlay();
