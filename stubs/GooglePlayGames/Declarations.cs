@@ -3,12 +3,10 @@ namespace GooglePlayGames.BasicApi
 {
 	public enum CommonStatusCodes
 	{
-		Success = 0,
 	}
 
 	public enum ResponseStatus
 	{
-		Success = 1,
 	}
 
 	public class PlayerStats

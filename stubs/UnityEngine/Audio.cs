@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public AudioClip() { }
 	}
 
 	// No clip lengths: Play keeps isPlaying true until Stop or Pause; a one-shot has length 0, so it ends at once.

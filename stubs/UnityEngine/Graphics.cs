@@ -46,7 +46,6 @@ namespace UnityEngine
 	{
 		Material[] slots = { new Material { name = "Default-Material" }, new Material { name = "Default-Material" } };
 
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 
@@ -202,8 +201,6 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 
 		public void Play(bool withChildren = true) { Each(withChildren, p => p.isPlaying = true); }
-		public void Stop(bool withChildren = true) { Each(withChildren, p => p.isPlaying = false); }
-		public void Clear(bool withChildren = true) { }
 
 		void Each(bool withChildren, Action<ParticleSystem> a)
 		{

@@ -11,9 +11,7 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		None = 0, FreezePositionZ = 8, FreezeRotationZ = 64, FreezeRotation = 112
 	}
 
 	// ===== Rigidbody: forces, drag, constraints and moves, each fixed step; no gravity (the game is in space)
@@ -180,22 +178,6 @@ namespace UnityEngine
 			int i = Mathf.Clamp(direction, 0, 2);
 			float side = Mathf.Max(s[(i + 1) % 3], s[(i + 2) % 3]);
 			return Segment(transform.TransformPoint(center), i, height * s[i] / 2f, radius * side, out a, out b, out r);
-		}
-	}
-
-	// A box is taken as a capsule along its longest axis, as thick as its larger other half-extent.
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-
-		internal override bool Shape(out Vector3 a, out Vector3 b, out float r)
-		{
-			Vector3 e = Vector3.Scale(size, AbsScale()) / 2f;
-			e = new Vector3(Mathf.Abs(e.x), Mathf.Abs(e.y), Mathf.Abs(e.z));
-			int i = e.x >= e.y && e.x >= e.z ? 0 : e.y >= e.z ? 1 : 2;
-			float side = Mathf.Max(e[(i + 1) % 3], e[(i + 2) % 3]);
-			return Segment(transform.TransformPoint(center), i, e[i], side, out a, out b, out r);
 		}
 	}
 

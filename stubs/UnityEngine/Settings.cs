@@ -92,7 +92,7 @@ namespace UnityEngine
 		internal static void Reset() { values = null; }
 	}
 
-	public enum SystemLanguage { English, Japanese, Unknown }
+	public enum SystemLanguage { English, Japanese }
 
 	public static class Application
 	{
@@ -150,5 +150,5 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public abstract class PropertyAttribute : Attribute { }
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 }

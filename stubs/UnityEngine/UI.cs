@@ -11,7 +11,7 @@ namespace UnityEngine
 		public Vector2 sizeDelta = Vector2.zero;
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
 	public class Canvas : Behaviour
 	{
