@@ -154,7 +154,7 @@ namespace UnityEngine
 		{
 			foreach (int layer in states.Keys.ToList()) {
 				float left = dt;
-				while (clips.TryGetValue(states[layer], out AnimatorState clip) && times[layer] <= clip.length && 0f < left) {
+				while (clips.TryGetValue(states[layer], out AnimatorState clip) && times[layer] <= clip.length) {
 					float t = times[layer];
 					float to = clip.loop ? Math.Min(t + left, clip.length) : t + left;
 					if (to <= t) {
