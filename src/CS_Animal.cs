@@ -733,8 +733,8 @@ public class CS_Animal : MonoBehaviour
 				if(life <= pActionBorderLife)
 				{
 					// The type 4 default life is 7, so 201 starts at a threshold of 4. It then
-					// steps to 4, 2, 1 and 0 through 202 to 205.
-					pActionBorderLife = 4;//一気に下げる
+					// steps to 3, 2, 1 and 0 through 202 to 205.
+					pActionBorderLife = 3;//一気に下げる
 					floatingActionLevel = 202;
 				}
 				pTimer_command += Time.deltaTime;
@@ -1455,6 +1455,7 @@ public class CS_Animal : MonoBehaviour
 		{
 			gEnemyManager.CheckAnimalRaw();
 		}
+		enabled = false;	// 消えるまでの同じフレームのFixedUpdateで二度消さない
 		Destroy(gameObject);
 	}
 

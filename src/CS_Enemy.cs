@@ -384,7 +384,7 @@ public class CS_Enemy : MonoBehaviour {
 
                 if (pLerpSwitch)
                 {
-                    pTimer_color += Time.deltaTime;
+                    pTimer_color += timer;
                     if (1.0f <= pTimer_color)
                     {
                         pTimer_color = 1.0f;
@@ -393,7 +393,7 @@ public class CS_Enemy : MonoBehaviour {
                 }
                 else
                 {
-                    pTimer_color -= Time.deltaTime;
+                    pTimer_color -= timer;
                     if (pTimer_color <= 0)
                     {
                         pTimer_color = 0;
@@ -425,7 +425,7 @@ public class CS_Enemy : MonoBehaviour {
 
                 if (pLerpSwitch)
                 {
-                    pTimer_color += Time.deltaTime;
+                    pTimer_color += timer;
                     if (1.0f <= pTimer_color)
                     {
                         pTimer_color = 1.0f;
@@ -434,7 +434,7 @@ public class CS_Enemy : MonoBehaviour {
                 }
                 else
                 {
-                    pTimer_color -= Time.deltaTime;
+                    pTimer_color -= timer;
                     if (pTimer_color <= 0)
                     {
                         pTimer_color = 0;
@@ -554,7 +554,7 @@ public class CS_Enemy : MonoBehaviour {
 
                     if (pLerpSwitch)
                     {
-                        pTimer_color += Time.deltaTime;
+                        pTimer_color += timer;
                         if (1.0f <= pTimer_color)
                         {
                             pTimer_color = 1.0f;
@@ -563,7 +563,7 @@ public class CS_Enemy : MonoBehaviour {
                     }
                     else
                     {
-                        pTimer_color -= Time.deltaTime;
+                        pTimer_color -= timer;
                         if (pTimer_color <= 0)
                         {
                             pTimer_color = 0;
@@ -728,9 +728,15 @@ public class CS_Enemy : MonoBehaviour {
                         aaa += transform.position;
                         pRigidbody.MovePosition(aaa);
 
-                        // APPEAR_OVER uses slot without a null check. This mode is only set from
-                        // InitForSlot, where slot is always assigned.
-                        if (aaa.y <= slot.movePoint.transform.position.y)
+                        // A craft whose slot is detached on the way down wanders instead, as
+                        // APPEAR_UE does.
+                        if (slot == null)
+                        {
+                            pRigidbody.isKinematic = false;
+                            state = LEVITATION;
+                            SetMode(WONDERING);
+                        }
+                        else if (aaa.y <= slot.movePoint.transform.position.y)
                         {
                             pRigidbody.MovePosition(slot.movePoint.transform.position);
                             pRigidbody.isKinematic = false;
@@ -1765,6 +1771,7 @@ public class CS_Enemy : MonoBehaviour {
             pFire.GetComponent<CS_Fire>().Erase();
         }
         gEnemyManager.RemoveFromEnemyList(pIndex);
+        enabled = false;    // 消えるまでの同じフレームのFixedUpdateで二度消さない
 
         Destroy(gameObject);
     }

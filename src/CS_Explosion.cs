@@ -137,6 +137,7 @@ public class CS_Explosion : MonoBehaviour {
 		// Removing from the manager's list first lets the manager renumber the remaining
 		// explosions before this object is destroyed.
 		this.gExplosionManager.RemoveFromExplosionList (this.pIndex);
+		this.enabled	= false;	// 消えるまでの同じフレームのFixedUpdateで二度消さない
 		Destroy (this.gameObject);
 	}
 

@@ -201,6 +201,7 @@ public class CS_Item : MonoBehaviour
 	/// </summary>
 	public void Erase(){
 		GameObject.Find("GameManager").GetComponent<CS_GameManager>().NullItem();
+		enabled = false;	// 消えるまでの同じフレームのFixedUpdateで二度回復させない
 		Destroy(gameObject);
 	}
 

@@ -533,12 +533,15 @@ public class CS_Planet : MonoBehaviour
 	{
 
 		Damage ();
-		SetState (REPELLED);
-		// Body becomes dynamic so the upward velocity change can push it; REPELLED makes it
-		// kinematic again once it slows.
-		pRigidbody.isKinematic = false;
-		pRigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-		pRigidbody.AddForce (Vector3.up * 5000, ForceMode.VelocityChange); 
+		// A hit that ends its life leaves the dying or leaving state that Damage set.
+		if (0 < life) {
+			SetState (REPELLED);
+			// Body becomes dynamic so the upward velocity change can push it; REPELLED makes it
+			// kinematic again once it slows.
+			pRigidbody.isKinematic = false;
+			pRigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+			pRigidbody.AddForce (Vector3.up * 5000, ForceMode.VelocityChange); 
+		}
 		GameObject.Find ("ExplosionManager").GetComponent<CS_ExplosionManager> ().MakeExplosion (3, new Vector3 (0.0f, 0.0f, 0.0f), 1.0f);
 	}
 
@@ -548,10 +551,12 @@ public class CS_Planet : MonoBehaviour
 		Damage ();
 
 		//ぶっ飛ぶ
-		SetState (REPELLED);
-		pRigidbody.isKinematic = false;
-		pRigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-		pRigidbody.AddForce (Vector3.up * 3000, ForceMode.VelocityChange); 
+		if (0 < life) {
+			SetState (REPELLED);
+			pRigidbody.isKinematic = false;
+			pRigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+			pRigidbody.AddForce (Vector3.up * 3000, ForceMode.VelocityChange); 
+		}
 
 		GameObject.Find ("ExplosionManager").GetComponent<CS_ExplosionManager> ().MakeExplosion (3, new Vector3 (0.0f, 0.0f, 150.0f), 1.0f);
 	}
@@ -603,6 +608,7 @@ public class CS_Planet : MonoBehaviour
 	{
 		// Clears the manager's reference before the object is destroyed.
 		gEnemyManager.planet = null;
+		this.enabled = false;	// 消えるまでの同じフレームのFixedUpdateで二度爆発しない
 		Destroy (this.gameObject);
 	}
 	void OnDestroy ()

@@ -345,13 +345,13 @@ public class CS_Rock : MonoBehaviour {
 					//跳ね返る
 					CS_Bat bat = theOther.gameObject.transform.parent.GetComponent<CS_Bat>();
 					Vector3 v = bat.GetNormal();
-					// Shrinking the normal's x keeps the bounce closer to vertical. If y/x is
-					// still under 1, x is set to y, giving about 45 degrees.
+					// Shrinking the normal's x keeps the bounce closer to vertical. If |y/x| is
+					// still under 1, x is cut to |y| on its own side, giving about 45 degrees.
 					v.x = v.x / 8f;
-					if( v.y / v.x < 1f )
+					if( Mathf.Abs( v.y / v.x ) < 1f )
 					{
 						print( "それでも45度超えてたわ" );
-						v.x = v.y;
+						v.x = Mathf.Sign( v.x ) * Mathf.Abs( v.y );
 					}
 					v = v.normalized;
 					Quaternion q = Quaternion.AngleAxis(30f, Vector3.forward );

@@ -94,16 +94,20 @@ public class CS_RockShard : MonoBehaviour {
 			}
 			break;
 		case "Animal":
-			CS_Animal animal = theOther.gameObject.transform.parent.GetComponent<CS_Animal>();
-			animal.Damage( pRigidbody.velocity, true, false );
-			GameObject.Find( "ExplosionManager" ).GetComponent<CS_ExplosionManager>().MakeExplosion( 2, transform.position, 1f );
-			Erase();
+			if( enabled ){
+				CS_Animal animal = theOther.gameObject.transform.parent.GetComponent<CS_Animal>();
+				animal.Damage( pRigidbody.velocity, true, false );
+				GameObject.Find( "ExplosionManager" ).GetComponent<CS_ExplosionManager>().MakeExplosion( 2, transform.position, 1f );
+				Erase();
+			}
 			break;
 		case "Rock":
-			CS_Rock rock = theOther.gameObject.transform.parent.GetComponent<CS_Rock>();
-			rock.TorpedoHit( pRigidbody.velocity, true );
-			GameObject.Find( "ExplosionManager" ).GetComponent<CS_ExplosionManager>().MakeExplosion( 2, transform.position, 1f );
-			Erase();
+			if( enabled ){
+				CS_Rock rock = theOther.gameObject.transform.parent.GetComponent<CS_Rock>();
+				rock.TorpedoHit( pRigidbody.velocity, true );
+				GameObject.Find( "ExplosionManager" ).GetComponent<CS_ExplosionManager>().MakeExplosion( 2, transform.position, 1f );
+				Erase();
+			}
 			break;
 		default:
 			print( "岩の破片がなんか謎のものに当たった" );
@@ -117,6 +121,7 @@ public class CS_RockShard : MonoBehaviour {
 
 	public void Erase(){
 		gTorpedoManager.RemoveFromRockShardList( pIndex );
+		enabled = false;	// 消えるまでの同じフレームのFixedUpdateやトリガーで二度消さない
 		Destroy( gameObject );
 	}
 

@@ -214,6 +214,7 @@ public class CS_Slot : MonoBehaviour {
 			pEnemy = null;
 		}
 		gEnemyManager.RemoveFromSlotList( index );
+		enabled = false;	// 消えるまでの同じフレームのFixedUpdateで二度消さない
 		Destroy( gameObject );
 	}
 

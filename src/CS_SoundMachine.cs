@@ -115,8 +115,8 @@ public class CS_SoundMachine : MonoBehaviour {
 	//BGM鳴らす
 	public void PlayBGM(AudioClip theBGM){
 
-		// The BGM restarts only for a new clip, a stopped source, or a fade in progress. Asking
-		// again for the clip already playing leaves it alone.
+		// The BGM restarts only for a new clip, a stopped source or one playing a sub BGM, or a
+		// fade in progress. Asking again for the clip already playing leaves it alone.
 		if(theBGM != null){
 			bool shouldPlay = false;
 			if(pBGM==null){
@@ -127,7 +127,7 @@ public class CS_SoundMachine : MonoBehaviour {
 				pBGM = theBGM;
 				shouldPlay = true;
 			}
-			else if(!pAudioSourceBox_BGM.GetComponent<AudioSource>().isPlaying){
+			else if(!pAudioSourceBox_BGM.GetComponent<AudioSource>().isPlaying || pAudioSourceBox_BGM.GetComponent<AudioSource>().clip != pBGM){
 				shouldPlay = true;
 			}
 			else if(pState == "FADEOUT"){

@@ -317,6 +317,7 @@ public class CS_Torpedo : MonoBehaviour {
 	/// </summary>
 	public void Erase(){
 		zombie = true;	// FixedUpdateで消えた魚雷に同じステップのトリガーが来ても、二度消さない
+		enabled = false;	// 消えるまでの同じフレームのFixedUpdateでも二度消さない
 		gTorpedoManager.RemoveFromTorpedoList(pIndex);
 		Destroy(gameObject);
 	}

@@ -241,9 +241,7 @@ public class CS_ValueHolder : MonoBehaviour {	// インスタンスは、gameObj
 		// サウンドマシンを探してセット
 		agm = GameObject.FindWithTag("SoundMachine");
 		if(agm == null){
-			// This is an all-zero quaternion rather than Quaternion.identity, unlike the
-			// platformer spawn above.
-			agm = Instantiate(Pf_soundMachine, new Vector3(0,0,0), new Quaternion(0,0,0,0));
+			agm = Instantiate(Pf_soundMachine, new Vector3(0,0,0), Quaternion.identity);
 		}
 		gSoundMachine = agm.GetComponent<CS_SoundMachine>();
 		

@@ -231,7 +231,7 @@ public class Play : EngineTest
 		Assert.True(Defend(() => NewShot(body, before) != null, 15f));
 
 		// Stage 29: the mother, once hit, orders her babies to throw.
-		Story(2, 28);
+		Story(1, 28);
 		Assert.True(Defend(() => Em().animalList.Count > 1, 30f, false));
 		CS_Animal mother = Em().animalList[0].GetComponent<CS_Animal>();
 		Assert.Equal(4, mother.type);
@@ -245,7 +245,7 @@ public class Play : EngineTest
 	public void PlanetHolesFireInTurnAtTheEarthAndReturnedTorpedoesKillItToClearTheStage()
 	{
 		// Stage 10: the planet comes down; one hole fires while the other still reloads.
-		Story(2, 9);
+		Story(29, 9);
 		Assert.True(Defend(() => Em().planet != null, 30f, false));
 		CS_Planet planet = Em().planet;
 		Collider[] shell = { planet.transform.Find("ColliderObj").GetComponent<Collider>() };
@@ -283,7 +283,7 @@ public class Play : EngineTest
 		Assert.Equal(CS_Item.FLYING, Item().pState);
 		Assert.True(Defend(() => Item() == null));
 		Assert.Equal(2, Earth().life);
-		Start(4, "title 23652", "wait 1");
+		Start(5, "title 23652", "wait 1");
 		Assert.True(Defend(() => Earth().life == 2, 30f, false));
 		Assert.True(Defend(() => Item() != null) && Defend(() => Item() == null));
 		Assert.Equal(3, Earth().life);
@@ -552,6 +552,20 @@ public class Play : EngineTest
 		Assert.True(Vector3.Distance(new Vector3(1080f, 1440f, 0f), hit(90f, new Vector3(-600f, -800f, 0f))) < 0.1f);
 		Assert.True(Vector3.Distance(new Vector3(0f, 500f, 0f), hit(-90f, new Vector3(0f, -100f, 0f))) < 0.1f);
 
+		// A moon keeps the side that the bat's face looks to, its slant cut to 1/8 and at most 45 degrees,
+		// turned 30 degrees, at 4 times its speed.
+		Func<float, Vector3> moonHit = theRotation => {
+			tm.MakeMoon(Earth().GetComponent<Collider>(), new Vector3(0f, 600f, 0f));
+			GameObject moon = tm.pRockList.Last();
+			moon.GetComponent<Rigidbody>().velocity = new Vector3(0f, -300f, 0f);
+			Bat().pRotation = theRotation;
+			moon.SendMessage("OnTriggerEnter", bat);
+			return moon.GetComponent<Rigidbody>().velocity;
+		};
+		Quaternion turn = Quaternion.AngleAxis(30f, Vector3.forward);
+		Assert.True(Vector3.Distance(turn * new Vector3(-0.5f / 8f, Mathf.Sqrt(0.75f), 0f).normalized * 1200f, moonHit(-30f)) < 0.5f);
+		Assert.True(Vector3.Distance(turn * new Vector3(-1f, 1f, 0f).normalized * 1200f, moonHit(-85f)) < 0.5f);
+
 		// One erased in FixedUpdate (off the screen) still meets the Earth in that physics step: no second erase.
 		tm.MakeTorpedo(bat, new Vector3(0f, 100f, 0f), 40000, 0);
 		GameObject gone = tm.pTorpedoList.Last();
@@ -612,13 +626,108 @@ public class Play : EngineTest
 		Assert.Equal(new[] { f[0] }, fm.effectList);
 		fm.ExitAll();
 		fm.Reset();
-		Type("wait 2.6");
+		// A slow frame runs several physics steps: the explosion that ends in one of them leaves the list once.
+		Time.timeScale = 10f;
+		Type("wait 0.26");
+		Time.timeScale = 1f;
 		Assert.Equal(new[] { x[0], x[2] }, xm.explosionList);
 		x[2].GetComponent<CS_Explosion>().Erase();
 		Assert.Equal(new[] { x[0] }, xm.explosionList);
 		xm.Reset();
 		Type("wait 0.1");
 		Assert.True(fm.effectList.Count == 0 && xm.explosionList.Count == 0 && f[0] == null && x[0] == null);
+	}
+
+	[Fact]
+	public void WhatEndsInAFrameOfSeveralPhysicsStepsLeavesItsListOnceAndTheNextStaysListed()
+	{
+		InPlay();
+		Type("wait 3");
+		CS_EnemyManager em = Em();
+		CS_TorpedoManager tm = Tm();
+		Collider bat = GameObject.Find("Bat/batCollider").GetComponent<Collider>();
+		// The first of each pair ends in the first steps: off the screen, dying, or fallen below its line.
+		tm.MakeTorpedo(bat, new Vector3(0f, -3000f, 0f), 40000, 0);
+		tm.MakeTorpedo(bat, new Vector3(350f, 500f, 0f), 40000, 0);
+		tm.MakeRockShard(new Vector3(0f, -3000f, 0f), Vector3.zero, true);
+		tm.MakeRockShard(new Vector3(300f, 100f, 0f), Vector3.zero, true);
+		em.MakeEnemy(0, 0, new Vector3(-200f, 600f, 0f), new Vector3(-200f, 600f, 0f));
+		em.MakeEnemy(0, 0, new Vector3(200f, 600f, 0f), new Vector3(200f, 600f, 0f));
+		em.MakeSlot(2, 0f, -400f, 0, 0, 0, 0f, 0f, 0f);
+		em.MakeSlot(0, 0f, 900f, 0, 0, 0, 0f, 0f, 0f);
+		em.MakeAnimal(2);
+		em.MakeAnimal(2);
+		GameObject[] torpedoes = tm.pTorpedoList.ToArray(), shards = tm.pRockShardList.ToArray(), animals = em.animalList.ToArray();
+		GameObject[] enemies = em.enemyList.Skip(em.enemyList.Count - 2).ToArray(), slots = em.slotList.ToArray();
+		enemies[0].GetComponent<CS_Enemy>().Die(2);
+		animals[0].GetComponent<CS_Animal>().Die();
+		Time.timeScale = 10f;
+		Type("wait 0.05");
+		Assert.Equal(new[] { torpedoes[1] }, tm.pTorpedoList);
+		Assert.Equal(shards.Skip(3), tm.pRockShardList);
+		Assert.Equal(new[] { slots[1] }, em.slotList);
+		Assert.True(!em.enemyList.Contains(enemies[0]) && em.enemyList.Contains(enemies[1]));
+		// A shard erased in its step that still meets an animal in that physics step is not erased twice.
+		shards[3].GetComponent<CS_RockShard>().Erase();
+		shards[3].SendMessage("OnTriggerEnter", animals[1].GetComponent<CS_Animal>().ColliderObj.GetComponent<Collider>());
+		Assert.Equal(shards.Skip(4), tm.pRockShardList);
+		Type("wait 0.2");
+		Time.timeScale = 1f;
+		Assert.Equal(new[] { animals[1] }, em.animalList);
+
+	}
+
+	[Fact]
+	public void TheMotherStepsDownItsPhasesOneLifeAtATime()
+	{
+		InPlay();
+		Type("wait 3");
+		Em().MakeAnimal(4);
+		CS_Animal mother = Em().animalList.Last().GetComponent<CS_Animal>();
+		for (int i = 0; i < 3; i++) {
+			mother.Damage(Vector3.down, true, false);
+		}
+		// At life 4 the first phase hands over to the second, which holds while life stays above 3.
+		Assert.True(Defend(() => mother.floatingActionLevel == 202, 30f, false));
+		Type("wait 1");
+		Assert.Equal((4, 202), (mother.life, mother.floatingActionLevel));
+	}
+
+	[Fact]
+	public void ACraftDroppingOntoItsSlotWandersOffWhenTheSlotGoes()
+	{
+		InPlay();
+		CS_EnemyManager em = Em();
+		em.RollOutSlots(1, 0, 0, 0, 0f, 900f, 0f);
+		em.MakeEnemyForSlot(0, 0, 0, 3);
+		CS_Enemy craft = em.enemyList[0].GetComponent<CS_Enemy>();
+		Type("wait 0.2");
+		Assert.Equal((CS_Enemy.APPEARING, CS_Enemy.APPEAR_OVER), (craft.state, craft.mode));
+		em.slotList[0].GetComponent<CS_Slot>().Erase();
+		Type("wait 0.2");
+		Assert.Equal((CS_Enemy.LEVITATION, CS_Enemy.WONDERING, false), (craft.state, craft.mode, craft.GetComponent<Rigidbody>().isKinematic));
+	}
+
+	[Fact]
+	public void APlanetThatLosesItsLastLifeToTheBatOrTheEarthLeavesOrDiesInsteadOfBouncing()
+	{
+		InPlay();
+		Type("wait 3");
+		Em().MakePlanet(0);
+		CS_Planet planet = Em().planet;
+		planet.life = 1;
+		planet.BatHit();
+		Type("wait 0.5");
+		Assert.Equal((0, CS_Planet.LEAVING), (planet.life, planet.state));
+
+		InPlay();
+		Type("wait 3");
+		Em().MakePlanet(2);
+		planet = Em().planet;
+		planet.life = 1;
+		planet.EarthHit();
+		Type("wait 0.5");
+		Assert.Equal((0, CS_Planet.DYING), (planet.life, planet.state));
 	}
 
 	[Fact]

@@ -149,6 +149,18 @@ public class Title : EngineTest
 	}
 
 	[Fact]
+	public void TheBgmAskedForAgainTakesBackTheSourceFromASubBgm()
+	{
+		Launch();
+		Type("title 23652", "wait 1");
+		CS_SoundMachine sound = GameObject.FindWithTag("SoundMachine").GetComponent<CS_SoundMachine>();
+		AudioClip stage = sound.pBGM;
+		sound.PlaySubBGM(new AudioClip { name = "Jingle_sub" });
+		sound.PlayBGM(stage);
+		Assert.EndsWith("[sound] play " + stage.name, output.ToString().TrimEnd());
+	}
+
+	[Fact]
 	public void GoingToTheBackgroundSavesTheSpentCoin()
 	{
 		Saved("clearedStageNum", 1);
