@@ -215,6 +215,7 @@ public class CS_Animal : MonoBehaviour
 			pRigidbody.detectCollisions = false;
 
 			raw = 1;
+			gEnemyManager.NewAnimalRaw(raw);
 
 			pTimer_move = 0;
 			break;
@@ -1261,8 +1262,8 @@ public class CS_Animal : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing once life is 0. At zero, Die only runs while the game state is "PLAYING", so an
-	/// animal killed at another time stays in place at 0 life.
+	/// Does nothing once life is 0. At zero, Die only runs while the game state is "PLAYING" or
+	/// "PHASE_START", so an animal killed at another time stays in place at 0 life.
 	/// </summary>
 	public void Damage(Vector3 theDirection, bool theBatHit, bool theBat)
 	{
@@ -1272,7 +1273,8 @@ public class CS_Animal : MonoBehaviour
 			//ライフがゼロになったらおはか行き
 			if(life <= 0)
 			{
-                if(GameObject.Find("GameManager").GetComponent<CS_GameManager>().gameState == "PLAYING")
+                string strState = GameObject.Find("GameManager").GetComponent<CS_GameManager>().gameState;
+                if(strState == "PLAYING" || strState == "PHASE_START")
                 {
                     Die();
                 }

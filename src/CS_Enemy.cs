@@ -1713,9 +1713,9 @@ public class CS_Enemy : MonoBehaviour {
     {
         if (slot != null)
         {
-            // Detaching while approaching or charging keeps the slot point as the target.
-            // Detaching from any other state sends the craft homing to a point
-            // theDestinationYFromHere above its current position.
+            // Detaching while approaching or charging keeps the slot point as the target, and a
+            // dying craft goes on dying. Detaching from any other state sends the craft, dynamic
+            // again, homing to a point theDestinationYFromHere above its current position.
             if (state == APPEARING)
             {
                 pDestination = slot.movePoint.transform.position;
@@ -1725,10 +1725,11 @@ public class CS_Enemy : MonoBehaviour {
                 pDestination = slot.movePoint.transform.position;
                 SetMode(2);
             }
-            else
+            else if (state != DYING)
             {
                 pDestination = transform.position;
                 pDestination.y += theDestinationYFromHere;
+                pRigidbody.isKinematic = false;
                 state = LEVITATION;
                 SetMode(HOMING);
             }

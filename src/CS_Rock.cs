@@ -316,7 +316,7 @@ public class CS_Rock : MonoBehaviour {
 			if( pKind == 10 )
 			{
 				CS_Enemy ene = theCollision.gameObject.GetComponent<CS_Enemy>();
-				if( ene != null ){
+				if( ene != null && ene.IsDiable() ){
 					ene.Die(0);
 				}
 			}
@@ -417,7 +417,8 @@ public class CS_Rock : MonoBehaviour {
 			}
 			break;
 		case "Earth":
-			if( pNoHitCounter_earth <= 0f )
+			// A rock already shattered in this frame does not hit the Earth as well.
+			if( enabled && pNoHitCounter_earth <= 0f )
 			{
 				pNoHitCounter_earth = 0.1f;
 				//自身と敵は引き離そう
@@ -480,6 +481,9 @@ public class CS_Rock : MonoBehaviour {
 	/// Unknown kinds make no effect but are still erased.
 	/// </summary>
 	public void Shatter( bool theEarth ){
+		if( !enabled ){
+			return;	// 同じフレームでもう砕けている
+		}
 		//敵との接続を絶つ。普通の場合は単に破壊するときだが、特別な場合はレーザーとか？
 		if( pEnemy != null ){
 			pEnemy.RockDetachedByForce();
@@ -509,6 +513,7 @@ public class CS_Rock : MonoBehaviour {
 	/// </summary>
 	public void Erase(){
 		gTorpedoManager.RemoveFromRockList( pIndex );
+		enabled = false;	// 消えるまでの同じフレームで二度砕けない
 		Destroy( gameObject );
 	}
 

@@ -234,7 +234,7 @@ public class Play : EngineTest
 		Story(1, 28);
 		Assert.True(Defend(() => Em().animalList.Count > 1, 30f, false));
 		CS_Animal mother = Em().animalList[0].GetComponent<CS_Animal>();
-		Assert.Equal(4, mother.type);
+		Assert.Equal((4, 1), (mother.type, Em().babyAnimalRaw));
 		Func<Collider[]> babies = () => Em().animalList.Select(o => o.GetComponent<CS_Animal>()).Where(a => a.type == 3)
 			.Select(a => a.ColliderObj.GetComponent<Collider>()).ToArray();
 		Assert.True(Defend(() => NewShot(babies(), new GameObject[0]) != null));
@@ -369,6 +369,14 @@ public class Play : EngineTest
 		Assert.Equal((-1, 0), (Gm().quota, Holder().stageNum));
 		Type("wait 0.1");
 		Assert.Equal((1, "PHASE_START"), (Holder().stageNum, Gm().gameState));
+		// The fight goes on under the next wave's banner: an animal killed there dies and scores.
+		Em().MakeAnimal(2);
+		CS_Animal kid = Em().animalList.Last().GetComponent<CS_Animal>();
+		int score = Gm().score;
+		kid.Damage(Vector3.down, true, false);
+		kid.Damage(Vector3.down, true, false);
+		Assert.Equal((CS_Animal.DYING, "PHASE_START"), (kid.pState, Gm().gameState));
+		Assert.True(score < Gm().score);
 	}
 
 	[Fact]
@@ -566,6 +574,14 @@ public class Play : EngineTest
 		Assert.True(Vector3.Distance(turn * new Vector3(-0.5f / 8f, Mathf.Sqrt(0.75f), 0f).normalized * 1200f, moonHit(-30f)) < 0.5f);
 		Assert.True(Vector3.Distance(turn * new Vector3(-1f, 1f, 0f).normalized * 1200f, moonHit(-85f)) < 0.5f);
 
+		// A moon that runs into a dying craft does not kill it again.
+		Em().MakeEnemy(0, 0, new Vector3(0f, 900f, 0f), new Vector3(0f, 900f, 0f));
+		Em().enemyList.Last().GetComponent<CS_Enemy>().Die(2);
+		int score = Gm().score;
+		tm.MakeMoon(Earth().GetComponent<Collider>(), new Vector3(0f, 900f, 0f));
+		Type("wait 0.05");
+		Assert.Equal(score, Gm().score);
+
 		// One erased in FixedUpdate (off the screen) still meets the Earth in that physics step: no second erase.
 		tm.MakeTorpedo(bat, new Vector3(0f, 100f, 0f), 40000, 0);
 		GameObject gone = tm.pTorpedoList.Last();
@@ -675,6 +691,24 @@ public class Play : EngineTest
 		Time.timeScale = 1f;
 		Assert.Equal(new[] { animals[1] }, em.animalList);
 
+		// A rock that the bat shatters and that meets the Earth in a later step of that frame hurts
+		// nothing and does not shatter again.
+		em.MakeEnemy(1, 0, new Vector3(-300f, 700f, 0f), new Vector3(-300f, 700f, 0f));
+		em.MakeEnemy(1, 0, new Vector3(300f, 700f, 0f), new Vector3(300f, 700f, 0f));
+		GameObject[] rocks = tm.pRockList.ToArray();
+		int pieces = tm.pRockShardList.Count, life = Earth().life;
+		rocks[0].SendMessage("OnTriggerEnter", bat);
+		rocks[0].SendMessage("OnTriggerEnter", Earth().GetComponent<Collider>());
+		Assert.Equal((life, pieces + 3), (Earth().life, tm.pRockShardList.Count));
+		Assert.Equal(new[] { rocks[1] }, tm.pRockList);
+		// Two torpedoes meeting one smoke screen in one physics step shatter it once.
+		em.MakeEnemy(1, 1, new Vector3(-100f, 800f, 0f), new Vector3(-100f, 800f, 0f));
+		em.MakeEnemy(1, 1, new Vector3(100f, 800f, 0f), new Vector3(100f, 800f, 0f));
+		GameObject[] smoke = tm.pRockList.Skip(1).ToArray();
+		smoke[0].GetComponent<CS_Rock>().TorpedoHit(Vector3.down, false);
+		smoke[0].GetComponent<CS_Rock>().TorpedoHit(Vector3.down, false);
+		Assert.Equal(new[] { rocks[1], smoke[1] }, tm.pRockList);
+
 	}
 
 	[Fact]
@@ -694,18 +728,27 @@ public class Play : EngineTest
 	}
 
 	[Fact]
-	public void ACraftDroppingOntoItsSlotWandersOffWhenTheSlotGoes()
+	public void SlotsThatGoFreeTheirCraftsDroppingOrAnchoredAndLetTheDyingDie()
 	{
 		InPlay();
 		CS_EnemyManager em = Em();
-		em.RollOutSlots(1, 0, 0, 0, 0f, 900f, 0f);
+		for (int i = 0; i < 3; i++) {
+			em.MakeSlot(0, 200f * i - 200f, 900f, 0, 0, 0, 0f, 0f, 0f);
+		}
 		em.MakeEnemyForSlot(0, 0, 0, 3);
-		CS_Enemy craft = em.enemyList[0].GetComponent<CS_Enemy>();
+		em.MakeEnemyForSlot(0, 0, 1, CS_Enemy.APPEAR_UE);
+		em.MakeEnemyForSlot(0, 0, 2, CS_Enemy.APPEAR_UE);
+		CS_Enemy[] crafts = em.enemyList.Select(o => o.GetComponent<CS_Enemy>()).ToArray();
 		Type("wait 0.2");
-		Assert.Equal((CS_Enemy.APPEARING, CS_Enemy.APPEAR_OVER), (craft.state, craft.mode));
-		em.slotList[0].GetComponent<CS_Slot>().Erase();
-		Type("wait 0.2");
-		Assert.Equal((CS_Enemy.LEVITATION, CS_Enemy.WONDERING, false), (craft.state, craft.mode, craft.GetComponent<Rigidbody>().isKinematic));
+		Assert.Equal((CS_Enemy.APPEARING, CS_Enemy.APPEAR_OVER), (crafts[0].state, crafts[0].mode));
+		crafts[2].Die(2);
+		// As a new wave does.
+		em.ClearSlotList();
+		Type("wait 0.4");
+		foreach (CS_Enemy craft in crafts.Take(2)) {
+			Assert.Equal((CS_Enemy.LEVITATION, CS_Enemy.WONDERING, false), (craft.state, craft.mode, craft.GetComponent<Rigidbody>().isKinematic));
+		}
+		Assert.Equal(new[] { crafts[0].gameObject, crafts[1].gameObject }, em.enemyList);
 	}
 
 	[Fact]
