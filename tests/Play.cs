@@ -708,7 +708,6 @@ public class Play : EngineTest
 		smoke[0].GetComponent<CS_Rock>().TorpedoHit(Vector3.down, false);
 		smoke[0].GetComponent<CS_Rock>().TorpedoHit(Vector3.down, false);
 		Assert.Equal(new[] { rocks[1], smoke[1] }, tm.pRockList);
-
 	}
 
 	[Fact]
