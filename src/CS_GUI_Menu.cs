@@ -649,43 +649,41 @@ public class CS_GUI_Menu : MonoBehaviour {
 				// Splits both timestamps into a day part (above six digits), hours, minutes and
 				// seconds, then counts seconds elapsed, carrying day difference into hours.
 				// Example: t0 = 12103045, t1 = 12103245 gives day 12 for both, hour 10 for both,
-				// minutes 30 and 32, seconds 45 and 45, so e3 = 120.
-				int ty = t0%1000000;
-				int ny = t1%1000000;
-				int yO = (t0-ty)/1000000;
-				int O = (t1-ny)/1000000;
-				int O2;
+				// minutes 30 and 32, seconds 45 and 45, so secGap = 120.
+				int hms0 = t0%1000000;
+				int hms1 = t1%1000000;
+				int day0 = (t0-hms0)/1000000;
+				int day1 = (t1-hms1)/1000000;
+				int dayGap;
 				// The day gap is taken as an absolute value, so the stored time being ahead of the
 				// current time still yields a positive day count.
-				if(O < yO){
-					O2 = yO-O;
+				if(day1 < day0){
+					dayGap = day0-day1;
 				}else{
-					O2 = O-yO;
+					dayGap = day1-day0;
 				}
 				
-				int tO = ty%10000;
-				int nO =ny%10000;
-				int OU = (ty-tO)/10000;
-				int U = (ny-nO)/10000;
-				int U2 = U + O2*24;
-				int U3 = U2 - OU;
+				int ms0 = hms0%10000;
+				int ms1 =hms1%10000;
+				int hour0 = (hms0-ms0)/10000;
+				int hour1 = (hms1-ms1)/10000;
+				int hours1 = hour1 + dayGap*24;
+				int hourGap = hours1 - hour0;
 				
-				int tU = tO%100;
-				int nU = nO%100;
-				int UE = (tO-tU)/100;
-				int E = (nO-nU)/100;
-				int E2 = E + U3*60;
-				int E3 = E2 - UE;
+				int sec0 = ms0%100;
+				int sec1 = ms1%100;
+				int min0 = (ms0-sec0)/100;
+				int min1 = (ms1-sec1)/100;
+				int mins1 = min1 + hourGap*60;
+				int minGap = mins1 - min0;
 				
-				int te = tU;
-				int ne = nU;
-				int e2 = ne + E3*60;
-				int e3 = e2 - te;
+				int secs1 = sec1 + minGap*60;
+				int secGap = secs1 - sec0;
 				
-				// Remaining cooldown is 300 seconds minus elapsed seconds; with 120 elapsed the
-				// button waits 180 more seconds. A negative result is clamped to zero so the ad
-				// can be watched at once.
-				rewardTimer = 300 - e3;
+				// Remaining cooldown is REWARD_INTERVAL (300) seconds minus elapsed seconds; with
+				// 120 elapsed the button waits 180 more seconds. A negative result is clamped to
+				// zero so the ad can be watched at once.
+				rewardTimer = CS_Platformer.REWARD_INTERVAL - secGap;
 				if(rewardTimer <= 0){
 					rewardTimer=0;
 				}

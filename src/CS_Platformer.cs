@@ -110,25 +110,23 @@ public class CS_Platformer : MonoBehaviour
 					y = 10;
 				}
 
-				int m0 = u0 % 10000;
-				int m1 = u1 % 10000;
+				int hm0 = u0 % 10000;
+				int hm1 = u1 % 10000;
 
-				int d0 = (u0 - m0) / 10000;
-				int d1 = (u1 - m1) / 10000;
+				int d0 = (u0 - hm0) / 10000;
+				int d1 = (u1 - hm1) / 10000;
 				d1 += y * 365;
 				int d = d1 - d0;
 
-				int h0 = m0 % 100;
-				int h1 = m1 % 100;
+				int min0 = hm0 % 100;
+				int min1 = hm1 % 100;
 
-				int H0 = (m0 - h0) / 100;
-				int H1 = (m1 - h1) / 100;
-				H1 += d * 24;	//24時間で1日分進むようにする
-				int H = H1 - H0;
+				int h0 = (hm0 - min0) / 100;
+				int h1 = (hm1 - min1) / 100;
+				h1 += d * 24;	//24時間で1日分進むようにする
+				int h = h1 - h0;
 
-				int min0 = h0;
-				int min1 = h1;
-				min1 += H * 60;	//60分で1時間分進むようにする
+				min1 += h * 60;	//60分で1時間分進むようにする
 				int min = min1 - min0;
 				// Needs strictly more than INTERSTITIAL_INTERVAL (20) minutes since the last one;
 				// the stamp updates only when an ad is shown.
