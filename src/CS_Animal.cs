@@ -154,9 +154,9 @@ public class CS_Animal : MonoBehaviour
 			transform.localScale = new Vector3(pSize, pSize, pSize);
 			pDefaultLife = CS_Animal.DEFAULTLIFE_0;
 			pCurveProbability = 0;
-			SetState(CS_Animal.FLOATING, CS_Animal.READY);
-			SetState(CS_Animal.TOSSHIN, CS_Animal.READY);
-			SetState(CS_Animal.DAMAGE, 0);
+			SetState(0, CS_Animal.FLOATING);
+			SetState(1, CS_Animal.READY);
+			SetState(2, CS_Animal.READY);
 			pDestination1 = new Vector3(0f, +700f, 0f);
 			pDestination2 = new Vector3(0f, 0f, 0f);
 			pDestination2VX = 100f;
@@ -167,9 +167,9 @@ public class CS_Animal : MonoBehaviour
 			transform.localScale = new Vector3(pSize, pSize, pSize);
 			pDefaultLife = CS_Animal.DEFAULTLIFE_1;
 			pCurveProbability = CS_Animal.CURVEPROBABILITY_1;
-			SetState(CS_Animal.FLOATING, CS_Animal.READY);
-			SetState(CS_Animal.TOSSHIN, CS_Animal.READY);
-			SetState(CS_Animal.DAMAGE, 0);
+			SetState(0, CS_Animal.FLOATING);
+			SetState(1, CS_Animal.READY);
+			SetState(2, CS_Animal.READY);
 			pDestination1 = new Vector3(0f, +600f, 0f);
 			pDestination2 = new Vector3(0f, 0f, 0f);
 			pDestination2VX = 100f;
@@ -180,9 +180,9 @@ public class CS_Animal : MonoBehaviour
 			transform.localScale = new Vector3(pSize, pSize, pSize);
 			pDefaultLife = 2;
 			pCurveProbability = CS_Animal.CURVEPROBABILITY_2;
-			SetState(CS_Animal.FLOATING, CS_Animal.READY);
-			SetState(CS_Animal.TOSSHIN, CS_Animal.READY);
-			SetState(CS_Animal.DAMAGE, 0);
+			SetState(0, CS_Animal.FLOATING);
+			SetState(1, CS_Animal.READY);
+			SetState(2, CS_Animal.READY);
 			pDestination1 = new Vector3(0f, +700f, 0f);
 			pDestination2 = new Vector3(0f, 0f, 0f);
 			pDestination2VX = 100f;
@@ -195,9 +195,9 @@ public class CS_Animal : MonoBehaviour
 			transform.localScale = new Vector3(pSize, pSize, pSize);
 			pDefaultLife = 2;
 			pCurveProbability = CS_Animal.CURVEPROBABILITY_2;
-			SetState(CS_Animal.FLOATING, DEPLOY);
-			SetState(CS_Animal.TOSSHIN, CS_Animal.READY);
-			SetState(CS_Animal.DAMAGE, 0);
+			SetState(0, CS_Animal.DEPLOY);
+			SetState(1, CS_Animal.READY);
+			SetState(2, CS_Animal.READY);
 			floatingActionLevel = 200;
 			float f = 5f;
 			//いつものやつ
@@ -225,9 +225,9 @@ public class CS_Animal : MonoBehaviour
 			transform.localScale = new Vector3(pSize, pSize, pSize);
 			pDefaultLife = 7;
 			pCurveProbability = CS_Animal.CURVEPROBABILITY_1;
-			SetState(CS_Animal.FLOATING, CS_Animal.READY);
-			SetState(CS_Animal.TOSSHIN, CS_Animal.READY);
-			SetState(CS_Animal.DAMAGE, 0);
+			SetState(0, CS_Animal.FLOATING);
+			SetState(1, CS_Animal.READY);
+			SetState(2, CS_Animal.READY);
 			pDestination1 = new Vector3(0f, +400f, 0f);
 			pDestination2 = new Vector3(0f, 0f, 0f);
 			pDestination2VX = 100f;
@@ -498,10 +498,9 @@ public class CS_Animal : MonoBehaviour
 						pDestination1.y = 500f;
 						SetFloatingActionLevel(1);
 						gSoundMachine.PlaySE(SE_Damage);
-						// Here the first argument picks the part, not a state: FLOATING (0) is the
-						// body, TOSSHIN (1) the left arm and DAMAGE (2) the right arm.
-						// SetState(FLOATING, TOSSHIN) starts the charge at the planet.
-						SetState(FLOATING, TOSSHIN);
+						// The first argument picks the part: 0 is the body, 1 the left arm and 2
+						// the right arm. SetState(0, TOSSHIN) starts the charge at the planet.
+						SetState(0, TOSSHIN);
 					}else{
 						pTimer_throw_L -= Time.fixedDeltaTime;
 						if(! pDamaging) {
@@ -512,13 +511,13 @@ public class CS_Animal : MonoBehaviour
 								{
 									pThrowNext = false;
 									pTwirlNum_L = 3;
-									// TOSSHIN as the part means the left arm, so this starts a
-									// left twirl. DAMAGE in the other branch starts a right twirl.
-									SetState(TOSSHIN, TWIRL);
+									// Part 1 is the left arm, so this starts a left twirl. Part 2
+									// in the other branch starts a right twirl.
+									SetState(1, TWIRL);
 								} else {
 									pThrowNext = true;
 									pTwirlNum_R = 3;
-									SetState(DAMAGE, TWIRL);
+									SetState(2, TWIRL);
 								}
 							}
 						}
@@ -536,12 +535,12 @@ public class CS_Animal : MonoBehaviour
 						{
 							SetFloatingActionLevel(201);
 							gSoundMachine.PlaySE(SE_Damage);
-							SetState(FLOATING, DELIVER);
+							SetState(0, DELIVER);
 						}else{
 							pDestination1.y = 600f;
 							SetFloatingActionLevel(2);
 							gSoundMachine.PlaySE(SE_Damage);
-							SetState(FLOATING, TOSSHIN);
+							SetState(0, TOSSHIN);
 						}
 					}else{
 						pTimer_throw_L -= Time.fixedDeltaTime;
@@ -553,11 +552,11 @@ public class CS_Animal : MonoBehaviour
 								{
 									pThrowNext = false;
 									pTwirlNum_L = 2;
-									SetState(TOSSHIN, TWIRL);
+									SetState(1, TWIRL);
 								} else {
 									pThrowNext = true;
 									pTwirlNum_R = 2;
-									SetState(DAMAGE, TWIRL);
+									SetState(2, TWIRL);
 								}
 							}
 						}
@@ -573,7 +572,7 @@ public class CS_Animal : MonoBehaviour
 						pDestination1.y = 900f;
 						SetFloatingActionLevel(3);
 						gSoundMachine.PlaySE(SE_Damage);
-						SetState(FLOATING, TOSSHIN);
+						SetState(0, TOSSHIN);
 					}else{
 						pTimer_throw_L -= Time.fixedDeltaTime;
 						if(! pDamaging) {
@@ -584,11 +583,11 @@ public class CS_Animal : MonoBehaviour
 								{
 									pThrowNext = false;
 									pTwirlNum_L =  (int)Mathf.Floor(UnityEngine.Random.value*3f) + 1;
-									SetState(TOSSHIN, TWIRL);
+									SetState(1, TWIRL);
 								} else {
 									pThrowNext = true;
 									pTwirlNum_R =  (int)Mathf.Floor(UnityEngine.Random.value*3f) + 1;
-									SetState(DAMAGE, TWIRL);
+									SetState(2, TWIRL);
 								}
 							}
 						}
@@ -603,9 +602,8 @@ public class CS_Animal : MonoBehaviour
 					if(! pDamaging) {
 						if(pTimer_throw_L <= 0f)
 						{
-							// CURVEPROBABILITY_2 (0.1) is used here as a minimum gap in seconds,
-							// giving intervals from 0.1 to 1.1 s.
-							pTimer_throw_L = (UnityEngine.Random.value * 1f) + CS_Animal.CURVEPROBABILITY_2;
+							// Intervals from 0.1 to 1.1 s.
+							pTimer_throw_L = (UnityEngine.Random.value * 1f) + 0.1f;
 							// Random.value can return exactly 0, and Ceil then gives 0 twirls. An
 							// arm with 0 twirls would never reach its throw count, so the value is
 							// forced to at least 1.
@@ -614,7 +612,7 @@ public class CS_Animal : MonoBehaviour
 							{
 								pTwirlNum_L = 1;
 							}
-							SetState(TOSSHIN, TWIRL);
+							SetState(1, TWIRL);
 						}
 					}
 				}
@@ -624,13 +622,13 @@ public class CS_Animal : MonoBehaviour
 					if(! pDamaging) {
 						if(pTimer_throw_R <= 0f)
 						{
-							pTimer_throw_R = (UnityEngine.Random.value * 1f) + CS_Animal.CURVEPROBABILITY_2;
+							pTimer_throw_R = (UnityEngine.Random.value * 1f) + 0.1f;
 							pTwirlNum_R = (int)Mathf.Ceil(UnityEngine.Random.value*2f);
 							if(pTwirlNum_R == 0)
 							{
 								pTwirlNum_R = 1;
 							}
-							SetState(DAMAGE, TWIRL);
+							SetState(2, TWIRL);
 						}
 					}
 				}
@@ -638,7 +636,7 @@ public class CS_Animal : MonoBehaviour
 			case 4:
 				//即死するはずだた親
 				gSoundMachine.PlaySE(SE_Damage);
-				SetState(FLOATING, TOSSHIN);
+				SetState(0, TOSSHIN);
 				break;
 
 			case 100:
@@ -657,7 +655,7 @@ public class CS_Animal : MonoBehaviour
 							{
 								pThrowNext = false;
 								pTwirlNum_L = 1;
-								SetState(TOSSHIN, TWIRL);
+								SetState(1, TWIRL);
 							}
 						}
 					}
@@ -672,7 +670,7 @@ public class CS_Animal : MonoBehaviour
 							{
 								pThrowNext = false;
 								pTwirlNum_R = 1;
-								SetState(DAMAGE, TWIRL);
+								SetState(2, TWIRL);
 							}
 						}
 					}
@@ -690,13 +688,13 @@ public class CS_Animal : MonoBehaviour
 					if(! pDamaging) {
 						if(pTimer_throw_L <= 0f)
 						{
-							pTimer_throw_L = (UnityEngine.Random.value * 1f) + CS_Animal.CURVEPROBABILITY_2;
+							pTimer_throw_L = (UnityEngine.Random.value * 1f) + 0.1f;
 							pTwirlNum_L = (int)Mathf.Ceil(UnityEngine.Random.value*2f);
 							if(pTwirlNum_L == 0)
 							{
 								pTwirlNum_L = 1;
 							}
-							SetState(TOSSHIN, TWIRL);
+							SetState(1, TWIRL);
 						}
 					}
 				}
@@ -706,13 +704,13 @@ public class CS_Animal : MonoBehaviour
 					if(! pDamaging) {
 						if(pTimer_throw_R <= 0f)
 						{
-							pTimer_throw_R = (UnityEngine.Random.value * 1f) + CS_Animal.CURVEPROBABILITY_2;
+							pTimer_throw_R = (UnityEngine.Random.value * 1f) + 0.1f;
 							pTwirlNum_R = (int)Mathf.Ceil(UnityEngine.Random.value*2f);
 							if(pTwirlNum_R == 0)
 							{
 								pTwirlNum_R = 1;
 							}
-							SetState(DAMAGE, TWIRL);
+							SetState(2, TWIRL);
 						}
 					}
 				}
@@ -723,7 +721,7 @@ public class CS_Animal : MonoBehaviour
 				if(life <= pActionBorderLife)
 				{
 					gSoundMachine.PlaySE(SE_Damage);
-					SetState(FLOATING, TOSSHIN);
+					SetState(0, TOSSHIN);
 				}
 				break;
 
@@ -751,10 +749,10 @@ public class CS_Animal : MonoBehaviour
 					//人数チェック 3/6
 					if(gEnemyManager.babyAnimalRaw == 0)
 					{
-						// SetState(0, 6) is DELIVER: the mother rises to y 900 and drops a new row
-						// once it gets there. A row is delivered when too few baby rows remain at
+						// DELIVER: the mother rises to y 900 and drops a new row once it
+						// gets there. A row is delivered when too few baby rows remain at
 						// this check.
-						SetState(0, 6);
+						SetState(0, DELIVER);
 					}
 				}
 				break;
@@ -777,7 +775,7 @@ public class CS_Animal : MonoBehaviour
 					//人数チェック 1/6
 					if(gEnemyManager.babyAnimalRaw <= 1)
 					{
-						SetState(0, 6);
+						SetState(0, DELIVER);
 					}
 				}
 				break;
@@ -800,7 +798,7 @@ public class CS_Animal : MonoBehaviour
 					//人数チェック 2/4
 					if(gEnemyManager.babyAnimalRaw <= 2)
 					{
-						SetState(0, 6);
+						SetState(0, DELIVER);
 					}
 				}
 				break;
@@ -823,7 +821,7 @@ public class CS_Animal : MonoBehaviour
 					//人数チェック 1/2
 					if(gEnemyManager.babyAnimalRaw <= 3)
 					{
-						SetState(0, 6);
+						SetState(0, DELIVER);
 					}
 				}
 				break;
@@ -841,7 +839,7 @@ public class CS_Animal : MonoBehaviour
 					//人数チェック 5/6
 					if(gEnemyManager.babyAnimalRaw < 5)
 					{
-						SetState(0, 6);
+						SetState(0, DELIVER);
 					}
 				}
 				break;
@@ -880,13 +878,13 @@ public class CS_Animal : MonoBehaviour
             if(! pDamaging){
 				pTimer_move += Time.deltaTime;
 
-				// CURVEPROBABILITY_2 (0.1) is reused as the recovery delay in seconds. The delay
-				// only counts after the DAMAGE_OVER animation event clears pDamaging.
-				if(CS_Animal.CURVEPROBABILITY_2 < pTimer_move)
+				// The 0.1 s recovery delay only counts after the DAMAGE_OVER animation event
+				// clears pDamaging.
+				if(0.1f < pTimer_move)
 				{
-					SetState(FLOATING, READY);
-					SetState(TOSSHIN, READY);
-					SetState(DAMAGE, READY);
+					SetState(0, FLOATING);
+					SetState(1, READY);
+					SetState(2, READY);
 				}
 			}
 			break;
@@ -894,7 +892,7 @@ public class CS_Animal : MonoBehaviour
 			pTimer_move += Time.deltaTime;
 			if(0.4f < pTimer_move)
 			{
-				SetState(FLOATING, DYING2);
+				SetState(0, DYING2);
 			}
 			break;
 		case 7:
@@ -918,7 +916,7 @@ public class CS_Animal : MonoBehaviour
 					pRigidbody.detectCollisions = true;
 					pTimer_move = 2000;
 					SetFloatingActionLevel(200);
-					SetState(FLOATING, READY);
+					SetState(0, FLOATING);
 				}
 			}
 			force = pDestination2 - transform.position;
@@ -952,7 +950,7 @@ public class CS_Animal : MonoBehaviour
 				{
 					BabiesThrow(6, 2);
 				}
-				SetState(FLOATING, READY);
+				SetState(0, FLOATING);
 			}
 			break;
 		}
@@ -1108,10 +1106,10 @@ public class CS_Animal : MonoBehaviour
 					if(theL)
 					{
 						pTwirlNum_L = theTwirlNum;
-						SetState(1, 1);	
+						SetState(1, TWIRL);	
 					} else {
 						pTwirlNum_R = theTwirlNum;
-						SetState(2, 1);
+						SetState(2, TWIRL);
 					}
 				}
 			}
@@ -1242,12 +1240,12 @@ public class CS_Animal : MonoBehaviour
 
 			case "THROW_L":
 			pF_throw_L = true;
-			SetState(CS_Animal.TOSSHIN, CS_Animal.READY);
+			SetState(1, CS_Animal.READY);
 			break;
 
 			case "THROW_R":
 			pF_throw_R = true;
-			SetState(CS_Animal.DAMAGE, CS_Animal.READY);
+			SetState(2, CS_Animal.READY);
 			break;
 
 			case "DAMAGE_OVER":
@@ -1280,7 +1278,7 @@ public class CS_Animal : MonoBehaviour
                 }
 			}else{
 				//ダメージアニメ
-				SetState(0, 2);
+				SetState(0, DAMAGE);
 				pAnimator.CrossFadeInFixedTime("body_damage", 0.2f);
 				pAnimator.CrossFadeInFixedTime("arm_L_damage", 0.2f);
 				pAnimator.CrossFadeInFixedTime("arm_R_damage", 0.2f);
@@ -1310,7 +1308,7 @@ public class CS_Animal : MonoBehaviour
 
 		GameObject.Find("GameManager").GetComponent<CS_GameManager>().AnimalDied(type, transform.position);
 		//ダメージアニメ
-		SetState(0, 3);
+		SetState(0, DYING);
 		pAnimator.CrossFadeInFixedTime("body_die", 0.2f);
 		pAnimator.CrossFadeInFixedTime("arm_L_die", 0.2f);
 		pAnimator.CrossFadeInFixedTime("arm_R_die", 0.2f);
@@ -1372,7 +1370,7 @@ public class CS_Animal : MonoBehaviour
 			Erase();
 		} else {
 			pRigidbody.velocity = Vector3.zero;
-			SetState(FLOATING, READY);
+			SetState(0, FLOATING);
 		}
 	}
 
@@ -1440,7 +1438,7 @@ public class CS_Animal : MonoBehaviour
 				{
 					Erase();
 				} else {
-					SetState(FLOATING, READY);
+					SetState(0, FLOATING);
 				}
 			}
 			break;

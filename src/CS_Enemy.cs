@@ -148,18 +148,16 @@ public class CS_Enemy : MonoBehaviour {
                 switch (pLevel)
                 {
                     case 0:
-                        // This reuses the constant's value as a score, so kind 0 level 0 is worth
-                        // 10 points. On the next case, RAPID_FIRE_PHASE_0 makes level 1 worth 20.
-                        pPoint = APPEAR_UE;
+                        pPoint = CS_EnemyManager.POINT_A0;
                         break;
                     case 1:
-                        pPoint = RAPID_FIRE_PHASE_0;
+                        pPoint = CS_EnemyManager.POINT_A1;
                         break;
                     case 2:
-                        pPoint = 30;      //これは連射三回版の値段
+                        pPoint = CS_EnemyManager.POINT_A2;      //これは連射三回版の値段
                         break;
                     default:
-                        pPoint = 50;
+                        pPoint = CS_EnemyManager.POINT_A3;
                         break;
                 }
                 break;
@@ -167,13 +165,13 @@ public class CS_Enemy : MonoBehaviour {
                 switch (pLevel)
                 {
                     case 0:
-                        pPoint = 30;
+                        pPoint = CS_EnemyManager.POINT_B0;
                         break;
                     case 1:
-                        pPoint = 40;
+                        pPoint = CS_EnemyManager.POINT_B1;
                         break;
                     default:
-                        pPoint = 50;
+                        pPoint = CS_EnemyManager.POINT_B2;
                         break;
                 }
                 break;
@@ -181,13 +179,13 @@ public class CS_Enemy : MonoBehaviour {
                 switch (pLevel)
                 {
                     case 0:
-                        pPoint = 50;
+                        pPoint = CS_EnemyManager.POINT_C0;
                         break;
                     case 1:
-                        pPoint = 100;
+                        pPoint = CS_EnemyManager.POINT_C1;
                         break;
                     default:
-                        pPoint = 150;
+                        pPoint = CS_EnemyManager.POINT_C2;
                         break;
                 }
                 break;
@@ -340,10 +338,10 @@ public class CS_Enemy : MonoBehaviour {
         {
             SetMode(APPEAR_OVER);        
         }
-        else if (theAppearFrom == APPEAR_UE)
+        else if (theAppearFrom == 10)
         {
-            // An appear code equal to APPEAR_UE (10), as opposed to 0, places the craft directly
-            // on its slot. It is anchored and kinematic, with no approach flight.
+            // Appear code 10 places the craft directly on its slot. It is anchored and
+            // kinematic, with no approach flight.
             pRigidbody.isKinematic = true;
             state = 5;
         }
@@ -1675,10 +1673,10 @@ public class CS_Enemy : MonoBehaviour {
 
     public void DetachAnchored(int thePattern)
     {
-        // Passing APPEAR_UE (10) does not launch the craft. It only reserves a detach through
+        // Pattern 10 does not launch the craft. It only reserves a detach through
         // SetMode(DETACH_RESERVED), and the ANCHORED branch of FixedUpdate finishes it later once
         // the craft crosses z = 0. The values 0, 1 and 2 detach it at once.
-        if (thePattern == APPEAR_UE)
+        if (thePattern == 10)
         {
             SetMode(DETACH_RESERVED);
         }

@@ -1117,9 +1117,8 @@ public class CS_EnemyManager : MonoBehaviour {
 		this.appearUeY		= theAppearUeY;
 		this.appearOkuZ		= 850;
 		this.appearTemaeZ	= -(280 + 858);
-		// This reuses the score constant POINT_C2, 150, as a distance: for example, appearUeY 1500
-		// gives a homing upper limit of 1350.
-		this.homingUpperLimit	= this.appearUeY - CS_EnemyManager.POINT_C2;	// ねらいうち地点
+		// For example, appearUeY 1500 gives a homing upper limit of 1350.
+		this.homingUpperLimit	= this.appearUeY - 150;	// ねらいうち地点
 		this.homingLowerLimit	= 400;
 	} // end of SetEnemyZone
 

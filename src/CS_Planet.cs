@@ -77,10 +77,9 @@ public class CS_Planet : MonoBehaviour
 		muzzles [1].transform.Find ("hole_xroot").Rotate (theta, 0.0f, 0.0f);
 
 		lazerRoot = this.transform.Find ("lazerRoot").gameObject;
-		// One muzzle per pole: the pole count reuses STAYING_D (12), so the array holds indices 0
-		// to 11.
-		lazerMuzzles = new GameObject[STAYING_D];
-		for (int i = 0; i < STAYING_D; i++) {
+		// One muzzle per pole: 12 poles, indices 0 to 11.
+		lazerMuzzles = new GameObject[12];
+		for (int i = 0; i < 12; i++) {
 			string thePath = "lazerPole_" + i + "/root/muzzle";
 			lazerMuzzles[i] = lazerRoot.transform.Find (thePath).gameObject;
 			if (lazerMuzzles[i] == null) {
@@ -414,8 +413,7 @@ public class CS_Planet : MonoBehaviour
 				pSlerpTimer += Time.fixedDeltaTime;
 				if (2.0f <= pSlerpTimer) {
 					GameObject.Find ("ExplosionManager").GetComponent<CS_ExplosionManager> ().ClearExplosionList ();
-					// LIFEBORDER_2D (20) is passed as the explosion kind here.
-					GameObject.Find ("ExplosionManager").GetComponent<CS_ExplosionManager> ().MakeExplosion (CS_Planet.LIFEBORDER_2D, transform.position, 1);
+					GameObject.Find ("ExplosionManager").GetComponent<CS_ExplosionManager> ().MakeExplosion (20, transform.position, 1);
 					Erase ();
 				}
 				break;
