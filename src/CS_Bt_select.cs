@@ -30,8 +30,8 @@ public class CS_Bt_select : MonoBehaviour
         RectTransform myRect = gameObject.GetComponent<RectTransform>();
         // Buttons are stacked by index with a 96 px height and 16 px gap. Index 1 sits at 16,
         // index 2 at 128, and index 0 gives -96.
-        int twith = SEL_SUKIMA + (SEL_TAKASA + SEL_SUKIMA) * (theIndex - 1);
-        myRect.anchoredPosition = new Vector2(40, -twith);
+        int offsetY = SEL_SUKIMA + (SEL_TAKASA + SEL_SUKIMA) * (theIndex - 1);
+        myRect.anchoredPosition = new Vector2(40, -offsetY);
         Color myColor;
         // pActive 0 greys out the button and blocks selection. Any positive value is selectable;
         // only 2 uses the "on" icon.

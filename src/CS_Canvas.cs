@@ -69,10 +69,10 @@ public class CS_Canvas : MonoBehaviour
 
 
     //シーンがロードされたら各キャンバスにつくタグマネージャを初期化するやで(メニューは1回しかつくらんけどな)
-    void OnSceneLoaded(Scene scenename, LoadSceneMode SceneMode)
+    void OnSceneLoaded(Scene theScene, LoadSceneMode theMode)
     {
         GameObject obj;
-        string name = scenename.name;
+        string name = theScene.name;
         print("レベルが呼ばれた。シーン名は" + name);
         switch(name)
         {

@@ -15,12 +15,12 @@ public class CS_ChangeTexture : MonoBehaviour
         {
             for (int i = 0; i < gameObject.GetComponent<Renderer>().materials.Length; i++)
             {
-                Material num = gameObject.GetComponent<Renderer>().materials[i];
-                if (num.mainTexture != null)
+                Material mat = gameObject.GetComponent<Renderer>().materials[i];
+                if (mat.mainTexture != null)
                 {
-                    num.mainTexture = null;
+                    mat.mainTexture = null;
                 }
-                num.mainTexture = pTexture;
+                mat.mainTexture = pTexture;
             }
             pTexture = null;
         }

@@ -35,33 +35,33 @@ public class CS_Earth : MonoBehaviour
         switch (theOther.gameObject.tag)
         {
             case "Enemy":
-                CS_Enemy gEnemy = theOther.gameObject.transform.parent.GetComponent<CS_Enemy>();
-                if (gEnemy.state != 1)
+                CS_Enemy enemy = theOther.gameObject.transform.parent.GetComponent<CS_Enemy>();
+                if (enemy.state != 1)
                 {
-                    gEnemy.Repelled(transform.position);
+                    enemy.Repelled(transform.position);
                 }
                 break;
 
             case "Animal":
-                CS_Animal gAnimal = theOther.gameObject.transform.parent.GetComponent<CS_Animal>();
+                CS_Animal animal = theOther.gameObject.transform.parent.GetComponent<CS_Animal>();
                 // earthHit guards against one animal damaging Earth more than once.
-                if (gAnimal.earthHit == false)
+                if (animal.earthHit == false)
                 {
                     // No explosion on the final hit; Damage plays the Earth destruction instead.
                     if (2 <= life)
                     {
-                        GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(1, gAnimal.transform.position, 1f);
+                        GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(1, animal.transform.position, 1f);
                     }
                     Damage();
-                    gAnimal.EarthHit();
+                    animal.EarthHit();
                 }
                 break;
 
             case "Planet":
-                CS_Planet gPlanet = theOther.gameObject.transform.parent.GetComponent<CS_Planet>();
-                if (gPlanet.state == 5)
+                CS_Planet planet = theOther.gameObject.transform.parent.GetComponent<CS_Planet>();
+                if (planet.state == 5)
                 {
-                    gPlanet.EarthHit();
+                    planet.EarthHit();
                     if (2 <= life)
                     {
                         GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(1, new Vector3(0,0,150), 1f);

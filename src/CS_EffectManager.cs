@@ -29,19 +29,19 @@ public class CS_EffectManager : MonoBehaviour
 
 	public void MakeEffectUnderParent(int theKind, Transform theParent)
 	{
-		GameObject		hoge;
+		GameObject		thePrefab;
 
 		switch(theKind){
-		case 10:	hoge = Pf_Mes_StageStart; break;
-		case 11:	hoge = Pf_Mes_StageClear; break;
-		case 12:	hoge = Pf_Mes_GameOver; break;
-		case 20:	hoge = Pf_Mes_StageStart; break;
+		case 10:	thePrefab = Pf_Mes_StageStart; break;
+		case 11:	thePrefab = Pf_Mes_StageClear; break;
+		case 12:	thePrefab = Pf_Mes_GameOver; break;
+		case 20:	thePrefab = Pf_Mes_StageStart; break;
 		// Unknown kinds use the stage start prefab, and CS_Effect.Init then treats them like kind
 		// 11 with no timeout.
-		default:	hoge = Pf_Mes_StageStart; break;
+		default:	thePrefab = Pf_Mes_StageStart; break;
 		}
 
-		GameObject		eff = Instantiate(hoge, theParent.position, Quaternion.identity) as GameObject;
+		GameObject		eff = Instantiate(thePrefab, theParent.position, Quaternion.identity) as GameObject;
 		int				n;
 		
 		// The object is added to the list before Init so it receives its own index.

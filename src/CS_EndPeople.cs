@@ -58,10 +58,10 @@ public class CS_EndPeople : MonoBehaviour
 		case 2:		// 2秒経过したら、歓声を始める
 			if(2.0f <= pTimer){
 				for(int i = 0; i < pNodes.Length; i++){
-					Animator		nc = pNodes[i].GetComponent<Animator>();
+					Animator		animator = pNodes[i].GetComponent<Animator>();
 					// The cheer plays on Animator layer 1 so it does not replace the appear
 					// animation on layer 0.
-					nc.Play("Endpeople_cheer", 1);
+					animator.Play("Endpeople_cheer", 1);
 				}
 				pTimer = 0.0f;
 				pState++;
@@ -89,8 +89,8 @@ public class CS_EndPeople : MonoBehaviour
 		pTimer = 0.0f;
 		pState = 1;
 		for(int i = 0; i < pNodes.Length; i++){
-			Animator		na = pNodes[i].GetComponent<Animator>();
-			na.Play("Endpeople_appear", 0);
+			Animator		animator = pNodes[i].GetComponent<Animator>();
+			animator.Play("Endpeople_appear", 0);
 		}
 	}
 	

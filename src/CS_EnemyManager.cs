@@ -206,8 +206,8 @@ public class CS_EnemyManager : MonoBehaviour {
 	// theKind:	0: PIYO	1:	MOEBIUS	2:	ANEMONE
 	// theLevel:	0: たまご、1: 孵化後
 	public void MakeEnemy ( int theKind, int theLevel, Vector3 thePosition, Vector3 theDestination ) {
-		GameObject effectPrefab	= null;
-		// theLevel 3 exists only for kind 0. Any kind or level without a case leaves effectPrefab
+		GameObject enemyPrefab	= null;
+		// theLevel 3 exists only for kind 0. Any kind or level without a case leaves enemyPrefab
 		// null, and Instantiate then fails.
 		switch (theKind) {
 		case 0:
@@ -215,16 +215,16 @@ public class CS_EnemyManager : MonoBehaviour {
 			// PIYO
 			switch (theLevel) {
 			case 0:
-				effectPrefab	= this.Pf_Enemy_A0;
+				enemyPrefab	= this.Pf_Enemy_A0;
 				break;
 			case 1:
-				effectPrefab	= this.Pf_Enemy_A1;
+				enemyPrefab	= this.Pf_Enemy_A1;
 				break;
 			case 2:
-				effectPrefab	= this.Pf_Enemy_A2;
+				enemyPrefab	= this.Pf_Enemy_A2;
 				break;
 			case 3:
-				effectPrefab	= this.Pf_Enemy_A3;
+				enemyPrefab	= this.Pf_Enemy_A3;
 				break;
 			}
 			break;
@@ -235,13 +235,13 @@ public class CS_EnemyManager : MonoBehaviour {
 			// MOEBIUS
 			switch (theLevel) {
 			case 0:
-				effectPrefab	= this.Pf_Enemy_B0;
+				enemyPrefab	= this.Pf_Enemy_B0;
 				break;
 			case 1:
-				effectPrefab	= this.Pf_Enemy_B1;
+				enemyPrefab	= this.Pf_Enemy_B1;
 				break;
 			case 2:
-				effectPrefab	= this.Pf_Enemy_B2;
+				enemyPrefab	= this.Pf_Enemy_B2;
 				break;
 			}
 			break;
@@ -252,13 +252,13 @@ public class CS_EnemyManager : MonoBehaviour {
 			// ANEMONE
 			switch (theLevel) {
 			case 0:
-				effectPrefab	= this.Pf_Enemy_C0;
+				enemyPrefab	= this.Pf_Enemy_C0;
 				break;
 			case 1:
-				effectPrefab	= this.Pf_Enemy_C1;
+				enemyPrefab	= this.Pf_Enemy_C1;
 				break;
 			case 2:
-				effectPrefab	= this.Pf_Enemy_C2;
+				enemyPrefab	= this.Pf_Enemy_C2;
 				break;
 			}
 			break;
@@ -266,7 +266,7 @@ public class CS_EnemyManager : MonoBehaviour {
 
 
 		GameObject theEnemyObject	= Instantiate (
-			effectPrefab,
+			enemyPrefab,
 			thePosition,
 			Quaternion.identity
 		) as GameObject;
@@ -345,20 +345,20 @@ public class CS_EnemyManager : MonoBehaviour {
 
 		// ---------------------------------
 		// 宇宙人
-		GameObject effectPrefab	= null;
+		GameObject enemyPrefab	= null;
 		switch (theKind) {
 		case 0:
 			// ---------------------------------
 			// PIYO
 			switch (theLevel) {
 			case 0:
-				effectPrefab	= this.Pf_Enemy_A0;
+				enemyPrefab	= this.Pf_Enemy_A0;
 				break;
 			case 1:
-				effectPrefab	= this.Pf_Enemy_A1;
+				enemyPrefab	= this.Pf_Enemy_A1;
 				break;
 			case 2:
-				effectPrefab	= this.Pf_Enemy_A2;
+				enemyPrefab	= this.Pf_Enemy_A2;
 				break;
 			}
 			break;
@@ -369,20 +369,20 @@ public class CS_EnemyManager : MonoBehaviour {
 			// MOEBIUS
 			switch (theLevel) {
 			case 0:
-				effectPrefab	= this.Pf_Enemy_B0;
+				enemyPrefab	= this.Pf_Enemy_B0;
 				break;
 			case 1:
-				effectPrefab	= this.Pf_Enemy_B1;
+				enemyPrefab	= this.Pf_Enemy_B1;
 				break;
 			case 2:
-				effectPrefab	= this.Pf_Enemy_B2;
+				enemyPrefab	= this.Pf_Enemy_B2;
 				break;
 			}
 			break;
 		}
 
 		GameObject theEnemyObject	= Instantiate (
-			effectPrefab,
+			enemyPrefab,
 			thePosition,
 			Quaternion.identity
 		) as GameObject;
@@ -450,10 +450,10 @@ public class CS_EnemyManager : MonoBehaviour {
 		
 		
 		// リストに追加
-		int thisAnimalNum	= this.AddToAnimalList (theAnimalObject);
+		int thisSlotNum	= this.AddToAnimalList (theAnimalObject);
 
 		// 初期化
-		theAnimalObject.GetComponent<CS_Animal> ().Init (thisAnimalNum, theType, theColumn);
+		theAnimalObject.GetComponent<CS_Animal> ().Init (thisSlotNum, theType, theColumn);
 
 	} // end of MakeAnimal
 
@@ -506,10 +506,10 @@ public class CS_EnemyManager : MonoBehaviour {
 
 
 		// リストに追加
-		int thisAnimalNum	= this.AddToSlotList (theSlotObject);
+		int thisSlotNum	= this.AddToSlotList (theSlotObject);
 
 		// 初期化
-		theSlotObject.GetComponent<CS_Slot> ().Init (thisAnimalNum,theType,theInt_0,theInt_1,theInt_2,theFloat_0,theFloat_1,theFloat_2);
+		theSlotObject.GetComponent<CS_Slot> ().Init (thisSlotNum,theType,theInt_0,theInt_1,theInt_2,theFloat_0,theFloat_1,theFloat_2);
 
 	} // end of MakeSlot
 

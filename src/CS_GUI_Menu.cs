@@ -59,12 +59,12 @@ public class CS_GUI_Menu : MonoBehaviour {
 		shop = transform.Find("shop").gameObject;
 
 		//----
-		GameObject referene = transform.Find("menu/slider_sound").gameObject;
-		slider_sound = referene.GetComponent<Slider>();
+		GameObject helper = transform.Find("menu/slider_sound").gameObject;
+		slider_sound = helper.GetComponent<Slider>();
 		
-		referene = transform.Find("shop/item_4").gameObject;
+		helper = transform.Find("shop/item_4").gameObject;
 		// The restore-purchases item starts hidden and nothing in this class shows it again.
-		referene.SetActive(false);
+		helper.SetActive(false);
 		
 	}
 	
@@ -1026,14 +1026,14 @@ public class CS_GUI_Menu : MonoBehaviour {
 	
 	//画像を変える
 	void StripAndSetSprite(GameObject theGameObject, string thePath, string theResourcePath0, string theResourcePath1){
-		Image refere = theGameObject.transform.Find(thePath).GetComponent<Image>();
-		Sprite felhelp = refere.sprite;
-		refere.sprite = null;
-		Resources.UnloadAsset(felhelp);
+		Image image = theGameObject.transform.Find(thePath).GetComponent<Image>();
+		Sprite oldSprite = image.sprite;
+		image.sprite = null;
+		Resources.UnloadAsset(oldSprite);
 		if(gValueHolder.language == 1){
-			refere.sprite = Resources.Load<Sprite>(theResourcePath0 + "j/" + theResourcePath1);
+			image.sprite = Resources.Load<Sprite>(theResourcePath0 + "j/" + theResourcePath1);
 		}else{
-			refere.sprite = Resources.Load<Sprite>(theResourcePath0 + "e/" + theResourcePath1);
+			image.sprite = Resources.Load<Sprite>(theResourcePath0 + "e/" + theResourcePath1);
 		}
 	}
 	
@@ -1047,45 +1047,45 @@ public class CS_GUI_Menu : MonoBehaviour {
 /// </summary>
 public void SetIABInformations(string[] thePriceList_consumable,string[] thePriceList_nonConsumable){
 	
-	Text refere = shop.transform.Find("item_0/img_btn/EJT_price").GetComponent<Text>();
+	Text priceText = shop.transform.Find("item_0/img_btn/EJT_price").GetComponent<Text>();
 	if(thePriceList_consumable[0] != null){
 		
-		refere.text = thePriceList_consumable[0];
+		priceText.text = thePriceList_consumable[0];
 		
 		
 	}else{
 		
-		refere.text = string.Empty;
+		priceText.text = string.Empty;
 	}
 	
-	refere = shop.transform.Find("item_1/img_btn/EJT_price").GetComponent<Text>();
+	priceText = shop.transform.Find("item_1/img_btn/EJT_price").GetComponent<Text>();
 	if(thePriceList_consumable[1] != null){
 		
-		refere.text = thePriceList_consumable[1];
+		priceText.text = thePriceList_consumable[1];
 		
 	}else{
 		
-		refere.text = string.Empty;
+		priceText.text = string.Empty;
 	}
 	
-	refere = shop.transform.Find("item_2/img_btn/EJT_price").GetComponent<Text>();
+	priceText = shop.transform.Find("item_2/img_btn/EJT_price").GetComponent<Text>();
 	if(thePriceList_consumable[2] != null){
 		
-		refere.text = thePriceList_consumable[2];
+		priceText.text = thePriceList_consumable[2];
 		
 	}else{
 		
-		refere.text = string.Empty;
+		priceText.text = string.Empty;
 	}
 	
-	refere = shop.transform.Find("item_3/img_btn/EJT_price").GetComponent<Text>();
+	priceText = shop.transform.Find("item_3/img_btn/EJT_price").GetComponent<Text>();
 	if(thePriceList_nonConsumable[0] != null){
 		
-		refere.text = thePriceList_nonConsumable[0];
+		priceText.text = thePriceList_nonConsumable[0];
 		
 	}else{
 		
-		refere.text = string.Empty;
+		priceText.text = string.Empty;
 	}
 }
 
@@ -1096,19 +1096,19 @@ public void SetIABInformations(string[] thePriceList_consumable,string[] thePric
 	//音のオンオフによって、ボタンの文字列・色を変える
 	private void SetSound(){
 		//音のオンオフによって、ボタンの文字列・色を変える
-		Color hoge;
-		Image referene = transform.Find("cPanel/bt_snd_base").GetComponent<Image>();
-		Text referend = cPanel.transform.Find("EJT_sound").GetComponent<Text>();
+		Color theColor;
+		Image baseImage = transform.Find("cPanel/bt_snd_base").GetComponent<Image>();
+		Text soundText = cPanel.transform.Find("EJT_sound").GetComponent<Text>();
 
 		if(gValueHolder.toggleSound){
-			hoge = new Color(0.3867f,0.9850f,0.7520f,1.0f);
+			theColor = new Color(0.3867f,0.9850f,0.7520f,1.0f);
 			transform.Find("cPanel/icon_parabola").GetComponent<Image>().color = new Color(0.38671875f,0.98046875f,0.74609375f,0.69921875f);
 		}else{
-			hoge = new Color(1.0f,0.0f,0.0f,1.0f);
+			theColor = new Color(1.0f,0.0f,0.0f,1.0f);
 			transform.Find("cPanel/icon_parabola").GetComponent<Image>().color = new Color(0.98046875f,0.0390625f,0.0390625f,0.69921875f);
 		}
-		referene.color = hoge;
-		referend.color = hoge;
+		baseImage.color = theColor;
+		soundText.color = theColor;
 	}
 	
 	public void SetEntitleButtons(){

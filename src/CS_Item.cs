@@ -35,8 +35,8 @@ public class CS_Item : MonoBehaviour
 
 	void Start()
 	{
-		ParticleSystem pParticle=Obj_particle.GetComponent<ParticleSystem>();
-		pParticle.Play();
+		ParticleSystem particle=Obj_particle.GetComponent<ParticleSystem>();
+		particle.Play();
 
 		pState=FLOATING;
 		pTimer_move=0;

@@ -102,9 +102,9 @@ public class CS_Lazer : MonoBehaviour
 			break;
 
 		case STAYING:
-			int maskOfEarth=LayerMask.GetMask("Enemy");
-			bool hitLazerToEarth=Physics.Linecast(pos,prePoint,out hit,maskOfEarth);
-			if(hitLazerToEarth){	// 他の敵へのレイキャスト
+			int maskOfEnemy=LayerMask.GetMask("Enemy");
+			bool hitLazerToEnemy=Physics.Linecast(pos,prePoint,out hit,maskOfEnemy);
+			if(hitLazerToEnemy){	// 他の敵へのレイキャスト
 				if(hit.collider.tag=="Enemy"){
 					CS_Enemy tEnemy=hit.transform.gameObject.GetComponent<CS_Enemy>();
 					// The firing enemy is excluded so its own beam cannot hurt it.
@@ -116,8 +116,8 @@ public class CS_Lazer : MonoBehaviour
 				}
 			}
 			if(isHitBat){	// ホームベースからのレイキャスト
-				hitLazerToEarth=Physics.Raycast(prePoint,reflectioned,out hit,Mathf.Infinity,maskOfEarth);
-				if(hitLazerToEarth){	// 他の敵へのレイキャスト
+				hitLazerToEnemy=Physics.Raycast(prePoint,reflectioned,out hit,Mathf.Infinity,maskOfEnemy);
+				if(hitLazerToEnemy){	// 他の敵へのレイキャスト
 					if(hit.collider.tag=="Enemy"){
 						CS_Enemy tEnemy=hit.transform.gameObject.GetComponent<CS_Enemy>();
 						if(tEnemy.state!=1){

@@ -177,8 +177,8 @@ public class CS_Planet : MonoBehaviour
 			case APPEARING:
 				// Falls 200 units per second until y reaches DESTINATIONY, then level 2 keeps
 				// approaching while lower levels hold position.
-				Vector3 theLocalPosition0 = pRigidbody.position + Vector3.down * 200 * Time.fixedDeltaTime;
-				pRigidbody.MovePosition (theLocalPosition0);
+				Vector3 thePosition0 = pRigidbody.position + Vector3.down * 200 * Time.fixedDeltaTime;
+				pRigidbody.MovePosition (thePosition0);
 				if (pRigidbody.position.y <= DESTINATIONY)
 				{
 					if (level == 2) {
@@ -190,8 +190,8 @@ public class CS_Planet : MonoBehaviour
 				break;
 
 			case APPROACHING:						//下降したところで跳ね返された（主人公じゃない）
-				theLocalPosition0 = pRigidbody.position + Vector3.down * 200 * Time.fixedDeltaTime;
-				pRigidbody.MovePosition (theLocalPosition0);
+				thePosition0 = pRigidbody.position + Vector3.down * 200 * Time.fixedDeltaTime;
+				pRigidbody.MovePosition (thePosition0);
 				break;
 			case REPELLED:						//上に吹っ飛ばされて止まった（主人公じゃない）
 				// Rigidbody stays dynamic after a hit until it has nearly stopped, then goes back
@@ -247,12 +247,12 @@ public class CS_Planet : MonoBehaviour
 					SetState (STAYING_B);
 				}
 				if (pRigidbody.position.y < 1300) {
-					Vector3 theLocalPosition1 = pRigidbody.position + Vector3.up * 100 * Time.fixedDeltaTime;
+					Vector3 thePosition1 = pRigidbody.position + Vector3.up * 100 * Time.fixedDeltaTime;
 					// Clamps the climb so one step cannot overshoot 1300.
-					if (1300.0f < theLocalPosition1.y) {
-						theLocalPosition1.y = 1300;
+					if (1300.0f < thePosition1.y) {
+						thePosition1.y = 1300;
 					}
-					pRigidbody.MovePosition (theLocalPosition1);
+					pRigidbody.MovePosition (thePosition1);
 				}
 				break;
 			case STAYING_B:							//下を向いて撃ちまくる
@@ -299,11 +299,11 @@ public class CS_Planet : MonoBehaviour
 					SetState (CHARGING);
 				}
 				if (pRigidbody.position.y < 1300) {
-					Vector3 theLocalPosition1 = pRigidbody.position + Vector3.up * 100 * Time.fixedDeltaTime;
-					if (1300.0f < theLocalPosition1.y) {
-						theLocalPosition1.y = 1300;
+					Vector3 thePosition1 = pRigidbody.position + Vector3.up * 100 * Time.fixedDeltaTime;
+					if (1300.0f < thePosition1.y) {
+						thePosition1.y = 1300;
 					}
-					pRigidbody.MovePosition (theLocalPosition1);
+					pRigidbody.MovePosition (thePosition1);
 				}
 				break;
 
@@ -370,8 +370,8 @@ public class CS_Planet : MonoBehaviour
 				break;
 			case LEAVING:
 				transform.Rotate (Time.fixedDeltaTime * -30.0f, 0, 0);
-				Vector3 theLocalPosition2 = pRigidbody.position + Vector3.up * 200 * Time.fixedDeltaTime;
-				pRigidbody.MovePosition (theLocalPosition2);
+				Vector3 thePosition2 = pRigidbody.position + Vector3.up * 200 * Time.fixedDeltaTime;
+				pRigidbody.MovePosition (thePosition2);
 				break;
 
 			case DYING:
@@ -427,7 +427,7 @@ public class CS_Planet : MonoBehaviour
 	/// </summary>
 	public bool Fire (int theSpeed, int theKind)
 	{
-		bool a_failed = true;
+		bool a_fired = true;
 		if (muzzles [0].GetComponent<CS_PlanetHole> ().ready) {
 			muzzles [0].transform.eulerAngles = new Vector3 (0.0f, 0.0f, Random.value * 90 + 135);
 			muzzles [0].GetComponent<CS_PlanetHole> ().Fire (pCollider, theSpeed, theKind);
@@ -435,9 +435,9 @@ public class CS_Planet : MonoBehaviour
 			muzzles [1].transform.eulerAngles = new Vector3 (0.0f, 0.0f, Random.value * 90 + 135);
 			muzzles [1].GetComponent<CS_PlanetHole> ().Fire (pCollider, theSpeed, theKind);
 		} else {
-			a_failed = false;
+			a_fired = false;
 		}
-		return a_failed;
+		return a_fired;
 	}
 
 	public bool FireLazer ()

@@ -51,9 +51,9 @@ public class CS_PlanetHole : MonoBehaviour
 				break;
 			case "FIRE":
 				// The torpedo is spawned on the z = 0 plane whatever the hole's depth.
-				Vector3 theLocalPosition = hole.transform.position;
-				theLocalPosition.z = 0.0f;
-				gTorpedoManager.MakeTorpedo (pCollider, theLocalPosition, pFireSpeed, pFireKind, true);
+				Vector3 thePosition = hole.transform.position;
+				thePosition.z = 0.0f;
+				gTorpedoManager.MakeTorpedo (pCollider, thePosition, pFireSpeed, pFireKind, true);
 				break;
 			case "READY":
 				// The smoke made in Fire lasts until the animation signals READY.

@@ -166,7 +166,7 @@ public class CS_Platformer : MonoBehaviour
 
 	public void RegistScore (int theLeaderBoardIndex, int theScore)
 	{
-		gGameServiceManager.ResistScore (theLeaderBoardIndex, theScore);
+		gGameServiceManager.RegistScore (theLeaderBoardIndex, theScore);
 	}
 
 	public void OpenHighScore (int theLeaderBoardNum)

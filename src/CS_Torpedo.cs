@@ -246,20 +246,20 @@ public class CS_Torpedo : MonoBehaviour {
 
 			batHit = true;
 			CS_Bat eBat = theOther.gameObject.transform.parent.GetComponent<CS_Bat>();
-			Vector3 vec5 = eBat.GetReflection(pRigidbody.velocity);
+			Vector3 reflection = eBat.GetReflection(pRigidbody.velocity);
 			// Forces the rebound to move toward +Y, away from the home side.
-			if(vec5.y < 0){
-				vec5.y *= -1;
+			if(reflection.y < 0){
+				reflection.y *= -1;
 			}
-			vec5 *= 1.8f;
+			reflection *= 1.8f;
 			// Returned shots are boosted by 1.8 times and then raised to at least 500. For
 			// example, a reflection of 200 becomes 360, which is then lifted to 500.
-			if(vec5.sqrMagnitude < VELOCITY_SQR_ADJUST){
-				print ("遅い速度は："+vec5.magnitude +" 速度二乗は"+vec5.sqrMagnitude+ " 基準値は"+VELOCITY_SQR_ADJUST);
-				vec5 = vec5.normalized;
-				vec5 *= VELOCITY_ADJUST;
+			if(reflection.sqrMagnitude < VELOCITY_SQR_ADJUST){
+				print ("遅い速度は："+reflection.magnitude +" 速度二乗は"+reflection.sqrMagnitude+ " 基準値は"+VELOCITY_SQR_ADJUST);
+				reflection = reflection.normalized;
+				reflection *= VELOCITY_ADJUST;
 			}
-			pRigidbody.velocity = vec5;
+			pRigidbody.velocity = reflection;
 			//螺旋魚雷がバットに当たると螺旋を失う
 			if(kind == 0){
 				pRigidbody.AddRelativeTorque(new Vector3(Random.value,Random.value,Random.value) * 10,ForceMode.VelocityChange);

@@ -59,25 +59,25 @@ public class CS_TorpedoManager : MonoBehaviour {
 		// other state the call does nothing.
 		if(gGameManager.gameState == "PLAYING" || gGameManager.gameState == "PHASE_START"){
 			
-			GameObject thePrefab;
+			GameObject theObject;
 			
 			// 魚雷のプレハブを探してセット
 			if(thePlanet){
 				if(Random.value < 0.5f){
-					thePrefab = Instantiate(Pf_torpedo_planet_0).gameObject;
+					theObject = Instantiate(Pf_torpedo_planet_0).gameObject;
 				}else{
-					thePrefab = Instantiate(Pf_torpedo_planet_1).gameObject;
+					theObject = Instantiate(Pf_torpedo_planet_1).gameObject;
 				}
 			}else{
-			 	thePrefab = Instantiate(Pf_torpedo).gameObject;
+			 	theObject = Instantiate(Pf_torpedo).gameObject;
 			}
 			
 			// The object must be in the list before Fire runs, because the index it is handed is
 			// its position in pTorpedoList.
-			int thisNum = AddToTorpedoList(thePrefab);	// 「自分はこの番号だよ」と自分で受け取る
+			int thisNum = AddToTorpedoList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
 
 			// 魚雷の誕生地点をセットする
-			CS_Torpedo thisSelf = thePrefab.GetComponent<CS_Torpedo>();
+			CS_Torpedo thisSelf = theObject.GetComponent<CS_Torpedo>();
 			thisSelf.Fire(theAvoidCollider, thePosition, this, thisNum, theSpeed, theKind, thePlanet);
 			
 			
@@ -91,7 +91,7 @@ public class CS_TorpedoManager : MonoBehaviour {
 	/// </summary>
 	public CS_Rock MakeRock(CS_Enemy theEnemy, int theKind){	// 内部：何番何番目 theKind・・・岩石か煙幕か
 
-		GameObject thePrefab;
+		GameObject theObject;
 		
 		switch (theKind) {
 			case 0:	// 小岩
@@ -99,29 +99,29 @@ public class CS_TorpedoManager : MonoBehaviour {
 				// 0.66, then the rest.
 				float probability = Random.value;
 				if(probability <= 0.33f){
-					thePrefab = Instantiate(Pf_rock_0).gameObject;
+					theObject = Instantiate(Pf_rock_0).gameObject;
 				}else if(probability <= 0.66f){
-					thePrefab = Instantiate(Pf_rock_1).gameObject;
+					theObject = Instantiate(Pf_rock_1).gameObject;
 				}else{
-					thePrefab = Instantiate(Pf_rock_2).gameObject;
+					theObject = Instantiate(Pf_rock_2).gameObject;
 				}
 				break;
 			case 1:	// 煙幕
-				thePrefab = Instantiate(Pf_Smokescreen).gameObject;
+				theObject = Instantiate(Pf_Smokescreen).gameObject;
 				break;
 			case 2:	// レーザー砲
-				thePrefab = Instantiate(Pf_LazerSphere).gameObject;
+				theObject = Instantiate(Pf_LazerSphere).gameObject;
 				break;
 			default:
-				thePrefab = Instantiate(Pf_Smokescreen).gameObject;
+				theObject = Instantiate(Pf_Smokescreen).gameObject;
 				break;
 		}
 
 		
-		int thisNum = AddToRockList(thePrefab);	// 「自分はこの番号だよ」と自分で受け取る
+		int thisNum = AddToRockList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
 
 		// 岩石の管理クラス
-		CS_Rock thisSelf = thePrefab.GetComponent<CS_Rock>();
+		CS_Rock thisSelf = theObject.GetComponent<CS_Rock>();
 		thisSelf.Init(thisNum, theEnemy, theKind);
 		
 		return thisSelf;
@@ -133,14 +133,14 @@ public class CS_TorpedoManager : MonoBehaviour {
 		// Forcing z to 0 keeps the moon on the play plane whatever depth the caller passes.
 		thePosition.z = 0;	// 地球を召喚するときは、確実に2D平面の奥に置いとかないとな！
 
-		GameObject thePrefab = Instantiate(Pf_Moon, thePosition, Quaternion.identity);
+		GameObject theObject = Instantiate(Pf_Moon, thePosition, Quaternion.identity);
 
 		// Moons share pRockList with rocks and smoke screens, so their indices come from the same
 		// sequence.
-		int thisNum = AddToRockList(thePrefab);	// 「E自分はこの番号だよ」と自分で受け取る
+		int thisNum = AddToRockList(theObject);	// 「E自分はこの番号だよ」と自分で受け取る
 
 		// 衛星の管理クラス
-		CS_Rock thisSelf = thePrefab.GetComponent<CS_Rock>();
+		CS_Rock thisSelf = theObject.GetComponent<CS_Rock>();
 		thisSelf.InitAsMoon(thisNum, theAvoidCollider);
 		
 	}
@@ -186,20 +186,20 @@ public class CS_TorpedoManager : MonoBehaviour {
 		velocity = direction * speed * 50;
 		
 		int thisNum;
-		GameObject thePrefab;
+		GameObject theObject;
 
 		float probability = Random.value;
 		if(probability <= 0.33f){
-			thePrefab = Instantiate(Pf_rockShard_0).gameObject;
+			theObject = Instantiate(Pf_rockShard_0).gameObject;
 		}else if(probability <= 0.66f){
-			thePrefab = Instantiate(Pf_rockShard_1).gameObject;
+			theObject = Instantiate(Pf_rockShard_1).gameObject;
 		}else{
-			thePrefab = Instantiate(Pf_rockShard_2).gameObject;
+			theObject = Instantiate(Pf_rockShard_2).gameObject;
 		}
 		
-		thisNum = AddToRockShardList(thePrefab);	// 「自分はこの番号だよ」と自分で受け取る
+		thisNum = AddToRockShardList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
 
-		CS_RockShard thisSelf = thePrefab.GetComponent<CS_RockShard>();
+		CS_RockShard thisSelf = theObject.GetComponent<CS_RockShard>();
 		thisSelf.Init(thisNum, thePosition, velocity);
 		
 		// +20度
@@ -212,16 +212,16 @@ public class CS_TorpedoManager : MonoBehaviour {
 
 		probability = Random.value;
 		if(probability <= 0.33f){
-			thePrefab = Instantiate(Pf_rockShard_0).gameObject;
+			theObject = Instantiate(Pf_rockShard_0).gameObject;
 		}else if(probability <= 0.66f){
-			thePrefab = Instantiate(Pf_rockShard_1).gameObject;
+			theObject = Instantiate(Pf_rockShard_1).gameObject;
 		}else{
-			thePrefab = Instantiate(Pf_rockShard_2).gameObject;
+			theObject = Instantiate(Pf_rockShard_2).gameObject;
 		}
 
-		thisNum = AddToRockShardList(thePrefab);	// 「自分はこの番号だよ」と自分で受け取る
+		thisNum = AddToRockShardList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
 
-		thisSelf = thePrefab.GetComponent<CS_RockShard>();
+		thisSelf = theObject.GetComponent<CS_RockShard>();
 		thisSelf.Init(thisNum, thePosition, velocity);
 		
 		// -20度
@@ -234,16 +234,16 @@ public class CS_TorpedoManager : MonoBehaviour {
 
 		probability = Random.value;
 		if(probability <= 0.33f){
-			thePrefab = Instantiate(Pf_rockShard_0).gameObject;
+			theObject = Instantiate(Pf_rockShard_0).gameObject;
 		}else if(probability <= 0.66f){
-			thePrefab = Instantiate(Pf_rockShard_1).gameObject;
+			theObject = Instantiate(Pf_rockShard_1).gameObject;
 		}else{
-			thePrefab = Instantiate(Pf_rockShard_2).gameObject;
+			theObject = Instantiate(Pf_rockShard_2).gameObject;
 		}
 
-		thisNum = AddToRockShardList(thePrefab);	// 「自分はこの番号だよ」と自分で受け取る
+		thisNum = AddToRockShardList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
 
-		thisSelf = thePrefab.GetComponent<CS_RockShard>();
+		thisSelf = theObject.GetComponent<CS_RockShard>();
 		thisSelf.Init(thisNum, thePosition, velocity);
 	}
 

@@ -206,7 +206,7 @@ public class GameServiceManager_ume : MonoBehaviour {
   /// The sign-in callback reads index and score from these fields. A second call before it fires
   /// replaces them.
   /// </summary>
-  public void ResistScore( int theLeaderBoardIndex, int theScore)
+  public void RegistScore( int theLeaderBoardIndex, int theScore)
   {
     leaderBoardIndex = theLeaderBoardIndex;
     score = theScore;
