@@ -149,11 +149,11 @@ public class CS_Animal : MonoBehaviour
 
 		switch(type)
 		{
-		case 0:
+		case ALONE:
 			pSize = 1.0f;
 			transform.localScale = new Vector3(pSize, pSize, pSize);
 			pDefaultLife = CS_Animal.DEFAULTLIFE_0;
-			pCurveProbability = 0;
+			pCurveProbability = CS_Animal.CURVEPROBABILITY_0;
 			SetState(0, CS_Animal.FLOATING);
 			SetState(1, CS_Animal.READY);
 			SetState(2, CS_Animal.READY);
@@ -162,7 +162,7 @@ public class CS_Animal : MonoBehaviour
 			pDestination2VX = 100f;
             SetFloatingActionLevel(0);
 			break;
-		case 1:
+		case FATHER:
 			pSize = 1.5f;
 			transform.localScale = new Vector3(pSize, pSize, pSize);
 			pDefaultLife = CS_Animal.DEFAULTLIFE_1;
@@ -175,10 +175,10 @@ public class CS_Animal : MonoBehaviour
 			pDestination2VX = 100f;
             SetFloatingActionLevel(0);
 			break;
-		case 2:
+		case KID:
 			pSize = 0.5f;
 			transform.localScale = new Vector3(pSize, pSize, pSize);
-			pDefaultLife = 2;
+			pDefaultLife = CS_Animal.DEFAULTLIFE_2;
 			pCurveProbability = CS_Animal.CURVEPROBABILITY_2;
 			SetState(0, CS_Animal.FLOATING);
 			SetState(1, CS_Animal.READY);
@@ -190,10 +190,10 @@ public class CS_Animal : MonoBehaviour
 			pFather = gEnemyManager.animalList[0].GetComponent<CS_Animal>();
 			SetFloatingActionLevel(100);
 			break;
-		case 3:
+		case BABY:
 			pSize = 0.2f;
 			transform.localScale = new Vector3(pSize, pSize, pSize);
-			pDefaultLife = 2;
+			pDefaultLife = CS_Animal.DEFAULTLIFE_3;
 			pCurveProbability = CS_Animal.CURVEPROBABILITY_2;
 			SetState(0, CS_Animal.DEPLOY);
 			SetState(1, CS_Animal.READY);
@@ -219,11 +219,11 @@ public class CS_Animal : MonoBehaviour
 
 			pTimer_move = 0;
 			break;
-		case 4:
+		case MOTHER:
 			gEnemyManager.CheckAnimalRaw();
 			pSize = 1.0f;
 			transform.localScale = new Vector3(pSize, pSize, pSize);
-			pDefaultLife = 7;
+			pDefaultLife = CS_Animal.DEFAULTLIFE_4;
 			pCurveProbability = CS_Animal.CURVEPROBABILITY_1;
 			SetState(0, CS_Animal.FLOATING);
 			SetState(1, CS_Animal.READY);
@@ -259,11 +259,11 @@ public class CS_Animal : MonoBehaviour
             pState = theState;
             switch(pState)
             {
-            case 0:
+            case FLOATING:
 				pF_throw_L = false;
 				pF_throw_R = false;
                 break;
-            case 1:
+            case TOSSHIN:
                 earthHit = false;
                 batHit = false;
                 pTimer_move = 0;
@@ -274,21 +274,21 @@ public class CS_Animal : MonoBehaviour
                     print("やせいどうぶつ：地球の下に潜り込んでいますので");
                 }
                 break;
-            case 2:
+            case DAMAGE:
                 pDamaging = true;
 				pTimer_move = 0f;
                 break;
-            case 3:
+            case DYING:
 				pTimer_move = 0f;
                 break;
-			case 7:
+			case DYING2:
 				pTimer_move = 0f;
 				// State 7 hides the model and spawns the explosion. The FixedUpdate case 7 then
 				// erases the object after 1.2 s.
 				transform.Find("animal_p5").gameObject.SetActive(false);
 				GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(21, transform.position, pSize);
 				break;
-			case 6:
+			case DELIVER:
 				pDestination1.y = +900f;
 				pTimer_move = 0f;
 				break;
@@ -299,9 +299,9 @@ public class CS_Animal : MonoBehaviour
 			pState_L = theState;
 			switch(pState_L)
 			{
-			case 0:
+			case READY:
 				break;
-			case 1:
+			case TWIRL:
 				pF_throw_L = false;
 				pCounter_twirl_L = 0;
 				pAnimator.SetBool("throw_L", false);
@@ -314,9 +314,9 @@ public class CS_Animal : MonoBehaviour
 			pState_R = theState;
 			switch(pState_R)
 			{
-			case 0:
+			case READY:
 				break;
-			case 1:
+			case TWIRL:
 				pF_throw_R = false;
 				pCounter_twirl_R = 0;
 				pAnimator.SetBool("throw_R", false);
@@ -335,12 +335,12 @@ public class CS_Animal : MonoBehaviour
         {
         case 0:
 			switch(type){
-			case 0:
+			case ALONE:
 				pActionBorderLife = 8;
 				pTimer_throw_L = 5f;
 				pTimer_throw_R = 0f;
 				break;
-			case 1:
+			case FATHER:
 				pActionBorderLife = pDefaultLife -1;
 				pTimer_throw_L = 5f;
 				pTimer_throw_R = 0f;
@@ -349,12 +349,12 @@ public class CS_Animal : MonoBehaviour
             break;
         case 1:
 			switch(type){
-			case 4:
+			case MOTHER:
 				pActionBorderLife = 6;
 				pTimer_throw_L = 2f;
 				pTimer_throw_R = 0f;
 				break;
-			case 3:
+			case BABY:
 				break;
 			default:
 				// The threshold is half the default life, rounded. For example, a default life of
@@ -432,23 +432,23 @@ public class CS_Animal : MonoBehaviour
 		int rangeY = 100;
 		switch(type)
 		{
-		case 0:
+		case ALONE:
 			spped = 50;
 			rangeY = 100;
 			break;
-		case 1:
+		case FATHER:
 			spped = 80;
 			rangeY = 100;
 			break;
-		case 2:
+		case KID:
 			spped = 200;
 			rangeY = 100;
 			break;
-		case 3:
+		case BABY:
 			spped = 100;
 			rangeY = 10;
 			break;
-		case 4:
+		case MOTHER:
 			spped = 50;
 			rangeY = 100;
 			break;
@@ -462,12 +462,12 @@ public class CS_Animal : MonoBehaviour
 		}
 		pDestination2.x += pDestination2VX * Time.fixedDeltaTime;
 		//目標座標ふわふわ移動
-		pDestination2Radian += Time.fixedDeltaTime * 3.14159265f * 1.0f;
+		pDestination2Radian += Time.fixedDeltaTime * Mathf.PI;
 		pDestination2.y = pDestination1.y + Mathf.Sin(pDestination2Radian) * rangeY;
 
 		switch(pState)
 		{
-		case 0:
+		case FLOATING:
 			//目標に向かう
 			Vector3 force;
 			force = pDestination2 - transform.position;
@@ -491,7 +491,7 @@ public class CS_Animal : MonoBehaviour
             {
             case 0:
 				//HPによる戦闘アクションレベルの変更
-                if(pState_L == 0 && pState_R == 0)
+                if(pState_L == READY && pState_R == READY)
                 {
 					if(life <= pActionBorderLife)
 					{
@@ -527,11 +527,11 @@ public class CS_Animal : MonoBehaviour
 
             case 1:
 				//HPによる戦闘アクションレベルの変更
-                if(pState_L == 0 && pState_R == 0)
+                if(pState_L == READY && pState_R == READY)
                 {
 					if(life <= pActionBorderLife)
 					{
-						if(type == 4)
+						if(type == MOTHER)
 						{
 							SetFloatingActionLevel(201);
 							gSoundMachine.PlaySE(SE_Damage);
@@ -565,7 +565,7 @@ public class CS_Animal : MonoBehaviour
                break;
             case 2:
 				//HPによる戦闘アクションレベルの変更
-                if(pState_L == 0 && pState_R == 0)
+                if(pState_L == READY && pState_R == READY)
                 {
 					if(life <= pActionBorderLife)
 					{
@@ -596,7 +596,7 @@ public class CS_Animal : MonoBehaviour
                break;
             case 3:
 				//打ちまくりフェーズ
-                if(pState_L == 0)
+                if(pState_L == READY)
                 {
 					pTimer_throw_L -= Time.fixedDeltaTime;
 					if(! pDamaging) {
@@ -616,7 +616,7 @@ public class CS_Animal : MonoBehaviour
 						}
 					}
 				}
-                if(pState_R == 0)
+                if(pState_R == READY)
                 {
 					pTimer_throw_R -= Time.fixedDeltaTime;
 					if(! pDamaging) {
@@ -651,7 +651,7 @@ public class CS_Animal : MonoBehaviour
 						{
 							pDestination1.x = 400f;
 							pLR = -1;
-							if(pState_L == 0)
+							if(pState_L == READY)
 							{
 								pThrowNext = false;
 								pTwirlNum_L = 1;
@@ -666,7 +666,7 @@ public class CS_Animal : MonoBehaviour
 						{
 							pDestination1.x = -400f;
 							pLR = 1;
-							if(pState_R == 0)
+							if(pState_R == READY)
 							{
 								pThrowNext = false;
 								pTwirlNum_R = 1;
@@ -682,7 +682,7 @@ public class CS_Animal : MonoBehaviour
 				}
 				break;
 			case 103:
-                if(pState_L == 0)
+                if(pState_L == READY)
                 {
 					pTimer_throw_L -= Time.fixedDeltaTime;
 					if(! pDamaging) {
@@ -698,7 +698,7 @@ public class CS_Animal : MonoBehaviour
 						}
 					}
 				}
-                if(pState_R == 0)
+                if(pState_R == READY)
                 {
 					pTimer_throw_R -= Time.fixedDeltaTime;
 					if(! pDamaging) {
@@ -851,13 +851,13 @@ public class CS_Animal : MonoBehaviour
 			}
          break;
 
-		case 1:
+		case TOSSHIN:
 			//みるみる戻る
 			if(pRigidbody.velocity.sqrMagnitude < 500000)
 			{
 				// A baby (type 3) pushes toward the world origin from above, or away from it from
 				// below, instead of looking up Earth.
-				if(type == 3)
+				if(type == BABY)
 				{
             		force = transform.position;
 					if(0<force.y)
@@ -873,7 +873,7 @@ public class CS_Animal : MonoBehaviour
 				pRigidbody.AddForce(force * 500000, ForceMode.Force);
 			}
 			break;
-		case 2:
+		case DAMAGE:
 			//少し減速してから復帰
             if(! pDamaging){
 				pTimer_move += Time.deltaTime;
@@ -888,14 +888,14 @@ public class CS_Animal : MonoBehaviour
 				}
 			}
 			break;
-		case 3:
+		case DYING:
 			pTimer_move += Time.deltaTime;
 			if(0.4f < pTimer_move)
 			{
 				SetState(0, DYING2);
 			}
 			break;
-		case 7:
+		case DYING2:
 			pTimer_move += Time.deltaTime;
 			if(1.2f < pTimer_move)
 			{
@@ -905,7 +905,7 @@ public class CS_Animal : MonoBehaviour
 
 		// A newborn cannot collide for 2 s while it flies into its column. Setting the timer to
 		// 2000 moves it past the 1000 guard, so the switch to level 200 happens only once.
-		case 4:
+		case DEPLOY:
 			//生まれ待ち
 			if(pTimer_move < 1000)
 			{
@@ -930,7 +930,7 @@ public class CS_Animal : MonoBehaviour
 			}
 			break;
 
-		case 6:
+		case DELIVER:
 			//投槍
 			force = pDestination2 - transform.position;
 			if(100f < force.sqrMagnitude)
@@ -960,7 +960,7 @@ public class CS_Animal : MonoBehaviour
 			pF_throw_L = false;
 			// A throw flagged while charging, stunned or dying is dropped, but the flag is still
 			// cleared.
-			if(pState == 0 || pState == 4){//パレードか移動
+			if(pState == FLOATING || pState == DEPLOY){//パレードか移動
 				Vector3 v3;
 				v3 = Hand_L.transform.position;
 				v3.z = 0;
@@ -982,7 +982,7 @@ public class CS_Animal : MonoBehaviour
 				}
 
 				// Babies in edge columns (0, 1, 4 and 5) always throw straight.
-				if(type == 3)
+				if(type == BABY)
 				{
 					if(column <= 1 || 4 <= column)
 					{
@@ -996,7 +996,7 @@ public class CS_Animal : MonoBehaviour
 		if(pF_throw_R)
 		{
 			pF_throw_R = false;
-			if(pState == 0 || pState == 4){
+			if(pState == FLOATING || pState == DEPLOY){
 				Vector3 v3;
 				v3 = Hand_R.transform.position;
 				v3.z = 0;
@@ -1006,7 +1006,7 @@ public class CS_Animal : MonoBehaviour
 					curve = 1;
 				}
 			
-				if(type == 3)
+				if(type == BABY)
 				{
 					if(column <= 1 || 4 <= column)
 					{
@@ -1079,11 +1079,11 @@ public class CS_Animal : MonoBehaviour
 	/// </summary>
 	public void PartnerDied()
 	{
-		if(type == 1)
+		if(type == FATHER)
 		{
 			SetFloatingActionLevel(4);
 			
-		} else if(type == 2)
+		} else if(type == KID)
 		{
 			gSoundMachine.PlaySE(SE_Damage_mini);
 			pFather = null;
@@ -1098,9 +1098,9 @@ public class CS_Animal : MonoBehaviour
 	public void ThrowCommand(bool theL, int theTwirlNum)
 	{
 		if(! pDamaging){
-			if(type == 3 || type == 4)
+			if(type == BABY || type == MOTHER)
 			{
-				if(pState == 0 || pState == 4)
+				if(pState == FLOATING || pState == DEPLOY)
 				{
 
 					if(theL)
@@ -1204,7 +1204,7 @@ public class CS_Animal : MonoBehaviour
 
 	public void ShiftRaw()
 	{
-		if(type == 3)
+		if(type == BABY)
 		{
 			raw ++;
 			gEnemyManager.NewAnimalRaw(raw);
@@ -1283,7 +1283,7 @@ public class CS_Animal : MonoBehaviour
 				pAnimator.CrossFadeInFixedTime("arm_L_damage", 0.2f);
 				pAnimator.CrossFadeInFixedTime("arm_R_damage", 0.2f);
 				//SE
-				if(type == 2 || type == 3)
+				if(type == KID || type == BABY)
 				{
 					gSoundMachine.PlaySE(SE_Damage_mini);
 				} else {
@@ -1313,7 +1313,7 @@ public class CS_Animal : MonoBehaviour
 		pAnimator.CrossFadeInFixedTime("arm_L_die", 0.2f);
 		pAnimator.CrossFadeInFixedTime("arm_R_die", 0.2f);
 		//SE
-		if(type == 2 || type == 3)
+		if(type == KID || type == BABY)
 		{
 			gSoundMachine.PlaySE(SE_Damage_mini);
 		} else {
@@ -1326,10 +1326,10 @@ public class CS_Animal : MonoBehaviour
 	/// Returns false once dying (3) or exploding (7) has begun.
 	/// </summary>
 	public bool IsDiable(){
-		if(pState == 3)
+		if(pState == DYING)
 		{
 			return false;
-		} else if(pState == 7)
+		} else if(pState == DYING2)
 		{
 			return false;
 		} else {
@@ -1343,7 +1343,7 @@ public class CS_Animal : MonoBehaviour
 		// always takes a bat hit as deadly.
 		if(! batHit){
 			batHit = true;
-			if(type == 3)
+			if(type == BABY)
 			{
 				theDeadly = true;
 			}
@@ -1361,7 +1361,7 @@ public class CS_Animal : MonoBehaviour
 	public void EarthHit()
 	{
 		earthHit = true;
-		if(type == 3)
+		if(type == BABY)
 		{
 			life--;
 		}
@@ -1414,7 +1414,7 @@ public class CS_Animal : MonoBehaviour
 			if(! batHit){
 				batHit = true;
 				int i = theCollision.gameObject.GetComponent<CS_Bat>().pState_swing;
-				if(i == 1 || i == 3)
+				if(i == CS_Bat.GO || i == CS_Bat.BACK)
 				{
 					pRigidbody.velocity = Vector3.zero;
 					Damage(Vector3.up, true, true);
@@ -1430,7 +1430,7 @@ public class CS_Animal : MonoBehaviour
 					GameObject.Find("ExplosionManager").GetComponent<CS_ExplosionManager>().MakeExplosion(1, transform.position, 1.0f);
 				}
 				GameObject.Find("Earth").GetComponent<CS_Earth>().Damage();
-				if(type == 3)
+				if(type == BABY)
 				{
 					life--;
 				}
@@ -1451,7 +1451,7 @@ public class CS_Animal : MonoBehaviour
 		// pIndex must match this animal's slot in animalList. ReNumber keeps it current when slots
 		// move.
 		gEnemyManager.RemoveFromAnimalList(pIndex);
-		if(type == 3)
+		if(type == BABY)
 		{
 			gEnemyManager.CheckAnimalRaw();
 		}

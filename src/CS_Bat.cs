@@ -36,9 +36,8 @@ public class CS_Bat : MonoBehaviour
     {
         gSoundMachine = GameObject.FindWithTag("SoundMachine").GetComponent<CS_SoundMachine>();
         pRigidbody = GetComponent<Rigidbody>();
-        // Same value as DEFAULTROTATION, so the bat starts at rest even though Reset puts it in
-        // BACK.
-        pRotation = 130f;
+        // The bat starts at rest even though Reset puts it in BACK.
+        pRotation = DEFAULTROTATION;
         transform.rotation = Quaternion.Euler(new Vector3(pRotation, 90f, 0));
         pRotateSpeed = 0;
 
@@ -192,7 +191,7 @@ public class CS_Bat : MonoBehaviour
         // With pRotation in degrees, the normal is (sin, cos, 0). At 0 degrees it points up
         // (0,1,0), at 90 degrees along +x.
         float rotation = pRotation;
-        rotation *= Mathf.PI / 180;
+        rotation *= Mathf.Deg2Rad;
         Vector3 normal = new Vector3(Mathf.Sin(rotation), Mathf.Cos(rotation), 0).normalized;
 
         return normal;
@@ -234,7 +233,7 @@ public class CS_Bat : MonoBehaviour
             case "Enemy":
                 CS_Enemy enemy = theOther.gameObject.transform.parent.GetComponent<CS_Enemy>();
                 // Enemies in state 1 are ignored by the bat.
-                if (enemy.state != 1)
+                if (enemy.state != CS_Enemy.DYING)
                 {
                     bool swing = false;
                     Vector3 v;
@@ -282,7 +281,7 @@ public class CS_Bat : MonoBehaviour
                     CS_Planet planet = theOther.gameObject.transform.parent.GetComponent<CS_Planet>();
                     // The hit sound plays for any planet touched during a swing, but BatHit is
                     // only called in state 5.
-                    if (planet.state == 5)
+                    if (planet.state == CS_Planet.APPROACHING)
                     {
                         planet.BatHit();
                     }

@@ -36,7 +36,7 @@ public class CS_Earth : MonoBehaviour
         {
             case "Enemy":
                 CS_Enemy enemy = theOther.gameObject.transform.parent.GetComponent<CS_Enemy>();
-                if (enemy.state != 1)
+                if (enemy.state != CS_Enemy.DYING)
                 {
                     enemy.Repelled(transform.position);
                 }
@@ -59,7 +59,7 @@ public class CS_Earth : MonoBehaviour
 
             case "Planet":
                 CS_Planet planet = theOther.gameObject.transform.parent.GetComponent<CS_Planet>();
-                if (planet.state == 5)
+                if (planet.state == CS_Planet.APPROACHING)
                 {
                     planet.EarthHit();
                     if (2 <= life)

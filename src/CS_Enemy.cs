@@ -236,19 +236,19 @@ public class CS_Enemy : MonoBehaviour {
             // and z > 0 from behind. Exactly z = 0 skips the approach and wanders at once.
             if (transform.position.z < 0)
             {
-                state = 3;
+                state = APPEARING;
                 SetMode(APPEAR_TEMAE);
             }
             else if (0 < transform.position.z)
             {
-                state = 3;
+                state = APPEARING;
                 SetMode(APPEAR_OKU);
             }
             else
             {
                 //変な登場の仕方したときのフォールバック
-                state = 0;
-                SetMode(0);
+                state = LEVITATION;
+                SetMode(HOMING);
             }
         }
         else if (pKind == 1)
@@ -256,19 +256,19 @@ public class CS_Enemy : MonoBehaviour {
             pDestination = theDestination;
             if (transform.position.z < 0)
             {
-                state = 3;
+                state = APPEARING;
                 SetMode(APPEAR_TEMAE);
             }
             else if (0 < transform.position.z)
             {
-                state = 3;
+                state = APPEARING;
                 SetMode(APPEAR_OKU);
             }
             else
             {
                 //変な登場の仕方したときのフォールバック
-                state = 0;
-                SetMode(0);
+                state = LEVITATION;
+                SetMode(HOMING);
             }
         }
         else if (pKind == 2)
@@ -307,7 +307,7 @@ public class CS_Enemy : MonoBehaviour {
             }
 
             pDestination = theDestination;
-            state = 6;
+            state = INSIDIOUS;
         }
     }
 
@@ -319,7 +319,7 @@ public class CS_Enemy : MonoBehaviour {
         slot = theSlot;
         slot.Attach(this);
 
-        state = 3;
+        state = APPEARING;
 
         //登場方向
         if (theAppearFrom == 0)
@@ -343,7 +343,7 @@ public class CS_Enemy : MonoBehaviour {
             // Appear code 10 places the craft directly on its slot. It is anchored and
             // kinematic, with no approach flight.
             pRigidbody.isKinematic = true;
-            state = 5;
+            state = ANCHORED;
         }
     }
 
@@ -357,7 +357,7 @@ public class CS_Enemy : MonoBehaviour {
                 Color color2;
                 switch (state)
                 {
-                    case 2:
+                    case CHARGING:
                         if (pNextTorpedoKind == 0)
                         {
                             color1 = Color.yellow;
@@ -369,7 +369,7 @@ public class CS_Enemy : MonoBehaviour {
                         color2 = Color.white;
                         timer *= 2;
                         break;
-                    case 1:
+                    case DYING:
                         color1 = Color.black;
                         color2 = Color.black;
                         break;
@@ -405,12 +405,12 @@ public class CS_Enemy : MonoBehaviour {
                 timer = Time.deltaTime;
                 switch (state)
                 {
-                    case 2:
+                    case CHARGING:
                         color1 = Color.yellow;
                         color2 = Color.white;
                         timer *= 2;
                         break;
-                    case 1:
+                    case DYING:
                         color1 = Color.black;
                         color2 = Color.black;
                         break;
@@ -446,7 +446,7 @@ public class CS_Enemy : MonoBehaviour {
                 int processingNumber = 0;
                 switch (state)
                 {
-                    case 7:
+                    case SURFACING:
                         // While surfacing, the warp material fades in by one alpha per second, up
                         // to 0.5. Reaching 0.5 restores the real materials and starts the burst at
                         // RAPID_FIRE_PHASE_0.
@@ -464,12 +464,12 @@ public class CS_Enemy : MonoBehaviour {
                             transform.Find("model/body").GetComponent<Renderer>().material = pMaterial_body;
                             transform.Find("model/hatch").GetComponent<Renderer>().material = pMaterial_hatch;
                             pTimer_move = 0;
-                            state = 8;
+                            state = EXPOSING;
                             mode = RAPID_FIRE_PHASE_0;
                         }
                         processingNumber = 100;
                         break;
-                    case 9:
+                    case DIVING:
                         // While diving, alpha falls at one per second. At 0 the craft picks its
                         // next teleport point.
                         col = transform.Find("model/body").GetComponent<Renderer>().materials[0].color;
@@ -514,11 +514,11 @@ public class CS_Enemy : MonoBehaviour {
                             // stays invisible at the new pDestination until Fire moves it there.
                             transform.Find("model/body").gameObject.SetActive(false);
                             transform.Find("model/hatch").gameObject.SetActive(false);
-                            state = 6;
+                            state = INSIDIOUS;
                         }
                         processingNumber = 100;
                         break;
-                    case 6:
+                    case INSIDIOUS:
                         processingNumber = 100;
                         break;
                 }
@@ -1299,7 +1299,7 @@ public class CS_Enemy : MonoBehaviour {
             case "Bat":
                 print("バットとのコリジョンはもうなくなったのらよ。バットのトリガーの方で処理するざます");
                 int aaaa = theCollision.gameObject.GetComponent<CS_Bat>().pState_swing;
-                if (aaaa == 1 || aaaa == 3)
+                if (aaaa == CS_Bat.GO || aaaa == CS_Bat.BACK)
                 {
                     Die(1);
                 }
@@ -1483,7 +1483,7 @@ public class CS_Enemy : MonoBehaviour {
                     pNextTorpedoKind = theFireKind;
 
                     pTimer_fire = 0;
-                    state = 2;
+                    state = CHARGING;
                     gSoundMachine.PlaySE(SE_Charge);
 
                     //岩　発射体勢
@@ -1507,7 +1507,7 @@ public class CS_Enemy : MonoBehaviour {
 
                 transform.Find("model/body").gameObject.SetActive(true);
                 transform.Find("model/hatch").gameObject.SetActive(true);
-                state = 7;
+                state = SURFACING;
                 break;
         }
     }
@@ -1721,7 +1721,7 @@ public class CS_Enemy : MonoBehaviour {
             else if (state == CHARGING)
             {
                 pDestination = slot.movePoint.transform.position;
-                SetMode(2);
+                SetMode(WONDERING);
             }
             else if (state != DYING)
             {

@@ -767,8 +767,8 @@ public class CS_EnemyManager : MonoBehaviour {
 			// いま画面内で動けるなら
 			if (theSlotState == 3) {
 				thisUnitIsOK	= false;
-				if (theEnemyController.state == 5) {
-					if (theEnemyController.mode != 14) {
+				if (theEnemyController.state == CS_Enemy.ANCHORED) {
+					if (theEnemyController.mode != CS_Enemy.DETACH_RESERVED) {
 						if (theEnemyController.IsInTheScreen ()) {
 							thisUnitIsOK	= true;
 						}
@@ -889,7 +889,7 @@ public class CS_EnemyManager : MonoBehaviour {
 			// 死にかけを見ない
 			if ( theMindDying ) {
 				// State 1 is treated as dying and is skipped only when theMindDying is true.
-				if ( theEnemyController.state == 1 ) {
+				if ( theEnemyController.state == CS_Enemy.DYING ) {
 					thisUnitIsOK	= false;
 				}
 			}

@@ -921,10 +921,10 @@ public class CS_GUI_Menu : MonoBehaviour {
 			
 			cutIn_nomoney.transform.Find("EJT_0").GetComponent<Text>().text =	"コインが足りません。";
 			cutIn_nomoney.transform.Find("EJT_1").GetComponent<Text>().text =	"コインを増やすには";
-			cutIn_nomoney.transform.Find("EJT_2").GetComponent<Text>().text =	"コインは、毎日" + 3 + "枚、無料でもらえます。";
+			cutIn_nomoney.transform.Find("EJT_2").GetComponent<Text>().text =	"コインは、毎日" + CS_ValueHolder.BONUS_DAILY + "枚、無料でもらえます。";
 			cutIn_nomoney.transform.Find("EJT_3").GetComponent<Text>().fontSize = 32;
 			cutIn_nomoney.transform.Find("EJT_3").GetComponent<Text>().text =	"コインをすぐに増やすには";
-			cutIn_nomoney.transform.Find("EJT_4").GetComponent<Text>().text =	"右のボタンを押して、広告ムービーを視聴するたびに、" + 1 + "枚もらえます。";
+			cutIn_nomoney.transform.Find("EJT_4").GetComponent<Text>().text =	"右のボタンを押して、広告ムービーを視聴するたびに、" + CS_ValueHolder.REWARD_COINS_0 + "枚もらえます。";
 			cutIn_nomoney.transform.Find("EJT_5").GetComponent<Text>().text =	"ショップでは、追加のコインを購入することができます。";
 			cutIn_nomoney.transform.Find("EJT_6").GetComponent<Text>().text =	"上記のすべてがイヤ";
 			cutIn_nomoney.transform.Find("EJT_7").GetComponent<Text>().text =	"ゲームを最初から始める場合、コインは必要ありません。";
@@ -933,14 +933,14 @@ public class CS_GUI_Menu : MonoBehaviour {
 			
 			shop.transform.Find("base/EJT").GetComponent<Text>().text = "ショップへようこそ";
 			shop.transform.Find("item_0/img_btn/EJT").GetComponent<Text>().fontSize = 34;
-			shop.transform.Find("item_0/img_btn/EJT").GetComponent<Text>().text = "コイン " + 50 + " 枚";
-			shop.transform.Find("item_0/EJT").GetComponent<Text>().text = "コインを " + 50 + " 枚増やします。";
+			shop.transform.Find("item_0/img_btn/EJT").GetComponent<Text>().text = "コイン " + CS_ValueHolder.PURCHASE_COINS_0 + " 枚";
+			shop.transform.Find("item_0/EJT").GetComponent<Text>().text = "コインを " + CS_ValueHolder.PURCHASE_COINS_0 + " 枚増やします。";
 			shop.transform.Find("item_1/img_btn/EJT").GetComponent<Text>().fontSize = 34;
-			shop.transform.Find("item_1/img_btn/EJT").GetComponent<Text>().text = "コイン " + 150 + " 枚";
-			shop.transform.Find("item_1/EJT").GetComponent<Text>().text = "コインを " + 150 + " 枚増やします。";
+			shop.transform.Find("item_1/img_btn/EJT").GetComponent<Text>().text = "コイン " + CS_ValueHolder.PURCHASE_COINS_1 + " 枚";
+			shop.transform.Find("item_1/EJT").GetComponent<Text>().text = "コインを " + CS_ValueHolder.PURCHASE_COINS_1 + " 枚増やします。";
 			shop.transform.Find("item_2/img_btn/EJT").GetComponent<Text>().fontSize = 34;
-			shop.transform.Find("item_2/img_btn/EJT").GetComponent<Text>().text = "コイン " + 300 + " 枚";
-			shop.transform.Find("item_2/EJT").GetComponent<Text>().text = "コインを " + 300 + " 枚増やします。";
+			shop.transform.Find("item_2/img_btn/EJT").GetComponent<Text>().text = "コイン " + CS_ValueHolder.PURCHASE_COINS_2 + " 枚";
+			shop.transform.Find("item_2/EJT").GetComponent<Text>().text = "コインを " + CS_ValueHolder.PURCHASE_COINS_2 + " 枚増やします。";
 			shop.transform.Find("item_3/img_btn/EJT").GetComponent<Text>().fontSize = 34;
 			shop.transform.Find("item_3/img_btn/EJT").GetComponent<Text>().text = "広告の削除";
 			shop.transform.Find("item_3/EJT").GetComponent<Text>().text = "広告を消去し、プレイ画面を広げます。";
@@ -993,10 +993,10 @@ public class CS_GUI_Menu : MonoBehaviour {
 			
 			cutIn_nomoney.transform.Find("EJT_0").GetComponent<Text>().text =	"Not Enough Coins.";
 			cutIn_nomoney.transform.Find("EJT_1").GetComponent<Text>().text =	"\"How do I get Coins?\"";
-			cutIn_nomoney.transform.Find("EJT_2").GetComponent<Text>().text =	"You can get free " + 3 + " Coins for every passing day.";
+			cutIn_nomoney.transform.Find("EJT_2").GetComponent<Text>().text =	"You can get free " + CS_ValueHolder.BONUS_DAILY + " Coins for every passing day.";
 			cutIn_nomoney.transform.Find("EJT_3").GetComponent<Text>().fontSize = 30;
 			cutIn_nomoney.transform.Find("EJT_3").GetComponent<Text>().text =	"\"Can\'t I just get some Coins NOW?\"";
-			cutIn_nomoney.transform.Find("EJT_4").GetComponent<Text>().text =	"Each time you watch an Ad movie by pressing the button in the right, you can get "+ 1 + " coin.";
+			cutIn_nomoney.transform.Find("EJT_4").GetComponent<Text>().text =	"Each time you watch an Ad movie by pressing the button in the right, you can get "+ CS_ValueHolder.REWARD_COINS_0 + " coin.";
 			cutIn_nomoney.transform.Find("EJT_5").GetComponent<Text>().text =	"You can purchase some Coins at the Shop.";
 			cutIn_nomoney.transform.Find("EJT_6").GetComponent<Text>().text =	"\"Forget it! I hate all above!\"";
 			cutIn_nomoney.transform.Find("EJT_7").GetComponent<Text>().text =	"You're free to start from the first stage. That doesn\'t cost you any Coins.";
@@ -1005,14 +1005,14 @@ public class CS_GUI_Menu : MonoBehaviour {
 			
 			shop.transform.Find("base/EJT").GetComponent<Text>().text = "Welcome to the Shop";
 			shop.transform.Find("item_0/img_btn/EJT").GetComponent<Text>().fontSize = 40;
-			shop.transform.Find("item_0/img_btn/EJT").GetComponent<Text>().text = "" + 50 + " Coins";
-			shop.transform.Find("item_0/EJT").GetComponent<Text>().text = "Purchase " + 50 + " coins\nfor use in Cosmic Batter Defence.";
+			shop.transform.Find("item_0/img_btn/EJT").GetComponent<Text>().text = "" + CS_ValueHolder.PURCHASE_COINS_0 + " Coins";
+			shop.transform.Find("item_0/EJT").GetComponent<Text>().text = "Purchase " + CS_ValueHolder.PURCHASE_COINS_0 + " coins\nfor use in Cosmic Batter Defence.";
 			shop.transform.Find("item_1/img_btn/EJT").GetComponent<Text>().fontSize = 40;
-			shop.transform.Find("item_1/img_btn/EJT").GetComponent<Text>().text = "" + 150 + " Coins";
-			shop.transform.Find("item_1/EJT").GetComponent<Text>().text = "Purchase " + 150 + " coins\nfor use in Cosmic Batter Defence.";
+			shop.transform.Find("item_1/img_btn/EJT").GetComponent<Text>().text = "" + CS_ValueHolder.PURCHASE_COINS_1 + " Coins";
+			shop.transform.Find("item_1/EJT").GetComponent<Text>().text = "Purchase " + CS_ValueHolder.PURCHASE_COINS_1 + " coins\nfor use in Cosmic Batter Defence.";
 			shop.transform.Find("item_2/img_btn/EJT").GetComponent<Text>().fontSize = 40;
-			shop.transform.Find("item_2/img_btn/EJT").GetComponent<Text>().text = "" + 300 + " Coins";
-			shop.transform.Find("item_2/EJT").GetComponent<Text>().text = "Purchase " + 300 + " coins\nfor use in Cosmic Batter Defence.";
+			shop.transform.Find("item_2/img_btn/EJT").GetComponent<Text>().text = "" + CS_ValueHolder.PURCHASE_COINS_2 + " Coins";
+			shop.transform.Find("item_2/EJT").GetComponent<Text>().text = "Purchase " + CS_ValueHolder.PURCHASE_COINS_2 + " coins\nfor use in Cosmic Batter Defence.";
 			shop.transform.Find("item_3/img_btn/EJT").GetComponent<Text>().fontSize = 40;
 			shop.transform.Find("item_3/img_btn/EJT").GetComponent<Text>().text = "Ad Removal";
 			shop.transform.Find("item_3/EJT").GetComponent<Text>().text = "Remove those pesky adverts permanently\nfor a small fee.";

@@ -100,8 +100,8 @@ public class CS_GUI_Title : MonoBehaviour {
         gStageSelectContentRecttransform.sizeDelta = new Vector2(600, 3264f);
         // There are 30 slots, but only 1 to 29 get a button. Index 0 stays null, and stage 0 is
         // started through its own button (code 23652).
-        btSelects = new GameObject[30];
-        for (int i = 1; i < 30; i++) {
+        btSelects = new GameObject[CS_ValueHolder.STAGEMAX];
+        for (int i = 1; i < CS_ValueHolder.STAGEMAX; i++) {
             btSelects[i] = Instantiate(Pf_Bt_select, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
             btSelects[i].transform.SetParent(stageSelect_content.transform, false);
 

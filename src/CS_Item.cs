@@ -171,10 +171,10 @@ public class CS_Item : MonoBehaviour
 			if(pState==FLOATING){
 				CS_Bat tBat=theOther.gameObject.transform.parent.GetComponent<CS_Bat>();
 				bool tFlag=false;
-				// Only swing states 1, 3 and 10 count as a hit; other bat states pass through.
-				if(tBat.pState_swing==1)tFlag=true;
-				if(tBat.pState_swing==3)tFlag=true;
-				if(tBat.pState_swing==10)tFlag=true;
+				// Only GO, BACK and LAZERGO count as a hit; other bat states pass through.
+				if(tBat.pState_swing==CS_Bat.GO)tFlag=true;
+				if(tBat.pState_swing==CS_Bat.BACK)tFlag=true;
+				if(tBat.pState_swing==CS_Bat.LAZERGO)tFlag=true;
 				if(tFlag){
 					Vector3 vel=tBat.GetNormal()*2000.0f;
 					// A near-zero normal would leave the item stalled and erased at once, so it is

@@ -34,7 +34,7 @@ public class CS_Lazer : MonoBehaviour
 		gBat=GameObject.Find("Bat").GetComponent<CS_Bat>();
 		gEarth=GameObject.Find("Earth").GetComponent<CS_Earth>();
 		transform.LookAt(homeBase.transform.position);
-		state=0;
+		state=APPEARING;
 		gSoundMachine=GameObject.FindWithTag("SoundMachine").GetComponent<CS_SoundMachine>();
 		gSoundMachine.PlaySE(SE_Charge);
 	}
@@ -109,7 +109,7 @@ public class CS_Lazer : MonoBehaviour
 					CS_Enemy tEnemy=hit.transform.gameObject.GetComponent<CS_Enemy>();
 					// The firing enemy is excluded so its own beam cannot hurt it.
 					if(tEnemy!=pEnemy){
-						if(tEnemy.state!=1){
+						if(tEnemy.state!=CS_Enemy.DYING){
 							tEnemy.TorpedoHit(hP,false);
 						}
 					}
@@ -120,7 +120,7 @@ public class CS_Lazer : MonoBehaviour
 				if(hitLazerToEnemy){	// 他の敵へのレイキャスト
 					if(hit.collider.tag=="Enemy"){
 						CS_Enemy tEnemy=hit.transform.gameObject.GetComponent<CS_Enemy>();
-						if(tEnemy.state!=1){
+						if(tEnemy.state!=CS_Enemy.DYING){
 							tEnemy.TorpedoHit(reflectioned,false);
 						}
 					}else if(hit.collider.tag=="Planet"){

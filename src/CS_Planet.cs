@@ -271,7 +271,7 @@ public class CS_Planet : MonoBehaviour
 						}
 					}
 				} else {												//発射したレーザーが消えるのを待つ
-					if (pLazer.state != 2)					//レーザーが消えていたら下から出るようにする
+					if (pLazer.state != CS_Lazer.DISAPPEARING)					//レーザーが消えていたら下から出るようにする
 					{
 						// Muzzle positions move as lazerRoot spins; once the firing muzzle passes
 						// x = 200 the beam is dismissed and the index cleared.
@@ -357,7 +357,7 @@ public class CS_Planet : MonoBehaviour
 						}
 					}
 				} else {												//発射したレーザーが消えるのを待つ
-					if (pLazer.state != 2)					//レーザーが消えていたら下から出るようにする
+					if (pLazer.state != CS_Lazer.DISAPPEARING)					//レーザーが消えていたら下から出るようにする
 					{
 						// Mirror of STAYING_B: the spin runs the other way, so the beam is
 						// dismissed when the muzzle passes x = -200.
@@ -577,7 +577,7 @@ public class CS_Planet : MonoBehaviour
 				} else {
 					SetState (LEAVING);
 				}
-				if (pLazer != null && pLazer.state != 2) {
+				if (pLazer != null && pLazer.state != CS_Lazer.DISAPPEARING) {
 					pLazer.Disappear ();
 				}
 			}

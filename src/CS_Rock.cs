@@ -107,7 +107,7 @@ public class CS_Rock : MonoBehaviour {
 	public void InitAsMoon( int theIndex, Collider theCollider ){
 		pIndex = theIndex;
 		pKind = 10; //惑星じゃないので種類は10にしておく
-		pState = 3; //落下状態
+		pState = FALLING; //落下状態
 		pLife = 200000;	//地球破壊のため二十万の威力で当てる
 		//必要変数初期化
 		pNoHitCounter_bat = 0f;
@@ -204,7 +204,7 @@ public class CS_Rock : MonoBehaviour {
 			break;
 		}
 		//よわ～いレーザータイマー減少
-		if( pLazer != null && pLazer.state != 2 )
+		if( pLazer != null && pLazer.state != CS_Lazer.DISAPPEARING )
 		{
 			pTimer_lazer -= Time.fixedDeltaTime;
 			if( pTimer_lazer <= 0f )
@@ -266,7 +266,7 @@ public class CS_Rock : MonoBehaviour {
 		}
 		//レーザー出しているならレーザーを帰らせる
 		if( pLazer != null ){
-			if( pLazer.state != 2 ){
+			if( pLazer.state != CS_Lazer.DISAPPEARING ){
 				pLazer.Disappear();
 			}
 		}

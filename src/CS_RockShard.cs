@@ -89,7 +89,7 @@ public class CS_RockShard : MonoBehaviour {
 		case "Enemy":
 			CS_Enemy enemy = theOther.gameObject.transform.parent.GetComponent<CS_Enemy>();
 			// Enemies in state 1 are skipped.
-			if( enemy.state != 1 ){
+			if( enemy.state != CS_Enemy.DYING ){
 				enemy.TorpedoHit( pRigidbody.velocity, true );
 			}
 			break;

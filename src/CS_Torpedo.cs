@@ -198,7 +198,7 @@ public class CS_Torpedo : MonoBehaviour {
 			CS_Enemy eEnemy = theOther.gameObject.transform.parent.GetComponent<CS_Enemy>();
 
 			// An enemy in state 1 is not hit again.
-			if(eEnemy.state != 1){
+			if(eEnemy.state != CS_Enemy.DYING){
 				eEnemy.TorpedoHit(pRigidbody.velocity, batHit);
 			}
 			

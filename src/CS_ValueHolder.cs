@@ -224,10 +224,10 @@ public class CS_ValueHolder : MonoBehaviour {	// インスタンスは、gameObj
 	
 	void Awake () {	// 初期化はStart実行前に行われる。
 		Application.runInBackground = false;
-		// Screen.sleepTimeout set to -1 keeps the device screen from dimming or sleeping while the
-		// app runs.
+		// SleepTimeout.NeverSleep keeps the device screen from dimming or sleeping while the app
+		// runs.
 		DontDestroyOnLoad(transform.gameObject);	// 宇宙のプラットフォーマーも消えて欲しいよな
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		
 		// プラットフォーマーを探してセット
@@ -299,7 +299,7 @@ public class CS_ValueHolder : MonoBehaviour {	// インスタンスは、gameObj
 		if(adState < 2){
 			// This reserves the banner's share of the screen height. For example, on a
 			// 1920-pixel-tall screen it reserves about 200 pixels.
-			adHeight = 0.104166664f * Screen.height;
+			adHeight = BANNERHEIGHT / LOGICALHEIGHT * Screen.height;
 		}else{
 			adHeight = 0;
 		}
@@ -327,7 +327,7 @@ public class CS_ValueHolder : MonoBehaviour {	// インスタンスは、gameObj
 		
 		soundVolume = PlayerPrefs.GetFloat("soundVolume", 0.4f);
 
-		coins = PlayerPrefs.GetInt("coins", 6);
+		coins = PlayerPrefs.GetInt("coins", BONUS_FIRST);
 		
 		// -1 means that no story stage has been cleared or played yet.
 		clearedStageNum = PlayerPrefs.GetInt("clearedStageNum", -1);
@@ -530,13 +530,12 @@ public class CS_ValueHolder : MonoBehaviour {	// インスタンスは、gameObj
 			SetPlayerPrefs("lastDay_bonusCoin");
 		}else{
 			// A bonus is offered only on a later day than the last one recorded, and only while
-			// coins are under 50. The bonus is the shortfall up to 50, capped at BONUS_DAILY; for
-			// example, 48 coins gives 2 and 10 coins gives 3. The literal 50 matches
-			// BONUS_DAILY_MAX.
-			if(lastDay_bonusCoin < nowTime && coins < 50){	// 最後の日じゃないのに最後のボーナスのところから進んでいたら
+			// coins are under BONUS_DAILY_MAX (50). The bonus is the shortfall up to it, capped at
+			// BONUS_DAILY; for example, 48 coins gives 2 and 10 coins gives 3.
+			if(lastDay_bonusCoin < nowTime && coins < BONUS_DAILY_MAX){	// 最後の日じゃないのに最後のボーナスのところから進んでいたら
 				// 今日ボーナスコインを配っていなかったら、テーブルをオンにする
 				// でもその前に
-				bonus = 50 - coins;
+				bonus = BONUS_DAILY_MAX - coins;
 				if(BONUS_DAILY <= bonus){
 					bonus = BONUS_DAILY;
 				}
@@ -704,9 +703,9 @@ public class CS_ValueHolder : MonoBehaviour {	// インスタンスは、gameObj
 
 	public void RewardBasedVideoRewarded(){
 		
-		// The reward is always 1 coin, the same as REWARD_COINS_0. The time is recorded in the
-		// seconds format of GetNowTime.
-		AddCoins(1);
+		// The reward is always REWARD_COINS_0 coins. The time is recorded in the seconds format of
+		// GetNowTime.
+		AddCoins(REWARD_COINS_0);
 		lastTime_adRewarded = GetNowTime(true);
 		SetPlayerPrefs("lastTime_adRewarded");
 		
