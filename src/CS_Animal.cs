@@ -359,7 +359,7 @@ public class CS_Animal : MonoBehaviour
 			default:
 				// The threshold is half the default life, rounded. For example, a default life of
 				// 15 gives 8 (7.5 rounded).
-				pActionBorderLife = (int)Mathf.Round((float)pDefaultLife*0.5f);
+				pActionBorderLife = (int)Mathf.Round(pDefaultLife*0.5f);
 				pTimer_throw_L = 2f;
 				pTimer_throw_R = 0f;
 				break;
@@ -367,7 +367,7 @@ public class CS_Animal : MonoBehaviour
             break;
 		case 2:
 			pActionBorderLife = 2;
-			pTimer_throw_L = (UnityEngine.Random.value*1.0f + 0.5f);
+			pTimer_throw_L = (UnityEngine.Random.value + 0.5f);
 			pTimer_throw_R = 0f;
 			break;
 		case 3:
@@ -603,7 +603,7 @@ public class CS_Animal : MonoBehaviour
 						if(pTimer_throw_L <= 0f)
 						{
 							// Intervals from 0.1 to 1.1 s.
-							pTimer_throw_L = (UnityEngine.Random.value * 1f) + 0.1f;
+							pTimer_throw_L = UnityEngine.Random.value + 0.1f;
 							// Random.value can return exactly 0, and Ceil then gives 0 twirls. An
 							// arm with 0 twirls would never reach its throw count, so the value is
 							// forced to at least 1.
@@ -622,7 +622,7 @@ public class CS_Animal : MonoBehaviour
 					if(! pDamaging) {
 						if(pTimer_throw_R <= 0f)
 						{
-							pTimer_throw_R = (UnityEngine.Random.value * 1f) + 0.1f;
+							pTimer_throw_R = UnityEngine.Random.value + 0.1f;
 							pTwirlNum_R = (int)Mathf.Ceil(UnityEngine.Random.value*2f);
 							if(pTwirlNum_R == 0)
 							{
@@ -688,7 +688,7 @@ public class CS_Animal : MonoBehaviour
 					if(! pDamaging) {
 						if(pTimer_throw_L <= 0f)
 						{
-							pTimer_throw_L = (UnityEngine.Random.value * 1f) + 0.1f;
+							pTimer_throw_L = UnityEngine.Random.value + 0.1f;
 							pTwirlNum_L = (int)Mathf.Ceil(UnityEngine.Random.value*2f);
 							if(pTwirlNum_L == 0)
 							{
@@ -704,7 +704,7 @@ public class CS_Animal : MonoBehaviour
 					if(! pDamaging) {
 						if(pTimer_throw_R <= 0f)
 						{
-							pTimer_throw_R = (UnityEngine.Random.value * 1f) + 0.1f;
+							pTimer_throw_R = UnityEngine.Random.value + 0.1f;
 							pTwirlNum_R = (int)Mathf.Ceil(UnityEngine.Random.value*2f);
 							if(pTwirlNum_R == 0)
 							{

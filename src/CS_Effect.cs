@@ -132,7 +132,7 @@ public class CS_Effect : MonoBehaviour
 		// Digits are placed lowest first, so 123 gives 3 on keta_quota_0, 2 on keta_quota_1 and 1
 		// on keta_quota_2; any digit past the third is dropped.
 		n = quotaNum % 10;
-		num = Instantiate(GetNumPrefab(n), keta_quota_0.transform.position, Quaternion.identity) as GameObject;
+		num = Instantiate(GetNumPrefab(n), keta_quota_0.transform.position, Quaternion.identity);
 		num.transform.SetParent(keta_quota_0.transform);
 		num.transform.localPosition = new Vector3(0, -67, 0);
 		num.transform.localRotation = Quaternion.Euler(0, 180, 0);
@@ -142,7 +142,7 @@ public class CS_Effect : MonoBehaviour
 			quotaNum -= n;
 			quotaNum = quotaNum / 10;
 			n = quotaNum % 10;
-			num = Instantiate(GetNumPrefab(n), keta_quota_1.transform.position, Quaternion.identity) as GameObject;
+			num = Instantiate(GetNumPrefab(n), keta_quota_1.transform.position, Quaternion.identity);
 			num.transform.SetParent(keta_quota_1.transform);
 			num.transform.localPosition = new Vector3(0, -67, 0);
 			num.transform.localRotation = Quaternion.Euler(0, 180, 0);
@@ -152,7 +152,7 @@ public class CS_Effect : MonoBehaviour
 				quotaNum -= n;
 				quotaNum = quotaNum / 10;
 				n = quotaNum % 10;
-				num = Instantiate(GetNumPrefab(n), keta_quota_2.transform.position, Quaternion.identity) as GameObject;
+				num = Instantiate(GetNumPrefab(n), keta_quota_2.transform.position, Quaternion.identity);
 				num.transform.SetParent(keta_quota_2.transform);
 				num.transform.localPosition = new Vector3(0, -67, 0);
 				num.transform.localRotation = Quaternion.Euler(0, 180, 0);
@@ -178,7 +178,7 @@ public class CS_Effect : MonoBehaviour
 
 		GameObject		num;
 		
-		num = Instantiate(GetNumPrefab(n), keta_stage_0.transform.position, Quaternion.identity) as GameObject;
+		num = Instantiate(GetNumPrefab(n), keta_stage_0.transform.position, Quaternion.identity);
 		// The same digits go under the wave slots when the kind is not a stage message.
 		if(pKind == 10){
 			num.transform.SetParent(keta_stage_0.transform);
@@ -189,7 +189,7 @@ public class CS_Effect : MonoBehaviour
 		num.transform.localRotation = Quaternion.Euler(0, 180, 0);
 		num.transform.localScale = new Vector3(1600, 1600, 1600);
 
-		num = Instantiate(GetNumPrefab(stageNum), keta_stage_1.transform.position, Quaternion.identity) as GameObject;
+		num = Instantiate(GetNumPrefab(stageNum), keta_stage_1.transform.position, Quaternion.identity);
 		if(pKind == 10){
 			num.transform.SetParent(keta_stage_1.transform);
 		}else{

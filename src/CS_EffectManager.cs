@@ -41,7 +41,7 @@ public class CS_EffectManager : MonoBehaviour
 		default:	thePrefab = Pf_Mes_StageStart; break;
 		}
 
-		GameObject		eff = Instantiate(thePrefab, theParent.position, Quaternion.identity) as GameObject;
+		GameObject		eff = Instantiate(thePrefab, theParent.position, Quaternion.identity);
 		int				n;
 		
 		// The object is added to the list before Init so it receives its own index.
@@ -64,7 +64,7 @@ public class CS_EffectManager : MonoBehaviour
 
 	public void MakeFloatingScore(Vector3 thePosition, int thePoint, int theMagnification)
 	{
-		GameObject	eff = Instantiate(Pf_FloatingScore, thePosition, Quaternion.identity) as GameObject;
+		GameObject	eff = Instantiate(Pf_FloatingScore, thePosition, Quaternion.identity);
 		int			n;
 		
 		n = AddToEffectList(eff);

@@ -974,7 +974,7 @@ public class CS_Enemy : MonoBehaviour {
                     if (pKind == 0)
                     {
                         //炎、噴出させる
-                        pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                        pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                         pFire.transform.SetParent(transform);
 
                         //魚雷
@@ -1054,7 +1054,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (0.5f <= pTimer_move)
                         {
                             pTimer_move -= 0.5f;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             int torpedoSpeed = 0;
                             if (pLevel == 0)
@@ -1096,7 +1096,7 @@ public class CS_Enemy : MonoBehaviour {
                             // overshoot carries into the next shot and the bursts keep even
                             // spacing.
                             pTimer_move -= pRapidFireInterval;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             int torpedoSpeed = 0;
                             if (pLevel == 0)
@@ -1126,7 +1126,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (pRapidFireInterval <= pTimer_move)
                         {
                             pTimer_move -= pRapidFireInterval;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             int torpedoSpeed = 0;
                             if (pLevel == 0)
@@ -1175,7 +1175,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (RAPID_FIRE_INTERVAL_0 <= pTimer_move)
                         {
                             pTimer_move -= RAPID_FIRE_INTERVAL_0;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             mode = RAPID_FIRE_PHASE_12;
@@ -1185,7 +1185,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (RAPID_FIRE_INTERVAL_2 <= pTimer_move)
                         {
                             pTimer_move -= RAPID_FIRE_INTERVAL_2;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             mode = RAPID_FIRE_PHASE_13;
@@ -1195,7 +1195,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (RAPID_FIRE_INTERVAL_2 <= pTimer_move)
                         {
                             pTimer_move -= RAPID_FIRE_INTERVAL_2;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             mode = RAPID_FIRE_PHASE_14;
@@ -1205,7 +1205,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (RAPID_FIRE_INTERVAL_0 <= pTimer_move)
                         {
                             pTimer_move -= RAPID_FIRE_INTERVAL_0;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             pRigidbody.drag = DEFAULTDRAG;
@@ -1221,7 +1221,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (RAPID_FIRE_INTERVAL_0 * 2 <= pTimer_move)
                         {
                             pTimer_move -= RAPID_FIRE_INTERVAL_0 * 2;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             mode = RAPID_FIRE_PHASE_16;
@@ -1231,7 +1231,7 @@ public class CS_Enemy : MonoBehaviour {
                         if (RAPID_FIRE_INTERVAL_0 <= pTimer_move)
                         {
                             pTimer_move -= RAPID_FIRE_INTERVAL_0;
-                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity) as GameObject;
+                            pFire = Instantiate(Pf_Fire, transform.position, Quaternion.identity);
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             pRigidbody.drag = DEFAULTDRAG;
@@ -1459,11 +1459,11 @@ public class CS_Enemy : MonoBehaviour {
                 //チャージエフェクト
                 if (pNextTorpedoKind == 0)
                 {
-                    pCharge = Instantiate(Pf_Charge, transform.position, Quaternion.identity) as GameObject;
+                    pCharge = Instantiate(Pf_Charge, transform.position, Quaternion.identity);
                 }
                 else
                 {
-                    pCharge = Instantiate(Pf_Charge_curve, transform.position, Quaternion.identity) as GameObject;
+                    pCharge = Instantiate(Pf_Charge_curve, transform.position, Quaternion.identity);
                 }
                 pCharge.transform.SetParent(transform);
                 break;

@@ -269,7 +269,7 @@ public class CS_EnemyManager : MonoBehaviour {
 			enemyPrefab,
 			thePosition,
 			Quaternion.identity
-		) as GameObject;
+		);
 		
 		
 		// リストに追加
@@ -385,7 +385,7 @@ public class CS_EnemyManager : MonoBehaviour {
 			enemyPrefab,
 			thePosition,
 			Quaternion.identity
-		) as GameObject;
+		);
 		
 		
 		// リストに追加
@@ -446,7 +446,7 @@ public class CS_EnemyManager : MonoBehaviour {
 			this.Pf_Animal,
 			thePosition,
 			Quaternion.identity
-		) as GameObject;
+		);
 		
 		
 		// リストに追加
@@ -478,7 +478,7 @@ public class CS_EnemyManager : MonoBehaviour {
 			this.Pf_Planet,
 			new Vector3 ( 0, ypos, 150 ),
 			Quaternion.identity
-		) as GameObject;
+		);
 
 
 		// 初期化
@@ -502,7 +502,7 @@ public class CS_EnemyManager : MonoBehaviour {
 			this.Pf_Slot,
 			new Vector3(theX, theY, 0),
 			Quaternion.identity
-		) as GameObject;
+		);
 
 
 		// リストに追加

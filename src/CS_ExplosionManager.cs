@@ -116,7 +116,7 @@ public class CS_ExplosionManager : MonoBehaviour {
 			effectPrefab,
 			thePosition,
 			Quaternion.identity
-		) as GameObject;
+		);
 
 		// 拡大
 		if (theScale != 1f) {

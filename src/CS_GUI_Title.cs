@@ -102,7 +102,7 @@ public class CS_GUI_Title : MonoBehaviour {
         // started through its own button (code 23652).
         btSelects = new GameObject[CS_ValueHolder.STAGEMAX];
         for (int i = 1; i < CS_ValueHolder.STAGEMAX; i++) {
-            btSelects[i] = Instantiate(Pf_Bt_select, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            btSelects[i] = Instantiate(Pf_Bt_select, new Vector3(0, 0, 0), Quaternion.identity);
             btSelects[i].transform.SetParent(stageSelect_content.transform, false);
 
             // 0 is beyond reach, 1 is the next stage after the last clear, and 2 is already

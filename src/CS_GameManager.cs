@@ -357,7 +357,7 @@ public class CS_GameManager : MonoBehaviour {
 				this.Pf_EndPeople,
 				this.gEarth.transform.position,
 				Quaternion.identity
-			) as GameObject;
+			);
 			this.pEndPeople	= thePeopleObject.GetComponent<CS_EndPeople> ();
 			break;
 
@@ -721,7 +721,7 @@ public class CS_GameManager : MonoBehaviour {
 			this.Pf_Item,
 			new Vector3 (Random.value * 500f - 250f, APPEAR_UE_Y - 200, 0f),
 			Quaternion.identity
-		) as GameObject;
+		);
 
 		this.pItem	= theItemObject.GetComponent<CS_Item> ();
 		theItemObject.GetComponent<Rigidbody> ().velocity	= new Vector3 (Random.value * 100f - 50f, -80f, 0f);

@@ -103,7 +103,7 @@ public class CS_Item : MonoBehaviour
 
 					// Vertical push shrinks with height and is zero at y>=3000; at y=1000 it is
 					// 200 plus up to 100, and 95% of kicks point down.
-					float tYForce=(float)(3000.0f-transform.position.y)/2000.0f;
+					float tYForce=(3000.0f-transform.position.y)/2000.0f;
 					if(tYForce<0){
 						tYForce=0;
 					}

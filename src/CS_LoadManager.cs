@@ -16,12 +16,12 @@ public class CS_LoadManager : MonoBehaviour {
 		// Shared canvas and value holder are created only if no earlier scene left them.
 		GameObject Canvas=GameObject.FindWithTag("Canvas");
 		if(Canvas==null){
-			Canvas=Instantiate(Pf_Canvas,new Vector3(0,0,0),Quaternion.identity) as GameObject;
+			Canvas=Instantiate(Pf_Canvas,new Vector3(0,0,0),Quaternion.identity);
 		}
 
 		GameObject GO=GameObject.FindWithTag("ValueHolder");
 		if(GO==null){
-			GO=Instantiate(Pf_ValueHolder,new Vector3(0,0,0),Quaternion.identity) as GameObject;
+			GO=Instantiate(Pf_ValueHolder,new Vector3(0,0,0),Quaternion.identity);
 		}
 
 		gValueHolder=GO.GetComponent<CS_ValueHolder>();

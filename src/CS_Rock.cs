@@ -276,7 +276,7 @@ public class CS_Rock : MonoBehaviour {
 
 	public void FireLazer(){
 		//レーザーをちゅどん
-		GameObject ga_laz = (GameObject)Instantiate( Pf_Lazer, LazerMuzzle.transform.position, Quaternion.identity );
+		GameObject ga_laz = Instantiate( Pf_Lazer, LazerMuzzle.transform.position, Quaternion.identity );
 		ga_laz.transform.SetParent( LazerMuzzle.transform );
 		pLazer = ga_laz.GetComponent<CS_Lazer>();
 		pLazer.RegistRock( this, pEnemy );

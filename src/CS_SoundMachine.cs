@@ -26,28 +26,28 @@ public class CS_SoundMachine : MonoBehaviour {
 	/// </summary>
 	void Awake () {
 		DontDestroyOnLoad (gameObject);
-		pAudioSourceBox_BGM = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		pAudioSourceBox_BGM = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity);
 		pAudioSourceBox_BGM.transform.parent = this.transform;
 		pAudioSourceBox_BGM.GetComponent<AudioSource>().playOnAwake = false;
 		pAudioSourceBox_BGM.GetComponent<AudioSource>().dopplerLevel = 0;
 		pAudioSourceBox_BGM.GetComponent<AudioSource>().loop = true;
 		pAudioSourceBox_BGM.GetComponent<AudioSource>().Stop();
 
-		pAudioSourceBox_Jingle = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		pAudioSourceBox_Jingle = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity);
 		pAudioSourceBox_Jingle.transform.parent = this.transform;
 		pAudioSourceBox_Jingle.GetComponent<AudioSource>().playOnAwake = false;
 		pAudioSourceBox_Jingle.GetComponent<AudioSource>().dopplerLevel = 0;
 		pAudioSourceBox_Jingle.GetComponent<AudioSource>().loop = false;
 		pAudioSourceBox_Jingle.GetComponent<AudioSource>().Stop();
 		
-		pAudioSourceBox_SE = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		pAudioSourceBox_SE = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity);
 		pAudioSourceBox_SE.transform.parent = this.transform;
 		pAudioSourceBox_SE.GetComponent<AudioSource>().playOnAwake = false;
 		pAudioSourceBox_SE.GetComponent<AudioSource>().dopplerLevel = 0;
 		pAudioSourceBox_SE.GetComponent<AudioSource>().loop = false;
 		pAudioSourceBox_SE.GetComponent<AudioSource>().Stop();
 
-		pAudioSourceBox_Loop = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		pAudioSourceBox_Loop = GameObject.Instantiate(Pf_AudioSource_box, new Vector3(0,0,0), Quaternion.identity);
 		pAudioSourceBox_Loop.transform.parent = this.transform;
 		pAudioSourceBox_Loop.GetComponent<AudioSource>().playOnAwake = false;
 		pAudioSourceBox_Loop.GetComponent<AudioSource>().dopplerLevel = 0;

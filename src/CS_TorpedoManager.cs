@@ -64,12 +64,12 @@ public class CS_TorpedoManager : MonoBehaviour {
 			// 魚雷のプレハブを探してセット
 			if(thePlanet){
 				if(Random.value < 0.5f){
-					theObject = Instantiate(Pf_torpedo_planet_0).gameObject;
+					theObject = Instantiate(Pf_torpedo_planet_0);
 				}else{
-					theObject = Instantiate(Pf_torpedo_planet_1).gameObject;
+					theObject = Instantiate(Pf_torpedo_planet_1);
 				}
 			}else{
-			 	theObject = Instantiate(Pf_torpedo).gameObject;
+			 	theObject = Instantiate(Pf_torpedo);
 			}
 			
 			// The object must be in the list before Fire runs, because the index it is handed is
@@ -99,21 +99,21 @@ public class CS_TorpedoManager : MonoBehaviour {
 				// 0.66, then the rest.
 				float probability = Random.value;
 				if(probability <= 0.33f){
-					theObject = Instantiate(Pf_rock_0).gameObject;
+					theObject = Instantiate(Pf_rock_0);
 				}else if(probability <= 0.66f){
-					theObject = Instantiate(Pf_rock_1).gameObject;
+					theObject = Instantiate(Pf_rock_1);
 				}else{
-					theObject = Instantiate(Pf_rock_2).gameObject;
+					theObject = Instantiate(Pf_rock_2);
 				}
 				break;
 			case 1:	// 煙幕
-				theObject = Instantiate(Pf_Smokescreen).gameObject;
+				theObject = Instantiate(Pf_Smokescreen);
 				break;
 			case 2:	// レーザー砲
-				theObject = Instantiate(Pf_LazerSphere).gameObject;
+				theObject = Instantiate(Pf_LazerSphere);
 				break;
 			default:
-				theObject = Instantiate(Pf_Smokescreen).gameObject;
+				theObject = Instantiate(Pf_Smokescreen);
 				break;
 		}
 
@@ -190,11 +190,11 @@ public class CS_TorpedoManager : MonoBehaviour {
 
 		float probability = Random.value;
 		if(probability <= 0.33f){
-			theObject = Instantiate(Pf_rockShard_0).gameObject;
+			theObject = Instantiate(Pf_rockShard_0);
 		}else if(probability <= 0.66f){
-			theObject = Instantiate(Pf_rockShard_1).gameObject;
+			theObject = Instantiate(Pf_rockShard_1);
 		}else{
-			theObject = Instantiate(Pf_rockShard_2).gameObject;
+			theObject = Instantiate(Pf_rockShard_2);
 		}
 		
 		thisNum = AddToRockShardList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
@@ -212,11 +212,11 @@ public class CS_TorpedoManager : MonoBehaviour {
 
 		probability = Random.value;
 		if(probability <= 0.33f){
-			theObject = Instantiate(Pf_rockShard_0).gameObject;
+			theObject = Instantiate(Pf_rockShard_0);
 		}else if(probability <= 0.66f){
-			theObject = Instantiate(Pf_rockShard_1).gameObject;
+			theObject = Instantiate(Pf_rockShard_1);
 		}else{
-			theObject = Instantiate(Pf_rockShard_2).gameObject;
+			theObject = Instantiate(Pf_rockShard_2);
 		}
 
 		thisNum = AddToRockShardList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
@@ -234,11 +234,11 @@ public class CS_TorpedoManager : MonoBehaviour {
 
 		probability = Random.value;
 		if(probability <= 0.33f){
-			theObject = Instantiate(Pf_rockShard_0).gameObject;
+			theObject = Instantiate(Pf_rockShard_0);
 		}else if(probability <= 0.66f){
-			theObject = Instantiate(Pf_rockShard_1).gameObject;
+			theObject = Instantiate(Pf_rockShard_1);
 		}else{
-			theObject = Instantiate(Pf_rockShard_2).gameObject;
+			theObject = Instantiate(Pf_rockShard_2);
 		}
 
 		thisNum = AddToRockShardList(theObject);	// 「自分はこの番号だよ」と自分で受け取る
@@ -253,18 +253,15 @@ public class CS_TorpedoManager : MonoBehaviour {
 	/// </summary>
 	private int AddToTorpedoList(GameObject theTorpedoObject){						// 魚雷リストに自分が実在している事を知らせる
 		pTorpedoList.Add(theTorpedoObject);
-		int thisNum = pTorpedoList.Count - 1;
-		return thisNum;
+		return pTorpedoList.Count - 1;
 	}
 	private int AddToRockList(GameObject theRockObject){							// 岩石リストに自分が実在している事を知らせる
 		pRockList.Add(theRockObject);
-		int thisNum = pRockList.Count - 1;
-		return thisNum;
+		return pRockList.Count - 1;
 	}
 	private int AddToRockShardList(GameObject theRockShardObject){					// 破片リストに自分が実在している事を知らせる
 		pRockShardList.Add(theRockShardObject);
-		int thisNum = pRockShardList.Count - 1;
-		return thisNum;
+		return pRockShardList.Count - 1;
 	}
 
 	/// <summary>

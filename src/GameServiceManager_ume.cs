@@ -167,8 +167,7 @@ public class GameServiceManager_ume : MonoBehaviour {
 
   public void ReportScore( int theScore, string theLeaderboardID)
   {
-    // The int score widens to long without loss.
-    Social.ReportScore((long)theScore, theLeaderboardID ,
+    Social.ReportScore(theScore, theLeaderboardID ,
       (bool success) => {
 
         Debug.Log ("XXXXXXXXX ReportScore: " + success ) ;
