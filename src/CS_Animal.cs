@@ -1132,43 +1132,43 @@ public class CS_Animal : MonoBehaviour
 			if(re<theThrowNum)
 			{
 				canThrow = true;
-				CS_Animal gAnimal = gEnemyManager.animalList[i].GetComponent<CS_Animal>();
+				CS_Animal animal = gEnemyManager.animalList[i].GetComponent<CS_Animal>();
 				if(pDamaging)
 				{
 					canThrow = false;
-				} else if(gAnimal.raw == 1)
+				} else if(animal.raw == 1)
 				{
-				} else if(gAnimal.raw <= 3)
+				} else if(animal.raw <= 3)
 				{
-					if(gAnimal.column <= 0)
+					if(animal.column <= 0)
 					{
 						canThrow = false;
-					} else if(5 <= gAnimal.column)
+					} else if(5 <= animal.column)
 					{
 						canThrow = false;
 					}
-				} else if(gAnimal.raw == 4)
+				} else if(animal.raw == 4)
 				{
-					if(gAnimal.column <= 1)
+					if(animal.column <= 1)
 					{
 						canThrow = false;
-					} else if(4 <= gAnimal.column)
+					} else if(4 <= animal.column)
 					{
 						canThrow = false;
 					}
-				} else if(gAnimal.raw == 5)
+				} else if(animal.raw == 5)
 				{
-					if(gAnimal.column <= 2)
+					if(animal.column <= 2)
 					{
 						canThrow = false;
-					} else if(3 <= gAnimal.column)
+					} else if(3 <= animal.column)
 					{
 						canThrow = false;
 					}
 				}
 				if(canThrow)
 				{
-					gAnimal.ThrowCommand(pThrowNext, theTwirlNum);
+					animal.ThrowCommand(pThrowNext, theTwirlNum);
 					re++;
 				}
 			}

@@ -94,10 +94,10 @@ public class CS_GUI_Title : MonoBehaviour {
                 = Resources.Load<Sprite>("GUI/title/stageIcon/on/00");
         }
 
-        RectTransform gStageSelectContentRecttransform = stageSelect_content.GetComponent<RectTransform>();
+        RectTransform contentRect = stageSelect_content.GetComponent<RectTransform>();
         // The content height is fixed here, not taken from the number of buttons, so it must be
         // changed together with the row height and iMaxMovement.
-        gStageSelectContentRecttransform.sizeDelta = new Vector2(600, 3264f);
+        contentRect.sizeDelta = new Vector2(600, 3264f);
         // There are 30 slots, but only 1 to 29 get a button. Index 0 stays null, and stage 0 is
         // started through its own button (code 23652).
         btSelects = new GameObject[CS_ValueHolder.STAGEMAX];
@@ -117,8 +117,8 @@ public class CS_GUI_Title : MonoBehaviour {
                 iStageConfig = 2;
             }
 
-            var gBtSelect = btSelects[i].GetComponent<CS_Bt_select>();
-            gBtSelect.Init(this, i, iStageConfig);
+            var btSelect = btSelects[i].GetComponent<CS_Bt_select>();
+            btSelect.Init(this, i, iStageConfig);
         }
 
         // The stage list opens scrolled so the chosen stage sits about four rows below the top. It
@@ -150,7 +150,7 @@ public class CS_GUI_Title : MonoBehaviour {
             iDefalutPosition = iMaxMovement;
         }
 
-        gStageSelectContentRecttransform.anchoredPosition = new Vector2(0, iDefalutPosition);
+        contentRect.anchoredPosition = new Vector2(0, iDefalutPosition);
 
         SetEJ();
         gSoundMachine.PlayJingle(BGM_title);

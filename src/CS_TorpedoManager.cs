@@ -322,8 +322,8 @@ public class CS_TorpedoManager : MonoBehaviour {
 				for(int i = pTorpedoList.Count - 1; 0 <= i; i--){
 					GameObject thisTorpedo = pTorpedoList[i];
 					if(thisTorpedo != null){
-						CS_Torpedo gTorpedo = thisTorpedo.GetComponent<CS_Torpedo>();
-						gTorpedo.Erase();
+						CS_Torpedo torpedo = thisTorpedo.GetComponent<CS_Torpedo>();
+						torpedo.Erase();
 					}
 				}
 			}
@@ -339,8 +339,8 @@ public class CS_TorpedoManager : MonoBehaviour {
 				for(int i = pRockList.Count - 1; 0 <= i; i--){
 					GameObject thisRock = pRockList[i];
 					if(thisRock != null){
-						CS_Rock gRock = thisRock.GetComponent<CS_Rock>();
-						gRock.Erase();
+						CS_Rock rock = thisRock.GetComponent<CS_Rock>();
+						rock.Erase();
 					}
 				}
 			}
@@ -356,8 +356,8 @@ public class CS_TorpedoManager : MonoBehaviour {
 				for(int i = pRockShardList.Count - 1; 0 <= i; i--){
 					GameObject thisRockShard = pRockShardList[i];
 					if(thisRockShard != null){
-						CS_RockShard gRockShard = thisRockShard.GetComponent<CS_RockShard>();
-						gRockShard.Erase();
+						CS_RockShard rockShard = thisRockShard.GetComponent<CS_RockShard>();
+						rockShard.Erase();
 					}
 				}
 			}
