@@ -284,10 +284,10 @@ public class CS_Enemy : MonoBehaviour {
             transform.Find("model/body").GetComponent<Renderer>().material = Material_warp;
             transform.Find("model/hatch").GetComponent<Renderer>().material = Material_warp;
 
-            Color ccc = transform.Find("model/body").GetComponent<Renderer>().material.color;
-            ccc.a = 0;
-            transform.Find("model/body").GetComponent<Renderer>().material.color = ccc;
-            transform.Find("model/hatch").GetComponent<Renderer>().material.color = ccc;
+            Color warpColor = transform.Find("model/body").GetComponent<Renderer>().material.color;
+            warpColor.a = 0;
+            transform.Find("model/body").GetComponent<Renderer>().material.color = warpColor;
+            transform.Find("model/hatch").GetComponent<Renderer>().material.color = warpColor;
             transform.Find("model/body").gameObject.SetActive(false);
             transform.Find("model/hatch").gameObject.SetActive(false);
 
@@ -582,8 +582,8 @@ public class CS_Enemy : MonoBehaviour {
             case HOMING:
                 // Entering HOMING gives one impulse equal to the whole offset to the target. The
                 // LEVITATION branch then keeps pushing until the craft is within 10 units.
-                Vector3 aaa = pDestination - transform.position;
-                pRigidbody.AddForce(aaa, ForceMode.Impulse);
+                Vector3 toDestination = pDestination - transform.position;
+                pRigidbody.AddForce(toDestination, ForceMode.Impulse);
                 break;
             case WONDERING:
                 pTimer_wonder = 0;
@@ -632,31 +632,31 @@ public class CS_Enemy : MonoBehaviour {
         {
             case APPEARING:
 
-                Vector3 aaa;
-                aaa = new Vector3();
+                Vector3 vec;
+                vec = new Vector3();
                 if (slot != null)
                 {
-                    aaa = (slot.movePoint.transform.position - transform.position).normalized;
+                    vec = (slot.movePoint.transform.position - transform.position).normalized;
                 }
                 else
                 {
-                    aaa = (pDestination - transform.position).normalized;
+                    vec = (pDestination - transform.position).normalized;
                 }
 
                 switch (mode)
                 {
                     case APPEAR_UE:
                         //上から飛んでくる
-                        aaa *= 200 * Time.fixedDeltaTime;
-                        aaa += transform.position;
-                        pRigidbody.MovePosition(aaa);
+                        vec *= 200 * Time.fixedDeltaTime;
+                        vec += transform.position;
+                        pRigidbody.MovePosition(vec);
 
                         if (slot != null)
                         {
-                            aaa = slot.movePoint.transform.position - transform.position;
+                            vec = slot.movePoint.transform.position - transform.position;
                             // A squared distance under 10 means the craft is within about 3.2
                             // units of the slot point, which counts as arrived.
-                            if (aaa.sqrMagnitude < 10)
+                            if (vec.sqrMagnitude < 10)
                             {
                                 pRigidbody.isKinematic = false;
                                 state = LEVITATION;
@@ -671,16 +671,16 @@ public class CS_Enemy : MonoBehaviour {
                         break;
                     case APPEAR_OKU:
                         //奥から飛んでくる
-                        aaa *= 400 * Time.fixedDeltaTime;
-                        aaa += transform.position;
-                        pRigidbody.MovePosition(aaa);
+                        vec *= 400 * Time.fixedDeltaTime;
+                        vec += transform.position;
+                        pRigidbody.MovePosition(vec);
 
                         // The step can overshoot z = 0. The position is snapped back onto the
                         // plane before Z is frozen, so the craft stays in the play plane.
-                        if (aaa.z <= 0)
+                        if (vec.z <= 0)
                         {
-                            aaa.z = 0;
-                            pRigidbody.MovePosition(aaa);
+                            vec.z = 0;
+                            pRigidbody.MovePosition(vec);
 
                             pRigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
                             pRigidbody.isKinematic = false;
@@ -697,14 +697,14 @@ public class CS_Enemy : MonoBehaviour {
                         break;
                     case APPEAR_TEMAE:
                         //手前から飛んでくる
-                        aaa *= 500 * Time.fixedDeltaTime;
-                        aaa += transform.position;
-                        pRigidbody.MovePosition(aaa);
+                        vec *= 500 * Time.fixedDeltaTime;
+                        vec += transform.position;
+                        pRigidbody.MovePosition(vec);
 
-                        if (0 <= aaa.z)
+                        if (0 <= vec.z)
                         {
-                            aaa.z = 0;
-                            pRigidbody.MovePosition(aaa);
+                            vec.z = 0;
+                            pRigidbody.MovePosition(vec);
 
                             pRigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
                             pRigidbody.isKinematic = false;
@@ -722,9 +722,9 @@ public class CS_Enemy : MonoBehaviour {
 
                     case APPEAR_OVER:
                         //上から降りてくる
-                        aaa *= 400 * Time.fixedDeltaTime;
-                        aaa += transform.position;
-                        pRigidbody.MovePosition(aaa);
+                        vec *= 400 * Time.fixedDeltaTime;
+                        vec += transform.position;
+                        pRigidbody.MovePosition(vec);
 
                         // A craft whose slot is detached on the way down wanders instead, as
                         // APPEAR_UE does.
@@ -734,7 +734,7 @@ public class CS_Enemy : MonoBehaviour {
                             state = LEVITATION;
                             SetMode(WONDERING);
                         }
-                        else if (aaa.y <= slot.movePoint.transform.position.y)
+                        else if (vec.y <= slot.movePoint.transform.position.y)
                         {
                             pRigidbody.MovePosition(slot.movePoint.transform.position);
                             pRigidbody.isKinematic = false;
@@ -749,16 +749,16 @@ public class CS_Enemy : MonoBehaviour {
                 switch (mode)
                 {
                     case HOMING:
-                        Vector3 ppp = pDestination - transform.position;
+                        Vector3 toDestination = pDestination - transform.position;
                         // A squared distance over 100 means the craft is more than 10 units from
                         // the target. A squared speed under 10000 caps the pushing at a speed of
                         // 100.
-                        if (100 < ppp.sqrMagnitude)
+                        if (100 < toDestination.sqrMagnitude)
                         {
                             if (pRigidbody.velocity.sqrMagnitude < 10000)
                             {
-                                ppp.Normalize();
-                                pRigidbody.AddForce(ppp * 1000, ForceMode.Force);
+                                toDestination.Normalize();
+                                pRigidbody.AddForce(toDestination * 1000, ForceMode.Force);
                             }
                         }
                         else
@@ -789,9 +789,9 @@ public class CS_Enemy : MonoBehaviour {
                         }
                         else
                         {
-                            Vector3 xxx = gCamera.WorldToScreenPoint(transform.position + new Vector3(40, 0, 0));
+                            Vector3 screenPos = gCamera.WorldToScreenPoint(transform.position + new Vector3(40, 0, 0));
 
-                            if (xxx.x>gValueHolder.rightLine)
+                            if (screenPos.x>gValueHolder.rightLine)
                             {
                                 needReturning = true;
                             }
@@ -881,15 +881,15 @@ public class CS_Enemy : MonoBehaviour {
                         }
                         break;
                     case ATTACHED:
-                        Vector3 ppp2 = slot.movePoint.transform.position - transform.position;
+                        Vector3 toSlot = slot.movePoint.transform.position - transform.position;
                         // Attached craft are pulled toward the slot point by acceleration until
                         // within 1 unit. The pull only applies below a speed of 100.
-                        if (1 < ppp2.sqrMagnitude)
+                        if (1 < toSlot.sqrMagnitude)
                         {
                             if (pRigidbody.velocity.sqrMagnitude < 10000)
                             {
-                                ppp2.Normalize();
-                                pRigidbody.AddForce(ppp2 * 100, ForceMode.Acceleration);
+                                toSlot.Normalize();
+                                pRigidbody.AddForce(toSlot * 100, ForceMode.Acceleration);
                             }
                         }
                         break;
@@ -1001,9 +1001,9 @@ public class CS_Enemy : MonoBehaviour {
 
                         //反動で後ろに
                         pRigidbody.drag = DEFAULTDRAG;
-                        aaa = transform.position - HomeBase.transform.position;
-                        aaa.Normalize();
-                        pRigidbody.AddForce(aaa * 100);
+                        vec = transform.position - HomeBase.transform.position;
+                        vec.Normalize();
+                        pRigidbody.AddForce(vec * 100);
 
                         pTimer_fire = 0;
                         state = LEVITATION;
@@ -1073,9 +1073,9 @@ public class CS_Enemy : MonoBehaviour {
 
                             //反動で後ろに
                             pRigidbody.drag = DEFAULTDRAG;
-                            aaa = transform.position - HomeBase.transform.position;
-                            aaa.Normalize();
-                            pRigidbody.AddForce(aaa * 100, ForceMode.VelocityChange);
+                            vec = transform.position - HomeBase.transform.position;
+                            vec.Normalize();
+                            pRigidbody.AddForce(vec * 100, ForceMode.VelocityChange);
 
                             GetComponent<Animator>().CrossFadeInFixedTime("Enemy_C_charge", 0.1f);
 
@@ -1115,9 +1115,9 @@ public class CS_Enemy : MonoBehaviour {
 
                             //反動で後ろに
                             pRigidbody.drag = DEFAULTDRAG;
-                            aaa = transform.position - HomeBase.transform.position;
-                            aaa.Normalize();
-                            pRigidbody.AddForce(aaa * 100, ForceMode.VelocityChange);
+                            vec = transform.position - HomeBase.transform.position;
+                            vec.Normalize();
+                            pRigidbody.AddForce(vec * 100, ForceMode.VelocityChange);
 
                             mode = RAPID_FIRE_PHASE_2;
                         }
@@ -1159,10 +1159,10 @@ public class CS_Enemy : MonoBehaviour {
                             transform.Find("model/body").GetComponent<Renderer>().material = Material_warp;
                             transform.Find("model/hatch").GetComponent<Renderer>().material = Material_warp;
 
-                            Color ccc = transform.Find("model/body").GetComponent<Renderer>().materials[0].color;
-                            ccc.a = 0.5f;
-                            transform.Find("model/body").GetComponent<Renderer>().materials[0].color = ccc;
-                            transform.Find("model/hatch").GetComponent<Renderer>().material.color = ccc;
+                            Color warpColor = transform.Find("model/body").GetComponent<Renderer>().materials[0].color;
+                            warpColor.a = 0.5f;
+                            transform.Find("model/body").GetComponent<Renderer>().materials[0].color = warpColor;
+                            transform.Find("model/hatch").GetComponent<Renderer>().material.color = warpColor;
 
                             state = DIVING;
                         }
@@ -1209,9 +1209,9 @@ public class CS_Enemy : MonoBehaviour {
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             pRigidbody.drag = DEFAULTDRAG;
-                            aaa = transform.position - HomeBase.transform.position;
-                            aaa.Normalize();
-                            pRigidbody.AddForce(aaa * 100, ForceMode.VelocityChange);
+                            vec = transform.position - HomeBase.transform.position;
+                            vec.Normalize();
+                            pRigidbody.AddForce(vec * 100, ForceMode.VelocityChange);
 
                             mode = RAPID_FIRE_PHASE_15;
                         }
@@ -1235,9 +1235,9 @@ public class CS_Enemy : MonoBehaviour {
                             pFire.transform.SetParent(transform);
                             gEnemyManager.gTorpedoManager.MakeTorpedo(myCollider, transform.position, 40000, pNextTorpedoKind, false);
                             pRigidbody.drag = DEFAULTDRAG;
-                            aaa = transform.position - HomeBase.transform.position;
-                            aaa.Normalize();
-                            pRigidbody.AddForce(aaa * 100, ForceMode.VelocityChange);
+                            vec = transform.position - HomeBase.transform.position;
+                            vec.Normalize();
+                            pRigidbody.AddForce(vec * 100, ForceMode.VelocityChange);
 
                             GetComponent<Animator>().CrossFadeInFixedTime("Enemy_C_default", 1.0f);
 
@@ -1298,8 +1298,8 @@ public class CS_Enemy : MonoBehaviour {
         {
             case "Bat":
                 print("バットとのコリジョンはもうなくなったのらよ。バットのトリガーの方で処理するざます");
-                int aaaa = theCollision.gameObject.GetComponent<CS_Bat>().pState_swing;
-                if (aaaa == CS_Bat.GO || aaaa == CS_Bat.BACK)
+                int swing = theCollision.gameObject.GetComponent<CS_Bat>().pState_swing;
+                if (swing == CS_Bat.GO || swing == CS_Bat.BACK)
                 {
                     Die(1);
                 }
@@ -1388,8 +1388,8 @@ public class CS_Enemy : MonoBehaviour {
 
             if (gEnemyManager.planet != null)
             {
-                float aaaa = (gEnemyManager.planet.transform.position - transform.position).magnitude;
-                if (aaaa <= (600 + 10))
+                float planetDistance = (gEnemyManager.planet.transform.position - transform.position).magnitude;
+                if (planetDistance <= (600 + 10))
                 {
                     returnValue = false;
                 }
@@ -1738,11 +1738,11 @@ public class CS_Enemy : MonoBehaviour {
 
     public void Repelled(Vector3 theOtherPos)
     {
-        Vector3 aaa = transform.position - theOtherPos;
+        Vector3 away = transform.position - theOtherPos;
         // The push is kept in the play plane by zeroing z before normalizing.
-        aaa.z = 0;
-        aaa = aaa.normalized;
-        pRigidbody.AddForce(aaa * 200, ForceMode.VelocityChange);
+        away.z = 0;
+        away = away.normalized;
+        pRigidbody.AddForce(away * 200, ForceMode.VelocityChange);
     }
     public void Erase()
     {

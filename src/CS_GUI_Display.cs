@@ -715,9 +715,9 @@ public class CS_GUI_Display : MonoBehaviour {
 
 		
 		
-		Sprite _spNull = _img.sprite;
+		Sprite _spOld = _img.sprite;
 		_img.sprite = null;
-		Resources.UnloadAsset(_spNull);
+		Resources.UnloadAsset(_spOld);
 		
 		
 		if ( gValueHolder.language == 1 ) {

@@ -30,11 +30,7 @@ public class CS_ValueHolder : MonoBehaviour {	// インスタンスは、gameObj
 	public const int FEE_STORY_BEGIN = 0;
 	public const int FEE_STORY_SELECT = 1;
 	public const int FEE_STORY_CONTINUE = 1;
-	/// <summary>
-	/// The constant name FFEE_CHALLANGE is spelled this way, so any reference must use that exact
-	/// spelling.
-	/// </summary>
-	public const int FFEE_CHALLANGE = 0;
+	public const int FEE_CHALLENGE = 0;
 
 	public const float LOGICALWIDTH = 800.0f;
 	public const float LOGICALHEIGHT = 1200.0f;
